@@ -1,0 +1,17 @@
+namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Task
+{
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="", IsNullable=false)]
+    public enum HostPurposeStatus {
+        
+        Succeeded,
+        
+        Failed,
+        
+        [System.Xml.Serialization.XmlEnumAttribute("Not Started")]
+        NotStarted,
+    }
+}

@@ -1,0 +1,273 @@
+using IXVEVO.PC.BL.LoadTests.Wrappers.Utils;
+using IXVEVO.PC.LTOM.Model;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
+{
+    /// <summary>
+    /// Extension helpers that read hosts, scripts and virtual-user counts out of a load test and
+    /// its groups.
+    /// </summary>
+    public static class LoadTestWrapper
+    {
+        #region New SSO methods
+
+        /// <summary>
+        /// Groups without an existing script are skipped, and scripts shared by several groups come
+        /// back once, compared by ID through ScriptEqualityIdComparer.
+        /// </summary>
+        public static IEnumerable<Script> GetScriptsDistinct(this IEnumerable<Group> groups)
+        {
+            return groups.Where(g =>g.IsScriptExists).Select(g => g.Script).Distinct(new ScriptEqualityIdComparer());
+        }
+
+        public static IEnumerable<Script> GetVugenScriptsDistinct(this IEnumerable<Group> groups)
+        {
+            // Only the two script types named here are kept, compared without regard to case.
+            return groups.GetScriptsDistinct().Where(s => s.ScriptType.Equals("DB-TEST", StringComparison.InvariantCultureIgnoreCase) ||
+                                                  s.ScriptType.Equals("SERVICE-TEST", StringComparison.InvariantCultureIgnoreCase));
+        }
+
+        public static IEnumerable<Script> GetVugenScriptsByIds(this IEnumerable<Group> groups, IList<int> scriptIds)
+        {
+            // The join keeps only scripts whose ID is in scriptIds and returns new Script objects
+            // with four copied fields. A duplicate ID in scriptIds yields the script twice.
+            var g = groups.GetVugenScriptsDistinct().
+                Join(scriptIds,
+                     script => script.ID,
+                     id => id,
+                     (script, id) => new Script { Name = script.Name, ID = script.ID, ProtocolType = script.ProtocolType, ScriptType = script.ScriptType });
+
+            return g;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Each actual host appears once even if several groups share it, and the order is that of
+        /// first appearance.
+        /// </summary>
+        public static Collection<ActualHost> GetActualHosts(this LoadTest loadtest)
+        {
+            var hashList = new Collection<ActualHost>();
+            foreach (var group in loadtest.Groups)
+            {
+                foreach (HostBase host in group.Hosts)
+                {
+                    if (host.GetHostType() == IXVEVO.PC.LTOM.Model.Enums.HostType.Actual &&
+                        !hashList.Contains(host as ActualHost))
+                    {
+                        hashList.Add(host as ActualHost);
+                    }
+                }
+            }
+            return hashList;
+        }
+
+        /// <summary>
+        /// Adds up virtual users per script name over all groups. In percentage mode a group's
+        /// count is its share of RequestedNumOfVusers, so 25% of 10 gives 2.5, which is truncated
+        /// to 2 when added to the script.
+        /// </summary>
+        public static ICollection<ScriptData> GetAggregatedScripts(this LoadTest loadtest)
+        {
+            var aggregatedScriptsDict = new Dictionary<string, ScriptData>();
+            double vusersSum = 0;
+            double percentageSum = 0;
+            ScriptData aggregatedScriptTmp;
+            double vusersOfCurIteration;
+            foreach (Group _group in loadtest.Groups)
+            {
+                if (!loadtest.IsPercentageMode)
+                {
+                    vusersOfCurIteration = _group.VUsersNumber;
+                }
+                else
+                {
+                    // This stays a double so vusersSum keeps the fractions that the int cast drops
+                    // per script.
+                    vusersOfCurIteration = (_group.VUserPercentage * loadtest.RequestedNumOfVusers) / 100;
+                }
+
+                vusersSum += vusersOfCurIteration;
+                if (aggregatedScriptsDict.ContainsKey(_group.Script.Name))
+                {
+                    aggregatedScriptTmp = aggregatedScriptsDict[_group.Script.Name];
+                    aggregatedScriptTmp.Vusers += (int)vusersOfCurIteration;
+                }
+                else
+                {
+                    aggregatedScriptTmp = new ScriptData(_group.Script.Name, (int)vusersOfCurIteration);
+                    aggregatedScriptsDict.Add(_group.Script.Name, aggregatedScriptTmp);
+                }
+                // The last group seen for a script name decides this flag.
+                aggregatedScriptTmp.IsScriptExists = _group.IsScriptExists;
+                try
+                {
+                    if (loadtest.RequestedNumOfVusers != 0)
+                    {
+                        if (!loadtest.IsPercentageMode)
+                        {
+                            // Recomputed from the running total on every group, so the final value
+                            // covers all groups of the script. For example, 3 of 12 users gives
+                            // 25.
+                            aggregatedScriptTmp.VusersPercentage = ((double)aggregatedScriptTmp.Vusers / (double)loadtest.RequestedNumOfVusers * 100);
+                        }
+                        else
+                        {
+                            aggregatedScriptTmp.VusersPercentage += _group.VUserPercentage;
+                            percentageSum += _group.VUserPercentage;
+                        }
+                    }
+                    else
+                    {
+                        aggregatedScriptTmp.VusersPercentage = 0;
+                    }
+                }
+                catch
+                {
+                    // Any exception in the percentage block is rethrown as DivideByZeroException,
+                    // whatever its real cause.
+                    throw new DivideByZeroException("Loadtest RequestedNumOfVusers is zero");
+                }
+            }
+
+
+            // Tops up users lost to truncation. For example, with 10 requested and two scripts at
+            // 55% and 45%, each truncates to 5 and 4. The sum 5.5+4.5 is not below 10, so no
+            // top-up is done.
+            if (loadtest.IsPercentageMode && vusersSum < loadtest.RequestedNumOfVusers * percentageSum / 100)
+            {
+                // The gap is computed against the truncated sum and spread round-robin in
+                // dictionary order.
+                var remainders = getVusersRemaindersArr((loadtest.RequestedNumOfVusers - (int)vusersSum), aggregatedScriptsDict.Count);
+                var i = 0;
+                foreach (ScriptData scriptData in aggregatedScriptsDict.Values)
+                {
+                    scriptData.Vusers += remainders[i];
+                    i++;
+                }
+            }
+            return aggregatedScriptsDict.Values;
+        }
+
+        /// <summary>
+        /// Reference or Equals-based membership as defined by the group's host collection.
+        /// </summary>
+        public static IList<Group> GetGroupsWithController(this LoadTest loadtest, HostBase host)
+        {
+            var groups = new List<Group>();
+            foreach (var group in loadtest.Groups)
+            {
+                if (group.Hosts.Contains(host))
+                {
+                    groups.Add(group);
+                }
+            }
+            return groups;
+        }
+
+        /// <summary>
+        /// Returns the last matching host across all groups, or null when none matches.
+        /// </summary>
+        public static HostBase GetHostById(this LoadTest loadtest, int hostId)
+        {
+            HostBase hostBaseToFind = null;
+            foreach (var group in loadtest.Groups)
+            {
+                foreach (var host in group.Hosts)
+                {
+                    if (host.ID == hostId)
+                    {
+                        hostBaseToFind = host;
+                    }
+                }
+            }
+            return hostBaseToFind;
+        }
+
+        /// <summary>
+        /// Exact, case-sensitive name match. The last match wins, and a host with a null Name
+        /// throws.
+        /// </summary>
+        public static HostBase GetHostByName(this LoadTest loadtest, string hostName)
+        {
+            HostBase hostBaseToFind = null;
+            foreach (var group in loadtest.Groups)
+            {
+                foreach (var host in group.Hosts)
+                {
+                    if (host.Name.Equals(hostName))
+                    {
+                        hostBaseToFind = host;
+                    }
+                }
+            }
+            return hostBaseToFind;
+        }
+
+        /// <summary>
+        /// Counts groups, not repeated entries within one group.
+        /// </summary>
+        public static int GetHostOccurencesCount(this LoadTest loadtest, HostBase host)
+        {
+            var count = 0;
+            foreach (var group in loadtest.Groups)
+            {
+                if (group.Hosts.Contains(host))
+                {
+                    count++;
+                }
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// Same as GetActualHosts, but for virtual hosts.
+        /// </summary>
+        public static Collection<VirtualHost> GetVirtualHosts(this LoadTest loadtest)
+        {
+            var hashList = new Collection<VirtualHost>();
+            foreach (var group in loadtest.Groups)
+            {
+                foreach (HostBase host in group.Hosts)
+                {
+                    if (host.GetHostType() == IXVEVO.PC.LTOM.Model.Enums.HostType.Virtual &&
+                        !hashList.Contains(host as VirtualHost))
+                    {
+                        hashList.Add(host as VirtualHost);
+                    }
+                }
+            }
+            return hashList;
+        }
+
+        /// <summary>
+        /// Spreads remainder one by one over numOfScripts slots. For example, 5 over 3 gives
+        /// {2,2,1}. A remainder of zero or less gives all zeros. A positive remainder with zero
+        /// scripts throws IndexOutOfRange.
+        /// </summary>
+        private static int[] getVusersRemaindersArr(int remainder, int numOfScripts)
+        {
+            var remainders = new int[numOfScripts];
+            if (remainder > 0)
+            {
+                var i = 0;
+                while (remainder > 0)
+                {
+                    remainders[i]++;
+                    remainder--;
+                    i++;
+                    if (i >= numOfScripts)
+                    {
+                        i = 0;
+                    }
+                }
+            }
+            return remainders;
+        }
+    }
+}

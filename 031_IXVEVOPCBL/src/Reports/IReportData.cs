@@ -1,0 +1,10 @@
+namespace IXVEVO.PC.BL.Reports
+{
+    // Enriched interfaces of base d/entity entity
+    //
+    public interface IReportData
+    {
+        string FilterXml { get; set; }
+        string ReportId { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using IXVEVO.PC.BL.Commands;
+using IXVEVO.PC.BL.QC.Resources;
+using IXVEVO.PC.Common.Security;
+
+namespace IXVEVO.PC.BL.QC.Commands
+{
+    public class SecuredInfo : Resource, ISecuredInfo
+    {
+        /// <summary>
+        /// The "info" value is held encrypted; each get decrypts and each set encrypts with a new
+        /// Cryptography instance.
+        /// </summary>
+        public string Data
+        {
+            get
+            {
+                string enc = System.Convert.ToString(this["info"]);
+                string dec = new Cryptography().Decrypt(enc);
+                return dec;
+            }
+            set
+            {
+                string encIfDef = new Cryptography().Encrypt(value);
+                this["info"] = encIfDef;
+            }
+        }
+    }
+}

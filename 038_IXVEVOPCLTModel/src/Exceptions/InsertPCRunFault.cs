@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.Serialization;
+using IXVEVO.PC.Common.Exceptions;
+
+namespace IXVEVO.PC.LT.Model.Exceptions
+{
+  /// <summary>
+  /// Represents an Load Test exceptions for load test service
+  /// </summary>
+  [DataContract]
+  public class InsertPCRunFault : PCServiceExceptionData
+  {
+    public InsertPCRunFault()
+    {
+
+    }
+
+    public InsertPCRunFault(Exception exception) : base(exception)
+    {
+
+    }
+  }
+}

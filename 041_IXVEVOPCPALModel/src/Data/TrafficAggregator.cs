@@ -1,0 +1,207 @@
+namespace IXVEVO.PC.PAL.Model.Data
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// Aggregates lists of Measurement Data.
+    /// </summary>
+    internal class TrafficAggregator
+    {
+        private static string SelectFrameworkMeasurementId<T>(T measurement) where T : BaseMeasurement, new()
+        {
+            return measurement.stringId;
+        }
+        private static string SelectFrameworkMeasurementName<T>(T measurement) where T : BaseMeasurement, new()
+        {
+            return measurement.Name;
+        }
+        private static DateTime SelectTimeBasedDataStart<T>(TimeBasedData timeBasedData) where T : BaseMeasurement, new()
+        {
+            return timeBasedData.Start;
+        }
+
+        /// <summary>
+        /// Aggregates Traffic data (takes mean and variance -> produces RMS (std dev) value).
+        /// </summary>
+        /// <remarks>
+        /// This method simply performs "inner" aggregation and calculates overall Mean and STD DEV values for each unique Measurement ID in the form of:
+        ///   Mean value is the mean of the set of all Means,
+        ///   STD DEV is the mean of the set of all VARIANCEs for a given measurement (weighed mean for different frameworks).
+        /// </remarks>
+        /// <typeparam name="T">Type of the measurement.</typeparam>
+        /// <param name="measurements">List of measurements to aggregate.</param>
+        /// <returns>Aggregated collection of measurements.</returns>
+        internal static IEnumerable<T> AggregateForGrouping<T>(IEnumerable<T> measurements) where T : BaseMeasurement, new()
+        {
+            #region for each Measurement group
+            // Measurements sharing a stringId form one group; a null id still forms a group, which
+            // is walked in full and then dropped without output.
+            foreach (var group in measurements.GroupBy(SelectFrameworkMeasurementId<T>))
+            {
+                // The first measurement of the group supplies name, type, id and the period for
+                // the anchor record.
+                T @base = group.First();
+
+                // ensure to use mostly the formula: x = (Sum:(xn_i * N_i)) / (Sum:(N_i)) 
+                Double MeanTPS = 0d;
+                Double SumOfDeviations = 0d;
+                Double SampleSize = 0d;
+                Int32 RunsProcessed = 0;
+                Int32 MinimumUsers = 0;
+                Int32 MaximumUsers = 0;
+                // The group count is used as the weight divisor in the running mean and in the
+                // variance correction terms.
+                Int32 MeasurementCount = group.Count();
+
+                // Capacity is the total bucket count across the group, the most distinct start
+                // times possible.
+                Dictionary<DateTime, TimeBasedData> AggregatedBuckets = new Dictionary<DateTime, TimeBasedData>(group.Sum(item => item.DataBuckets.Count));
+
+                // for each Measurement in the group
+                foreach (T measurement in group)
+                {
+                    // Each measurement's run count is its weight in the pooled statistics.
+                    Double W_i = measurement.Runs;
+
+
+                    Double MeasurementMeanTPS = measurement.AverageTPS;
+
+                    Double MeasurementVariance = measurement.VarianceTPS;
+
+                    Console.Out.WriteLine("Precomputed group stats: N: {3}, MeanTPS: {0}, MeasurementMeanTPS: {1}, MeasurementVariance: {2}", MeanTPS, MeasurementMeanTPS, MeasurementVariance, MeasurementCount);
+
+                    // Running mean over the group count: with two measurements of 3 runs each and
+                    // mean TPS 10, the first step gives (10*3 + 0*1)/2 = 15.
+                    MeanTPS = ((MeasurementMeanTPS * W_i) + (MeanTPS * (MeasurementCount - 1))) / MeasurementCount;
+
+                    // page 13 of 144
+                    SumOfDeviations += ((W_i - 1) * (MeasurementVariance)) + (W_i * measurement.Runs * (MeasurementMeanTPS - MeanTPS) * (MeasurementMeanTPS - MeanTPS));
+
+                    // sum of denominator of (x / (Sum:W_i))
+                    SampleSize += measurement.Runs;
+
+                    #region iterate through each DataBucket
+                    // Buckets from all measurements in the group are merged by local start time.
+                    foreach (TimeBasedData currentBucket in measurement.DataBuckets)
+                    {
+                        // The key is converted to local time while the stored bucket keeps the
+                        // original Start, so keys and bucket starts can differ by the UTC offset.
+                        DateTime bucketStartTime = currentBucket.Start.ToLocalTime();
+                        TimeBasedData newBucket;
+
+                        // The first bucket for a start time is built from the current measurement;
+                        // a zero-duration bucket is not stored.
+                        if (!AggregatedBuckets.TryGetValue(bucketStartTime, out newBucket))
+                        {
+                            // pre-allocate the bucket with the DateTime timestamp of the Start time of the new bucket and the derived values from meeasurement
+                            newBucket = new TimeBasedData(currentBucket.Start, currentBucket.Duration, currentBucket.TransactionPassCount, currentBucket.TransactionFailCount, measurement);
+
+                            // need to verify that the bucket wasn't already set as this entries MinimumUserLoad (we don't want duplicate entries to be added)
+                            if (newBucket.Duration != 0 && !AggregatedBuckets.Values.Any(item => ReferenceEquals(item, newBucket)))
+                            {
+                                AggregatedBuckets.Add(bucketStartTime, newBucket);
+                            }
+                        }
+                        else
+                        {
+                            // A repeated start time replaces the stored bucket with one built from
+                            // the group's first measurement.
+                            Console.Error.WriteLine("Detected Duplicate bucket item (misconfiguration). Updating existing entry.");
+
+                            #region Added `NULL` check due to the fact that it was encountered in a scenario where a @base was NULL
+                            // need to update existing bucket
+                            if (@base != null)
+                                newBucket = new TimeBasedData(currentBucket.Start, currentBucket.Duration, currentBucket.TransactionPassCount, currentBucket.TransactionFailCount, @base);
+                            else
+                                newBucket = new TimeBasedData(currentBucket.Start, currentBucket.Duration, currentBucket.TransactionPassCount, currentBucket.TransactionFailCount, group.First());
+                            #endregion  // Added `NULL` check due to the fact that it was encountered in a scenario where a @base was NULL
+
+                            AggregatedBuckets[bucketStartTime] = newBucket;
+                        }
+
+                        // Both user counts track the largest MinimumUserLoad seen, starting from
+                        // zero.
+                        MinimumUsers = Math.Max(MinimumUsers, currentBucket.MinimumUserLoad);
+                        MaximumUsers = Math.Max(MaximumUsers, currentBucket.MinimumUserLoad);
+
+                        // The bucket is merged with the measurement even when it was not stored
+                        // because its duration is zero.
+                        newBucket.MergeMeanWith(measurement);
+                    }
+                    #endregion  // iterate through each DataBucket
+
+                    // Integer total of runs, used as the N in the final N-1 divisor.
+                    RunsProcessed += measurement.Runs;
+                }
+
+                // The skip comes after the loop, so buckets for a null-id group are still built
+                // and discarded.
+                if (group.Key == null)
+                {
+                    // most likely a result of JoinData problem
+                    continue;
+                }
+
+                Console.WriteLine("Combined {0} runs for measurement {1}", group.Count(), group.Key);
+                Console.WriteLine("MeanTPS = {0}", MeanTPS);
+                Console.WriteLine("SampleSize = {0}", SampleSize);
+
+                Double anchorVariance = SumOfDeviations;
+
+                // Removes the squared-mean terms counted in the deviation sum, weighted by 2*runs
+                // minus the measurement count.
+                anchorVariance = (anchorVariance - (((2 * RunsProcessed) - MeasurementCount) * MeanTPS * MeanTPS));
+
+                // page 115 of 144
+                Double DL = ((MeasurementCount * (MeasurementCount - 1)) * (MeanTPS * MeanTPS));
+                // Sum of squared run-weighted means, subtracted as a cross-term correction.
+                Double DM = (group.Sum(m => (m.Runs * m.Runs * m.AverageTPS * m.AverageTPS)));
+                anchorVariance = (anchorVariance + DL - DM);
+
+                // x = ((Sum:(xn_i-x^_)^2) / (N-1))
+                anchorVariance = (anchorVariance / (RunsProcessed - 1));
+
+                // With a single total run the divisor is zero, giving infinity or NaN in double
+                // arithmetic.
+                Console.WriteLine("Variance = {0}", anchorVariance);
+
+
+                #region anchor measurement
+                // finally, use the data gathered to determine the period values before creating a "bookmark" measurement entry based off of the earliest measurement
+                T anchorMeasurement = new T
+                {
+                    Runs = RunsProcessed,
+
+                    DataBuckets = AggregatedBuckets.Values.OrderBy(SelectTimeBasedDataStart<T>).ToList(),
+
+                    // user load information
+                    MinimumUsers = MinimumUsers,
+                    MaximumUsers = MaximumUsers,
+
+                    // TPS, Variance and RMS info
+                    AverageTPS = MeanTPS,
+                    VarianceTPS = anchorVariance,
+
+                    // period information (grab the overall minimum and maximum from the list of buckets relative to this entry)
+                    Start = @base.DataBuckets.Min(bucket => bucket.Start),
+                    End = @base.DataBuckets.Max(bucket => bucket.End),
+
+                    // Measurement info
+                    TransactionName = @base.TransactionName,
+                    stringId = @base.stringId,
+                    Name = @base.Name,
+                    Type = @base.Type,
+                };
+                #endregion  // anchor measurement
+
+                // return single aggregated measurement
+                yield return anchorMeasurement;
+            }
+            #endregion  // for each Measurement group
+            // Stops the iterator after all groups are yielded.
+            yield break;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace IXVEVO.PC.PAL.Model.FileStorageManagement
+{
+    /// <summary>
+    /// Supplies the domain and project names used to build temporary folder paths, and the Id used
+    /// for the package folder.
+    /// </summary>
+    public class PalFileStorageInfo : IPalFileStorageInfo
+    {
+        #region IFileStorageInfo Members
+        public int Id { get; set; }
+
+        public string QCDomain { get; set; }
+
+        public string QCProjectName { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+namespace Dorvevia.VersionInfo
+{
+	internal class BuildInfo
+	{
+		/// <summary>
+		/// Build number string kept as a constant.
+		/// </summary>
+		public const string Number = "500" ;
+		private BuildInfo()
+		{
+		}
+	}
+}
