@@ -106,7 +106,7 @@ namespace IXVEVO.ALM.Lab.Agent.DesktopChecker
             }
             catch (Exception ex)
             {
-                Trace.TraceError("Failed to get the input desktop name:", ex);
+                Trace.TraceError("Failed to get the input desktop name: {0}", ex);
                 // Error is set only when an exception is thrown; a failed name lookup is reported
                 // as Other.
                 SetEvent(Constants.EventNameDesktopError);

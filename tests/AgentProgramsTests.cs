@@ -1,0 +1,78 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using IXVEVO.ALM.Agent.WCF.Installer;
+using Constants = IXVEVO.ALM.Lab.Agent.DesktopChecker.Constants;
+using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
+using IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace IXVEVO.Tests
+{
+    public class AgentProgramsTests
+    {
+        private static readonly string OutputFolder = AppDomain.CurrentDomain.BaseDirectory;
+
+        private static int RunInstaller(string dataHome, params string[] args)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(OutputFolder, "IXVEVO.ALM.Agent.WCF.Installer.exe") + "\" " +
+                string.Join(" ", args.Select(a => "\"" + a + "\"")))
+            { UseShellExecute = false };
+            start.EnvironmentVariables["XDG_DATA_HOME"] = dataHome;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process installer = Process.Start(start))
+            {
+                installer.WaitForExit();
+                return installer.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void InstallerRegistersAndRemovesATestingTool()
+        {
+            string dataHome = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            string tool = Path.GetTempFileName();
+            string workingDirectory = "WorkingDirectory=" + OutputFolder;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+
+            Assert.Equal(0, RunInstaller(dataHome, "U", "tool-1", Uri.EscapeDataString(tool), "UserOnly", "-ALMServer:HTTP://Alm", workingDirectory));
+            var installed = InstalledTestingToolFileManager.Instance.FetchDataFromFile(true, OutputFolder);
+            Assert.Equal(tool, InstalledTestingToolManager.GetInstallationPath("TOOL-1", "http://alm", installed));
+
+            Assert.Equal(0, RunInstaller(dataHome, workingDirectory, "-U", "tool-1", tool, "UserOnly", "-ALMServer:http://alm"));
+            Assert.Empty(InstalledTestingToolFileManager.Instance.FetchDataFromFile(true, OutputFolder).TestingTool ?? new IXVEVO.ALM.Agent.WCF.TestingToolInstallationManager.TestingTool[0]);
+
+            Assert.Equal(-1, (sbyte)RunInstaller(dataHome, "U", "tool-1"));
+            Assert.Equal(-1, (sbyte)RunInstaller(dataHome, "U", "tool-1", dataHome, "UserOnly"));
+        }
+
+        [Fact]
+        public void DesktopCheckerSetsOnlyTheErrorEventWithoutUser32()
+        {
+            var events = new[] { Constants.EventNameDesktopDefault, Constants.EventNameDesktopOther, Constants.EventNameDesktopError }
+                .Select(name => new EventWaitHandle(false, EventResetMode.AutoReset, name)).ToArray();
+
+            AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(OutputFolder, "IXVEVO.ALM.Lab.Agent.DesktopChecker.exe"));
+
+            Assert.Equal(new[] { false, false, true }, events.Select(e => e.WaitOne(0)));
+        }
+
+        [Fact]
+        public void LoggerWritesTracesIntoTheHtmlLog()
+        {
+            LoggerProvider.StartListener();
+            string marker = "marker <" + Guid.NewGuid() + ">";
+            Trace.TraceError(marker);
+
+            string folder = Path.Combine(LoggerConfiguration.DefaultLogFilesLocation.Replace('\\', '/'), Process.GetCurrentProcess().ProcessName);
+            string log = new DirectoryInfo(folder).GetFiles("*.html").OrderByDescending(f => f.LastWriteTime).First().FullName;
+            string html = File.ReadAllText(log);
+            Assert.StartsWith("<html>", html.TrimStart());
+            Assert.Contains("class=\"errorLog\">" + marker.Replace("<", "&lt;").Replace(">", "&gt;") + "</td>", html);
+        }
+    }
+}
