@@ -472,11 +472,10 @@ namespace IXVEVO.PC.Globalization {
         PC_API_FAILED_TO_UPDATE_PROJECT = 2702,
         PC_API_FAILED_TO_UPDATE_PROJECT_GENERAL_ERROR = 2703,
         /// <summary>
-        /// Only the first licence key is numbered in the 2800s. Its neighbour below sits in the
-        /// project range.
+        /// Licence keys take 2800–2801.
         /// </summary>
         PC_API_GET_LICENSE_GENERAL_FAILURE = 2800,
-        PC_API_GET_LICENSE_INFO_FAILURE = 2701,
+        PC_API_GET_LICENSE_INFO_FAILURE = 2801,
         /// <summary>
         /// This block holds a single key.
         /// </summary>

@@ -909,6 +909,126 @@ namespace IXVEVO.PC.Globalization
         /// <summary>
         /// Failed to retrieve connected LGs from all MIListeners
         /// </summary>
-        FAILED_TO_RETRIEVE_LIST_OF_CONNECTED_LGS_FROM_MILISTENERS
+        FAILED_TO_RETRIEVE_LIST_OF_CONNECTED_LGS_FROM_MILISTENERS,
+        /// <summary>
+        /// Failed to begin the database transaction: {0}
+        /// </summary>
+        CID_DAL_BEGINTRANS_FAILED,
+        /// <summary>
+        /// Failed to commit the database transaction: {0}
+        /// </summary>
+        CID_DAL_COMMITTRANS_FAILED,
+        /// <summary>
+        /// Failed to get the data table for the SQL statement {0}: {1}
+        /// </summary>
+        CID_DAL_GETDATATABLE_FAILED,
+        /// <summary>
+        /// The database connection is not defined.
+        /// </summary>
+        CID_DAL_INSERT_CONN_NOT_DEF,
+        /// <summary>
+        /// Failed to execute the SQL statement {0}: {1}
+        /// </summary>
+        CID_DAL_INSERT_FAILED,
+        /// <summary>
+        /// Failed to open the database connection: {0}
+        /// </summary>
+        CID_DAL_OPEN_CONN_FAILED,
+        /// <summary>
+        /// Failed to roll back the database transaction: {0}
+        /// </summary>
+        CID_DAL_ROLLBACKTRANS_FAILED,
+        /// <summary>
+        /// Failed to create the database connection.
+        /// </summary>
+        CID_DAL_UTIL_CREATECONNECTION_FAIL,
+        /// <summary>
+        /// Activity {0} cannot run because activity {1} it depends on stopped with state {2}.
+        /// </summary>
+        CL_DependencyAborted,
+        /// <summary>
+        /// Activity {0} cannot run because activity {1} it depends on failed: {2}
+        /// </summary>
+        CL_DependencyFailed,
+        /// <summary>
+        /// The activity execution timeout expired.
+        /// </summary>
+        CL_ExecutionTimeoutExpired,
+        /// <summary>
+        /// Unknown dependency error.
+        /// </summary>
+        CL_UnknownDependencyError,
+        /// <summary>
+        /// The event cannot be merged with event {0}.
+        /// </summary>
+        ExMsgEventCannotBeMerged,
+        /// <summary>
+        /// Invalid run state: expected {0}, but the run is {1}.
+        /// </summary>
+        ExceptionInvalidRunState,
+        /// <summary>
+        /// An online reporting error occurred.
+        /// </summary>
+        LTERR112,
+        /// <summary>
+        /// Activities in a race cannot depend on each other.
+        /// </summary>
+        LogActivitiesInRaceCantDependOnEachOther,
+        /// <summary>
+        /// An activity cannot retire from the race while activity {0} is the leader.
+        /// </summary>
+        LogActivityCanntRetireWhenOtherIsLeader,
+        /// <summary>
+        /// HighLevelReport
+        /// </summary>
+        MSG_HIGH_LEVEL_REPORT_FILE_NAME,
+        /// <summary>
+        /// Timed out waiting for the trapped activity {0}.
+        /// </summary>
+        MsgID1045,
+        /// <summary>
+        /// Once an activity has a progress weight, every activity in the chain must have one.
+        /// </summary>
+        MsgID1047,
+        /// <summary>
+        /// The activity progress weights must add up to 100.
+        /// </summary>
+        MsgID1048,
+        /// <summary>
+        /// Not implemented.
+        /// </summary>
+        NotEmplemented,
+        /// <summary>
+        /// The recorded status map is not implemented.
+        /// </summary>
+        RecordedStatusMapNotEmplemented,
+        /// <summary>
+        /// Timed out waiting for the root activity {0} to finish after {1}.
+        /// </summary>
+        TimeoutingForTheRootActivityExecutionToFinish,
+        /// <summary>
+        /// The configuration of run {0} is missing.
+        /// </summary>
+        strMissingRunConfigurationOEx,
+        /// <summary>
+        /// Run {0} does not exist.
+        /// </summary>
+        strRunDoesNotExistOEx,
+        /// <summary>
+        /// Run {0} is not active.
+        /// </summary>
+        strRunIsNotActiveOEx,
+        /// <summary>
+        /// Run {0} is not running (controller down: {1}).
+        /// </summary>
+        strRunIsNotRunningAndControllerDown,
+        /// <summary>
+        /// Run {0} does not exist in domain {1}, project {2}.
+        /// </summary>
+        strSpecifiedRunDoesNotExist,
+        /// <summary>
+        /// No run with {0} {1} exists in domain {2}, project {3}.
+        /// </summary>
+        strSpecifiedRunDoesNotExist_Alt
     }
 }

@@ -12,6 +12,7 @@ using Castle.Core;
 using Castle.MicroKernel.Releasers;
 using IXVEVO.LT.Logger;
 using Component = Castle.MicroKernel.Registration.Component;
+using ComponentActivator = Castle.MicroKernel.ComponentActivator;
 
 namespace IXVEVO.PC.Registry
 {
@@ -116,7 +117,7 @@ namespace IXVEVO.PC.Registry
         {
             try
             {
-                return _container.Resolve<T>(arguments);
+                return _container.Resolve<T>(ToArguments(arguments));
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
@@ -129,7 +130,7 @@ namespace IXVEVO.PC.Registry
         {
             try
             {
-                return _container.Resolve<T>(argumentsAsAnonymousType);
+                return _container.Resolve<T>(Arguments.FromProperties(argumentsAsAnonymousType));
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
@@ -142,7 +143,7 @@ namespace IXVEVO.PC.Registry
         {
             try
             {
-                return _container.Resolve<T>(key, argumentsAsAnonymousType);
+                return _container.Resolve<T>(key, Arguments.FromProperties(argumentsAsAnonymousType));
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
@@ -156,7 +157,7 @@ namespace IXVEVO.PC.Registry
             try
             {
                 Type type = Type.GetType(serviceType);
-                return _container.Resolve(type, arguments);
+                return _container.Resolve(type, ToArguments(arguments));
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
@@ -170,7 +171,7 @@ namespace IXVEVO.PC.Registry
             try
             {
                 Type type = Type.GetType(serviceType);
-                return _container.Resolve(type, argumentsAsAnonymousType);
+                return _container.Resolve(type, Arguments.FromProperties(argumentsAsAnonymousType));
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
@@ -197,7 +198,7 @@ namespace IXVEVO.PC.Registry
         public void RegisterInstance<TInterface>(string name, TInterface instance)
         {
             // Windsor rejects a second component with the same name.
-            _container.Register(Component.For<TInterface>().Named(name).Instance(instance));
+            _container.Register(Component.For(typeof(TInterface)).Named(name).Instance(instance));
         }
 
         public void RegisterType<TFrom, TTo>(LifeTimeBehavior lifeTimeBehavior) where TTo : class, TFrom
@@ -209,8 +210,8 @@ namespace IXVEVO.PC.Registry
                     lifestyle = LifestyleType.Singleton;
                     break;
                 case LifeTimeBehavior.External:
-                    // External maps to a per-web-request lifestyle.
-                    lifestyle = LifestyleType.PerWebRequest;
+                    // External maps to a scoped (per-web-request) lifestyle.
+                    lifestyle = LifestyleType.Scoped;
                     break;
                 case LifeTimeBehavior.Transient:
                     lifestyle = LifestyleType.Transient;
@@ -219,7 +220,7 @@ namespace IXVEVO.PC.Registry
                     lifestyle = LifestyleType.Undefined;
                     break;
             }
-            _container.Register((Component.For<TFrom>().ImplementedBy<TTo>()).LifeStyle.Is(lifestyle));
+            _container.Register((Component.For(typeof(TFrom)).ImplementedBy<TTo>()).LifeStyle.Is(lifestyle));
         }
 
         public bool IsRegistered<T>()
@@ -260,6 +261,16 @@ namespace IXVEVO.PC.Registry
                 _isConfigured = true;
             }
             _logger.Exit("Configure");
+        }
+
+        private static Arguments ToArguments(IDictionary arguments)
+        {
+            var result = new Arguments();
+            foreach (DictionaryEntry entry in arguments)
+            {
+                result.Add(entry.Key, entry.Value);
+            }
+            return result;
         }
 
         private static void InvokeInitMethod<T>(T resolvedInstance, string initMethodName, object[] parameters)

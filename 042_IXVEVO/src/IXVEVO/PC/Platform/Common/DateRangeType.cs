@@ -1,0 +1,14 @@
+namespace IXVEVO.PC.Platform.Common
+{
+  public enum DateRangeType
+  {
+    LastDay,
+    LastWeek,
+    LastMonth,
+    LastTwoMonths,
+    Today,
+    Tomorrow,
+    NextWeek,
+    NextMonth
+  }
+}

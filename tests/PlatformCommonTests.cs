@@ -1,0 +1,36 @@
+using System;
+using IXVEVO.PC.Platform.Common;
+using Xunit;
+using Assert = Xunit.Assert;
+
+namespace IXVEVO.Tests
+{
+    public class PlatformCommonTests
+    {
+        [Fact]
+        public void DateRangeTypeGivesItsRange()
+        {
+            DateRange range = DateRange.ToDateRange(DateRangeType.LastWeek, new DateTime(2020, 3, 10, 15, 30, 0));
+            Assert.Equal(new DateRange(new DateTime(2020, 3, 4), new DateTime(2020, 3, 11)), range);
+            Assert.Equal("LastMonth", DateRange.GetKnownDateRangeFilterValue(DateRange.GetDateRangeTypeTextFromResource(DateRangeType.LastMonth)));
+        }
+
+        [Fact]
+        public void FilterExpressionRoundTrips()
+        {
+            DateRange after = new DateRange(new DateTime(2020, 3, 10), DateUtils.MaxValue);
+            Assert.Equal(after, DateRange.ToDateRange(after.ToFilterExpression()));
+            Assert.Equal(new DateRange(new DateTime(2020, 3, 10), new DateTime(2020, 3, 11).AddMilliseconds(-1)),
+                DateRange.ToDateRange("2020-03-10", FilterOperator.EqualTo));
+        }
+
+        [Fact]
+        public void JavaDateRoundTrips()
+        {
+            DateTime time = new DateTime(2020, 3, 10, 15, 30, 5);
+            Assert.Equal("2020-03-10 15:30:05", time.ToJavaDate());
+            Assert.Equal(time, DateUtils.FromJavaDate(time.ToJavaDate()));
+            Assert.Equal("2020-03-10 15:30:05", DateUtils.FormatDateTime("2020-03-10 15:30:05"));
+        }
+    }
+}
