@@ -346,7 +346,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                     // A canceled chain whose run activity never reached StopExecution returns no
                     // release here, even though the chain is canceled.
                     if (_executionChain.Canceled && runActivty != null &&
-                        !runActivty.State.Equals(ActivityState.StopExecution))
+                        !runActivty.State.Equals(ActivityState.Canceled))
                     {
                         return false;
                     }
@@ -474,7 +474,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                     // If the run activity did not reach StopExecution, the testing tool will not
                     // send its own run ended. A Stopped result is raised here so the manager still
                     // gets an end.
-                    if (runActivty != null && !runActivty.State.Equals(ActivityState.StopExecution))
+                    if (runActivty != null && !runActivty.State.Equals(ActivityState.Canceled))
                     {
                         Trace.WriteLine("Run ended will not be sent from the testing tool - calling run ended");
                         this.OnRunEnded(this, new RunResultEventArgs(new RunResult(AgentMessages.TestRunStopped, this.RunId, AlmEvents.Results.Stopped)));
@@ -642,7 +642,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                 // failed. This avoids releasing a tool that was never reserved, or releasing it a
                 // second time.
                 if (releaseActivity != null && reserveActivity != null && 
-                    !releaseActivity.State.Equals(ActivityState.Completed) &&
+                    !releaseActivity.State.Equals(ActivityState.Finished) &&
                     !releaseActivity.State.Equals(ActivityState.Canceled) &&
                     !releaseActivity.State.Equals(ActivityState.Error) &&
                     !reserveActivity.State.Equals(ActivityState.Error))
@@ -662,7 +662,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                 if (runActivty != null)
                 {
                     if (runActivty.State.Equals(ActivityState.Canceled) ||
-                        runActivty.State.Equals(ActivityState.StopExecution))
+                        runActivty.State.Equals(ActivityState.Canceled))
                     {
 
                         // A run that is stopping or canceled may still be blocked waiting on this

@@ -278,7 +278,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.ExecutionManager
 
             // A getter whose state is still Started must not be replaced. The exception goes to
             // StartPoll's caller, which is Start or the restart timer's callback.
-            if (_taskGetter != null && _taskGetter.State == ActivityState.Started)
+            if (_taskGetter != null && _taskGetter.State == ActivityState.Executing)
             {
                fatalErrorDescription = "Cannot create a new AsyncGetTaskActivity, current activitiy is still running.";
                Trace.TraceError(fatalErrorDescription);

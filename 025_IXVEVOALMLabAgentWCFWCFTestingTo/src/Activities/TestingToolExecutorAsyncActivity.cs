@@ -93,7 +93,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
         protected override void DoShutdown()
         {
             _logger.EnterFunction(_ownerName);
-            if (State != ActivityState.Canceling)
+            if (State != ActivityState.Canceled)
             {
                 if (Canceled.Equals(false))
                 {
@@ -193,7 +193,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             // Skips the release if the chain's own release step already reached Completed,
             // Canceled or Error, so the tool is not released twice.
             if (releaseActivity != null &&
-                    !releaseActivity.State.Equals(ActivityState.Completed) &&
+                    !releaseActivity.State.Equals(ActivityState.Finished) &&
                         !releaseActivity.State.Equals(ActivityState.Canceled) &&
                             !releaseActivity.State.Equals(ActivityState.Error))
             {            

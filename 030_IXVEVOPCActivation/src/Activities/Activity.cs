@@ -513,7 +513,9 @@ namespace IXVEVO.PC.Activation.Activities
 
             // A dependency counts as met when it succeeded, or when it failed or aborted and that
             // outcome was allowed. Allowances are one-shot: the name leaves the allowed lists once
-            // it is used.
+            // it is used. The lists are changed under the lock CheckDependencies reads them in, as
+            // this runs on the ending activity's thread.
+            lock (_precondtionActivities)
             if (e.EndState == ActivityEndState.Succedded ||
                 (e.EndState == ActivityEndState.Failed && _allowedFailedActivities.Contains(e.ActivityName)) ||
                 (e.EndState == ActivityEndState.Aborted && _allowedAbortedActivities.Contains(e.ActivityName)))
@@ -993,16 +995,18 @@ namespace IXVEVO.PC.Activation.Activities
                 return retValue;
             }
 
+            lock (_precondtionActivities)
             foreach (var ac in _precondtionActivities)
             {
                 var s = _context.GetActivityState(ac);
 
                 switch (s)
                 {
-                    // Reached only when the failure was not allowed, since allowed failures were
-                    // removed in OnDependencyChanged.
+                    // Allowed failures are removed in OnDependencyChanged; one whose event has not
+                    // arrived yet (the state is published first) is waited for, not failed.
                     case ActivityState.Error:
                         {
+                            if (_allowedFailedActivities.Contains(ac)) break;
                             throw new DependencyActivityFailedException(
                                 string.Format(ResourceManager.ExceptionMessages[StringKey.CL_DependencyFailed],
                                                 _name, ac,_lastError.Message), 
@@ -1011,6 +1015,7 @@ namespace IXVEVO.PC.Activation.Activities
                     case ActivityState.Skipped:
                     case ActivityState.Canceled:
                         {
+                            if (_allowedAbortedActivities.Contains(ac)) break;
                             throw new DependencyActivityFailedException(
                                 string.Format(ResourceManager.ExceptionMessages[StringKey.CL_DependencyAborted],
                                       _name, ac, s),
@@ -1309,8 +1314,8 @@ namespace IXVEVO.PC.Activation.Activities
             // nothing.
             if (!IsExecuting && !Canceled)
             {
-                // Base IsExecuting sees Initializing at once, but the override also needs
-                // _execResult, which exists only after BeginInvoke returns.
+                // IsExecuting is true from Initializing on, also before BeginInvoke has returned
+                // _execResult, so a Cancel from another thread in between is not denied.
                 State = ActivityState.Initializing;
 
                 _logger.Info(string.Format("Start async Execution of activity: {0}", Name));
@@ -1404,12 +1409,14 @@ namespace IXVEVO.PC.Activation.Activities
         {
             get
             {
-                bool _res = false;
+                bool _res = true;
                 if (_execResult != null)
                 {
                     // This is true only while the asynchronous call is pending and the base state
-                    // is Initializing or Executing. Before Execute it is false.
-                    _res = !_execResult.IsCompleted;
+                    // is Initializing or Executing (a call BeginInvoke has not returned yet, or one
+                    // whose completion callback has not yet ended it, counts as pending). Before
+                    // Execute it is false.
+                    _res = !_execResult.IsCompleted || !Ended;
                 }
                 return (_res && base.IsExecuting);
             }

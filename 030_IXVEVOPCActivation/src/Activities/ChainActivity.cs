@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXVEVO.PC.Activation.Exceptions;
 using IXVEVO.PC.Globalization;
-using IXVEVO.PC.Activation.Logging;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.Activation.Utils;
 using IXVEVO.PC.Activation.Runtime;
@@ -434,6 +433,8 @@ namespace IXVEVO.PC.Activation.Activities
             {
                 _notReadyActivityName = activity.Name;
                 activity.DependencyUpdate += ActivityDependencyChanged;
+                // A change raised before this subscription was lost: check readiness once more.
+                _waiter.Set();
             }
 
             // AutoResetEvent: each dependency change releases one wait, and the loop then checks

@@ -1,5 +1,4 @@
 using System;
-using IXVEVO.PC.Common.WeakEventHandler;
 using IXVEVO.PC.Activation.Exceptions;
 using IXVEVO.PC.Activation.Runtime;
 using IXVEVO.LT.Logger;

@@ -34,7 +34,7 @@ namespace IXVEVO.PC.Activation.Extentions
                 // cannot be changed while it is enumerated.
                 foreach (var pair in _activityCache)
                 {
-                    if (pair.Key.StartsWith(flowID))
+                    if (pair.Key.StartsWith(string.Format("FlowID={0}|", flowID)))
                     {
                         keysToRemove.Add(pair.Key);
                     }

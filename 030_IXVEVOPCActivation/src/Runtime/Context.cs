@@ -60,6 +60,13 @@ namespace IXVEVO.PC.Activation.Runtime
             _listenersCollection = ListenersCollection.GetListenersCollection();
         }
 
+        /// <summary>
+        /// internal ctor, a context of its own under a new GUID (as a scope without an id)
+        /// </summary>
+        internal Context() : this(Guid.NewGuid().ToString())
+        {
+        }
+
         #endregion
 
         #region Interface implementation

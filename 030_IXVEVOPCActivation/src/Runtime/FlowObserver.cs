@@ -138,15 +138,19 @@ namespace IXVEVO.PC.Activation.Runtime
         private void OnFlowEnded()
         {
             _logger.Entry("OnFlowEnded");
+            // Unregistered before _ended is set, so a waiter that returns on _ended finds the
+            // flow id free for a new run.
+            ActivationEnvironment.UnRegisterFlow(this._flowId);
             this._ended = true;
             _logger.Info(string.Format("{0} ended",_name));
-            ActivationEnvironment.UnRegisterFlow(this._flowId);
             if(this.FlowEnded != null)
             {
                 Helper.SafeRaiseEvent(() => 
                     this.FlowEnded.Invoke(this , new FlowEndEventArgs(!this._failed)));
             }
-            // FlowEnded is raised before the waiter is released.
+            // FlowEnded is raised before the waiter is released. The fence pairs with the one in
+            // WaitUntilFlowEnd: either this sees the waiter or the waiter sees _ended.
+            Thread.MemoryBarrier();
             if(this._waiter != null)
             {
                 this._waiter.Set();
@@ -229,22 +233,25 @@ namespace IXVEVO.PC.Activation.Runtime
             if(!this._ended)
             {
                 this._waiter = new AutoResetEvent(false);
-                bool success = false;
+                // A flow that ended before the waiter existed could not signal it, so _ended is
+                // read again once the waiter is visible.
+                Thread.MemoryBarrier();
+                bool success = this._ended;
                 TimeSpan tillNow = DateTime.Now - this._startTime;
                 if(maxFlowDuration != -1)
                 {
                     // Example: a 10000 ms limit with 4000 ms already elapsed leaves a 6000 ms
-                    // wait. If no time remains, success stays false and the timeout is thrown
-                    // without waiting.
+                    // wait. If no time remains, the timeout is thrown without waiting unless the
+                    // flow has already ended.
                     maxFlowDuration = (maxFlowDuration - (int)Math.Round(tillNow.TotalMilliseconds));
                     if(maxFlowDuration > 0)
                     {
-                        success = this._waiter.WaitOne(maxFlowDuration);
+                        success = success || this._waiter.WaitOne(maxFlowDuration);
                     }
                 }
                 else
                 {
-                    success = this._waiter.WaitOne();
+                    success = success || this._waiter.WaitOne();
                 }
                 this._waiter.Close();
                 this._waiter = null;

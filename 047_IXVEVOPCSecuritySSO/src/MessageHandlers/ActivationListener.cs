@@ -17,11 +17,11 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers
         {
             switch (state)
             {
-                case ActivityState.Completed:
+                case ActivityState.Finished:
                     _logger.Debug(string.Format("Store context for activity {0}", activityName));
                     _initalContext = AppContext.Current;
                     break;
-                case ActivityState.Scheduled:
+                case ActivityState.Initializing:
                     if (_logger.IsDebugEnabled())
                     {
                         string id = _initalContext == null? "null" : _initalContext.ContextId.ToString();
