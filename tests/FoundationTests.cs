@@ -90,7 +90,7 @@ namespace IXVEVO.Tests
         {
             var thrown = new PCServiceAuthorizationException("Access denied") { HelpLink = "help" };
             MessageFault fault = MessageFault.CreateFault(new FaultCode("Sender"), new FaultReason(thrown.Message),
-                thrown.GetDataContract(), new DataContractSerializer(thrown.DataContractType));
+                Activator.CreateInstance(thrown.DataContractType, thrown), new DataContractSerializer(thrown.DataContractType));
             Message reply = Message.CreateMessage(MessageVersion.Soap11, fault, null);
 
             MessageFault received = MessageFault.CreateFault(reply, int.MaxValue);

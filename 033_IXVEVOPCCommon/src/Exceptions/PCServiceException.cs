@@ -46,14 +46,6 @@ namespace IXVEVO.PC.Common.Exceptions
         }
 
         /// <summary>
-        /// The fault data that carries this exception across a service boundary.
-        /// </summary>
-        public PCServiceExceptionData GetDataContract()
-        {
-            return (PCServiceExceptionData)Activator.CreateInstance(DataContractType, this);
-        }
-
-        /// <summary>
         /// Restores the data that came with a fault.
         /// </summary>
         public void SetBasicData(string message, string stackTrace, string helpLink)
