@@ -52,6 +52,20 @@ namespace IXVEVO.Tests
                 file => ReadShared(file).Contains("ERROR IXVEVO.Tests.FoundationTests") && ReadShared(file).Contains(marker));
         }
 
+        [Fact]
+        public void LTLoggerShowsTheUseCaseInTheLine()
+        {
+            string marker = Guid.NewGuid().ToString();
+            ILTLogger logger = LTLogger.GetLogger(typeof(FoundationTests));
+            logger.SetUseCase("use-case-" + marker);
+            try { logger.Error(marker); }
+            finally { logger.ClearUseCase(); }
+
+            string logFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "orchidtmp");
+            Assert.Contains(Directory.GetFiles(logFolder, "*.log", SearchOption.AllDirectories),
+                file => ReadShared(file).Contains("[use-case-" + marker + "] - " + marker));
+        }
+
         private static string ReadShared(string file)
         {
             using (var reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))

@@ -135,10 +135,13 @@ namespace IXVEVO.LT.Logger
             /// </summary>
             private void AddContextInformation()
             {
-                // remove all the old Logger Information
+                // remove all the old Logger Information; log4net keeps the NDC (the use case) among the
+                // same thread properties, so it is put back after the clear.
                 if (_contextProvider == null)
                 {
+                    object useCase = ThreadContext.Properties["NDC"];
                     MDC.Clear();
+                    ThreadContext.Properties["NDC"] = useCase;
                     return;
                 }
 
