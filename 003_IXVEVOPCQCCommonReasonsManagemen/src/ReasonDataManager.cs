@@ -342,7 +342,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
                     var reason = CreateReasonFromNode(node, T, rangeStartTime, rangeEndTime, forceIgnoreTimeFromXML, out startTime, out endTime, out demandID);
 
                     var demandKey = GetDemandKeyForReason(demandIDtoDemandKey, reason, demandID);
-                    // Slots for this demand that hold only filler (Empty validity) are reset to
+                    // Slots for this demand that hold only filler (only EmptyReason: Valid) are reset to
                     // NullReason first, so the new reason replaces filler instead of being
                     // appended to it.
                     DeleteReason(startTime, endTime, demandKey, true);
@@ -463,7 +463,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             // slot that holds endTime.
             for (var time = RoundDownToQuarterHour(startTime); time < endTime; time += TimeSpan.FromMinutes( TS_MINS))
             {
-                if (onlyIfEmpty && GetReasons(time, demandKey, false).Validity() == Validity.Empty)
+                if (onlyIfEmpty && GetReasons(time, demandKey, false).Validity() == Validity.Valid)
                 {
                     DeleteReason(time, demandKey);
                 }

@@ -34,6 +34,24 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
         public bool ReplaceColonWithDotIfValueIsZero { get; set; }
 
         /// <summary>
+        /// A template with no values, returned as it stands.
+        /// </summary>
+        public ReasonMessage(string text)
+            : this(text, null, null, false, false)
+        {
+        }
+
+        public ReasonMessage(string text, List<string> propertiesForBlanks)
+            : this(text, propertiesForBlanks, null, false, false)
+        {
+        }
+
+        public ReasonMessage(string text, List<string> propertiesForBlanks, Delegate translator, bool hideLinesIfValueIsNull)
+            : this(text, propertiesForBlanks, translator, hideLinesIfValueIsNull, false)
+        {
+        }
+
+        /// <summary>
         /// The fourth argument sets HideLinesIfValueIsZero.
         /// </summary>
         public ReasonMessage(string text, List<string> propertiesForBlanks, Delegate translator, bool hideLinesIfValueIsNull, bool replaceColonWithDotIfValueIsZero)

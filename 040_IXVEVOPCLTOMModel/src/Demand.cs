@@ -74,15 +74,23 @@ namespace IXVEVO.PC.LTOM.Model
         }
         /// <summary>
         /// The getter is built from HostProperties, so a value assigned here is stored in _filter
-        /// but never read back through this property.
+        /// and read back only where HostProperties is absent: HostProperties does not travel by
+        /// DataContract, so the filter goes in _filter and is read from there after loading.
         /// </summary>
         public string Filter
         {
             get
             {
-                return _properties.ToString();
+                return _properties != null ? _properties.ToString() : _filter;
             }
             set { _filter = value; }
+        }
+
+        [OnSerializing]
+        void OnSerializing(StreamingContext context)
+        {
+            if (_properties != null)
+                _filter = _properties.ToString();
         }
         public HostProperties HostProperties
         {

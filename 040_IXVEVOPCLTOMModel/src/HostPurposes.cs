@@ -18,8 +18,8 @@ namespace IXVEVO.PC.LTOM.Model
         string _purposes = string.Empty;
 
         /// <summary>
-        /// Not a DataMember and not a public settable property, so it is refilled only through the
-        /// Purposes setter or a constructor after loading.
+        /// Not a DataMember and not a public settable property: it is refilled through the
+        /// Purposes setter, a constructor, or after DataContract loading.
         /// </summary>
         List<string> purposesList = new List<string>();
 
@@ -57,6 +57,7 @@ namespace IXVEVO.PC.LTOM.Model
             }
         }
 
+        [XmlIgnore]
         public List<string> PurposesList
         {
             get {return purposesList;}
@@ -143,6 +144,13 @@ namespace IXVEVO.PC.LTOM.Model
                 PurposesList.Remove(purpose);
                 UpdatePurposesfromList();
             }
+        }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            purposesList = new List<string>();
+            LoadPurposesToList();
         }
 
         void LoadPurposesToList()

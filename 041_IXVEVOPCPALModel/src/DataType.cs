@@ -6,6 +6,7 @@ namespace IXVEVO.PC.PAL.Model
     public enum DataType
     {
         Production,
-        Testing
+        Testing,
+        FromTimeFirstToLatest
     }
 }

@@ -133,7 +133,7 @@ namespace IXVEVO.PC.PAL.Model.Data
                     // of them.
                     if (!string.IsNullOrEmpty(group.Regex) && Regex.IsMatch(action.Name, group.Regex, RegexOptions.IgnoreCase) || group.Measurments.Contains(action.Name))
                     {
-                        items.Add(new GroupedMesurement(action) { stringId = group.Name });
+                        items.Add(new GroupedMesurement(action) { stringId = group.Name, Name = group.Name });
                         action.PartOfGroup = true;
                     }
                 }
@@ -145,7 +145,7 @@ namespace IXVEVO.PC.PAL.Model.Data
                 {
                     if (!string.IsNullOrEmpty(group.Regex) && Regex.IsMatch(tran.Name, group.Regex, RegexOptions.IgnoreCase) || group.Measurments.Contains(tran.Name))
                     {
-                        items.Add(new GroupedMesurement(tran) { stringId = group.Name });
+                        items.Add(new GroupedMesurement(tran) { stringId = group.Name, Name = group.Name });
                         tran.PartOfGroup = true;
                     }
                 }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using IXVEVO.PC.Common;
 using IXVEVO.PC.Common.Attributes;
-using IXVEVO.PC.Common.Diagnostics;
 using IXVEVO.PC.LTOM.Model;
 
 namespace IXVEVO.PC.PAL.Model.Data

@@ -119,7 +119,7 @@ namespace IXVEVO.PC.PAL.Model.Data
     public class SuffixTree
     {
         readonly Suffix active;
-        readonly Dictionary<int, Edge> Edges = new Dictionary<int, Edge>();
+        readonly Dictionary<long, Edge> Edges = new Dictionary<long, Edge>();
         readonly Dictionary<int, Node> Nodes = new Dictionary<int, Node>();
         int level;
 
@@ -193,7 +193,7 @@ namespace IXVEVO.PC.PAL.Model.Data
             active.Canonize();
         }
 
-        public static Edge Find(Suffix active, Dictionary<int, Edge> edges, int firstChar)
+        public static Edge Find(Suffix active, Dictionary<long, Edge> edges, int firstChar)
         {
             var hash = Hash(active.originNode, firstChar);
 
@@ -203,7 +203,7 @@ namespace IXVEVO.PC.PAL.Model.Data
             return edges[hash];
         }
 
-        public static Edge Find(Suffix active, Dictionary<int, Edge> edges)
+        public static Edge Find(Suffix active, Dictionary<long, Edge> edges)
         {
             return Find(active, edges, active.FirstChar);
         }
@@ -237,10 +237,11 @@ namespace IXVEVO.PC.PAL.Model.Data
             return newedge.endNode;
         }
 
-        static int Hash(int node, int c)
+        static long Hash(int node, int c)
         {
-            // Node 3 with symbol 5 gives 3*256+5 = 773.
-            return (node << 8) + c;
+            // Node in the high half, the whole symbol in the low half: page ids and flow
+            // separators are full ints.
+            return ((long)node << 32) | (uint)c;
         }
 
         /// <summary>

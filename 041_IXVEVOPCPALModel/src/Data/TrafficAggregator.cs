@@ -7,7 +7,7 @@ namespace IXVEVO.PC.PAL.Model.Data
     /// <summary>
     /// Aggregates lists of Measurement Data.
     /// </summary>
-    internal class TrafficAggregator
+    internal partial class TrafficAggregator
     {
         private static string SelectFrameworkMeasurementId<T>(T measurement) where T : BaseMeasurement, new()
         {
@@ -57,7 +57,7 @@ namespace IXVEVO.PC.PAL.Model.Data
 
                 // Capacity is the total bucket count across the group, the most distinct start
                 // times possible.
-                Dictionary<DateTime, TimeBasedData> AggregatedBuckets = new Dictionary<DateTime, TimeBasedData>(group.Sum(item => item.DataBuckets.Count));
+                Dictionary<DateTime, TimeBasedData> AggregatedBuckets = new Dictionary<DateTime, TimeBasedData>(group.Sum(item => item.TimeBasedData.Length));
 
                 // for each Measurement in the group
                 foreach (T measurement in group)
@@ -68,7 +68,7 @@ namespace IXVEVO.PC.PAL.Model.Data
 
                     Double MeasurementMeanTPS = measurement.AverageTPS;
 
-                    Double MeasurementVariance = measurement.VarianceTPS;
+                    Double MeasurementVariance = measurement.StdTPS * measurement.StdTPS;
 
                     Console.Out.WriteLine("Precomputed group stats: N: {3}, MeanTPS: {0}, MeasurementMeanTPS: {1}, MeasurementVariance: {2}", MeanTPS, MeasurementMeanTPS, MeasurementVariance, MeasurementCount);
 
@@ -84,7 +84,7 @@ namespace IXVEVO.PC.PAL.Model.Data
 
                     #region iterate through each DataBucket
                     // Buckets from all measurements in the group are merged by local start time.
-                    foreach (TimeBasedData currentBucket in measurement.DataBuckets)
+                    foreach (TimeBasedData currentBucket in measurement.TimeBasedData)
                     {
                         // The key is converted to local time while the stored bucket keeps the
                         // original Start, so keys and bucket starts can differ by the UTC offset.
@@ -96,10 +96,10 @@ namespace IXVEVO.PC.PAL.Model.Data
                         if (!AggregatedBuckets.TryGetValue(bucketStartTime, out newBucket))
                         {
                             // pre-allocate the bucket with the DateTime timestamp of the Start time of the new bucket and the derived values from meeasurement
-                            newBucket = new TimeBasedData(currentBucket.Start, currentBucket.Duration, currentBucket.TransactionPassCount, currentBucket.TransactionFailCount, measurement);
+                            newBucket = new TimeBasedData { Start = currentBucket.Start };
 
                             // need to verify that the bucket wasn't already set as this entries MinimumUserLoad (we don't want duplicate entries to be added)
-                            if (newBucket.Duration != 0 && !AggregatedBuckets.Values.Any(item => ReferenceEquals(item, newBucket)))
+                            if (measurement.Duration != 0 && !AggregatedBuckets.Values.Any(item => ReferenceEquals(item, newBucket)))
                             {
                                 AggregatedBuckets.Add(bucketStartTime, newBucket);
                             }
@@ -113,27 +113,22 @@ namespace IXVEVO.PC.PAL.Model.Data
                             #region Added `NULL` check due to the fact that it was encountered in a scenario where a @base was NULL
                             // need to update existing bucket
                             if (@base != null)
-                                newBucket = new TimeBasedData(currentBucket.Start, currentBucket.Duration, currentBucket.TransactionPassCount, currentBucket.TransactionFailCount, @base);
+                                newBucket = new TimeBasedData { Start = currentBucket.Start };
                             else
-                                newBucket = new TimeBasedData(currentBucket.Start, currentBucket.Duration, currentBucket.TransactionPassCount, currentBucket.TransactionFailCount, group.First());
+                                newBucket = new TimeBasedData { Start = currentBucket.Start };
                             #endregion  // Added `NULL` check due to the fact that it was encountered in a scenario where a @base was NULL
 
                             AggregatedBuckets[bucketStartTime] = newBucket;
                         }
 
-                        // Both user counts track the largest MinimumUserLoad seen, starting from
-                        // zero.
-                        MinimumUsers = Math.Max(MinimumUsers, currentBucket.MinimumUserLoad);
-                        MaximumUsers = Math.Max(MaximumUsers, currentBucket.MinimumUserLoad);
-
                         // The bucket is merged with the measurement even when it was not stored
                         // because its duration is zero.
-                        newBucket.MergeMeanWith(measurement);
+                        newBucket.Runs += currentBucket.Runs;
                     }
                     #endregion  // iterate through each DataBucket
 
                     // Integer total of runs, used as the N in the final N-1 divisor.
-                    RunsProcessed += measurement.Runs;
+                    RunsProcessed += (Int32)measurement.Runs;
                 }
 
                 // The skip comes after the loop, so buckets for a null-id group are still built
@@ -174,25 +169,22 @@ namespace IXVEVO.PC.PAL.Model.Data
                 {
                     Runs = RunsProcessed,
 
-                    DataBuckets = AggregatedBuckets.Values.OrderBy(SelectTimeBasedDataStart<T>).ToList(),
+                    TimeBasedData = AggregatedBuckets.Values.OrderBy(SelectTimeBasedDataStart<T>).ToArray(),
 
                     // user load information
-                    MinimumUsers = MinimumUsers,
-                    MaximumUsers = MaximumUsers,
+                    ActiveSessions = group.Select(m => m.ActiveSessions).Aggregate(double.NaN, Calculator.Sum),
 
                     // TPS, Variance and RMS info
                     AverageTPS = MeanTPS,
-                    VarianceTPS = anchorVariance,
+                    StdTPS = Math.Sqrt(anchorVariance),
 
                     // period information (grab the overall minimum and maximum from the list of buckets relative to this entry)
-                    Start = @base.DataBuckets.Min(bucket => bucket.Start),
-                    End = @base.DataBuckets.Max(bucket => bucket.End),
+                    TimeStamp = @base.TimeBasedData.Min(bucket => bucket.Start),
+                    Duration = @base.Duration,
 
                     // Measurement info
-                    TransactionName = @base.TransactionName,
                     stringId = @base.stringId,
                     Name = @base.Name,
-                    Type = @base.Type,
                 };
                 #endregion  // anchor measurement
 
