@@ -92,5 +92,20 @@ namespace IXVEVO.Tests
             Assert.Equal(Validity.Valid, list.Validity());
             Assert.Equal("Reservation allocation succeeded", list.GetHeader(false));
         }
+
+        [Fact]
+        public void EveryTemplateAsksOnlyForTheValuesItsReasonNames()
+        {
+            foreach (var type in typeof(SummaryReason).Assembly.GetTypes().Where(t => typeof(SummaryReason).IsAssignableFrom(t) && !t.IsAbstract))
+            {
+                var ctor = type.GetConstructors().OrderBy(c => c.GetParameters().Length).First();
+                var reason = (SummaryReason)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+                foreach (var message in new[] { reason.MainMessage, reason.SubMessage, reason.BulletMessages }.Where(m => m != null && m.PropertiesLabelsForBlanks != null))
+                {
+                    var used = System.Text.RegularExpressions.Regex.Matches(message.Text ?? "", @"\{(\d+)\}").Cast<System.Text.RegularExpressions.Match>().Select(m => int.Parse(m.Groups[1].Value));
+                    Assert.True(used.All(index => index < message.PropertiesLabelsForBlanks.Count), type.Name + ": " + message.Text);
+                }
+            }
+        }
     }
 }
