@@ -343,7 +343,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                 {
                     RunActivity runActivty = _executionChain.Get(RunActivityName) as RunActivity;
 
-                    // A canceled chain whose run activity never reached StopExecution returns no
+                    // A canceled chain whose run activity was not itself canceled returns no
                     // release here, even though the chain is canceled.
                     if (_executionChain.Canceled && runActivty != null &&
                         !runActivty.State.Equals(ActivityState.Canceled))
@@ -471,7 +471,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                 {
                     RunActivity runActivty = _executionChain.Get(RunActivityName) as RunActivity;
 
-                    // If the run activity did not reach StopExecution, the testing tool will not
+                    // If the run activity was not itself canceled, the testing tool will not
                     // send its own run ended. A Stopped result is raised here so the manager still
                     // gets an end.
                     if (runActivty != null && !runActivty.State.Equals(ActivityState.Canceled))
@@ -662,10 +662,10 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                 if (runActivty != null)
                 {
                     if (runActivty.State.Equals(ActivityState.Canceled) ||
-                        runActivty.State.Equals(ActivityState.Canceled))
+                        runActivty.State.Equals(ActivityState.Executing))
                     {
 
-                        // A run that is stopping or canceled may still be blocked waiting on this
+                        // A run that is still executing or was canceled is blocked waiting on this
                         // event. Setting it lets the run activity return so the chain can move on.
                         // Without it, an aborted run stuck in SendProgress would never complete.
                         runActivty.RunActionEndedEvent.Set();

@@ -17,7 +17,8 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Task
         Undefined,
         Initialized,
         Stopped,
-        Aborted
+        Aborted,
+        Finished
     }
 
     /// <summary>

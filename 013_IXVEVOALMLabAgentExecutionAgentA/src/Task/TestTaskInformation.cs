@@ -12,7 +12,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Task
     [GeneratedCode("xsd", "4.0.30319.1")]
     [DebuggerStepThrough]
     [DesignerCategory("code")]
-    public class TestTaskInformation
+    public partial class TestTaskInformation
     {
         private string almServerURLField;
 
