@@ -1,4 +1,3 @@
-using IXVEVO.PC.Common.Collections;
 using IXVEVO.PC.Security.SSO;
 using System.Collections.Generic;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using IXVEVO.PC.LT.Model.RunStats;
 using IXVEVO.PC.LTOM.Model;
 
@@ -706,7 +707,7 @@ namespace IXVEVO.PC.LT.Model
         #region mechanics
         protected PostRunAction _postRunActions = PostRunAction.DoNothing;
         protected RunStatus _runStatus = RunStatus.Unknown;
-        protected RunSubStatus _runSubStatus = RunSubStatus.Unknown;
+        protected RunSubStatus _runSubStatus = RunSubStatus.NA;
 
         /// <summary>
         /// [NonSerialized], so after deserialization this is null until it is reassigned.

@@ -9,7 +9,7 @@ namespace IXVEVO.PC.Security.SSO
 {
     public class SSOWrapper
     {
-        public enum Integration { QC };
+        public enum Integration { QC, Internal };
 
         private static SSOWrapper _instance = new SSOWrapper();
 

@@ -28,8 +28,8 @@ namespace IXVEVO.PC.ServiceModel.Errors
             _logger.Entry("ProvideFault");
             _logger.Error(error);
 
-            // With Off the fault message is left unchanged, so WCF's default fault is sent.
-            if (_errorsInterop == ErrorsInterop.Off)
+            // With None the fault message is left unchanged, so WCF's default fault is sent.
+            if (_errorsInterop == ErrorsInterop.None)
             {
                 return;
             }

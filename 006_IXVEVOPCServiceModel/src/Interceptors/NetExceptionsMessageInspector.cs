@@ -13,7 +13,7 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
 {
     public class NetExceptionsMessageInspector : IClientMessageInspector
     {
-        private static readonly Type _basePCServiceExceptionType = typeof(PCServiceExceptionData);
+        private static readonly Type _basePCServiceExceptionType = typeof(PCServiceException);
         private readonly int _maxFaultSize;
 
         private readonly ErrorsInterop _errorsInterop;
@@ -58,7 +58,9 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
 
         Exception ExceptionFromFaultDataContract(Message reply)
         {
-            MessageFault fault = MessageFault.CreateFault(reply, _maxFaultSize);
+            // The detail is read twice (type, then data); Mono's received fault gives it once.
+            MessageBuffer faultBuffer = reply.CreateBufferedCopy(_maxFaultSize);
+            MessageFault fault = MessageFault.CreateFault(faultBuffer.CreateMessage(), _maxFaultSize);
             Type exceptionType = GetExceptionType(fault);
             if (exceptionType == null)
             {
@@ -71,7 +73,7 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
                 _logger.Debug("Generating PCServiceException");
                 var result = (PCServiceException) Activator.CreateInstance(exceptionType);
                 Type dataType = result.DataContractType;
-                using (XmlDictionaryReader xr = fault.GetReaderAtDetailContents())
+                using (XmlDictionaryReader xr = MessageFault.CreateFault(faultBuffer.CreateMessage(), _maxFaultSize).GetReaderAtDetailContents())
                 {
                     var serializer = new DataContractSerializer(dataType);
                     var resultData = serializer.ReadObject(xr) as PCServiceExceptionData;

@@ -1,8 +1,5 @@
 using System;
 using System.Configuration;
-using IXVEVO.PC.LT.Model.Common;
-using IXVEVO.PC.LT.Model.ModelRun.Logic;
-using IXVEVO.PC.Common.Utils;
 using IXVEVO.PC.Common;
 using System.IO;
 

@@ -1,7 +1,5 @@
 using System.Configuration;
-using IXVEVO.PC.LT.Model.Common;
 using IXVEVO.PC.Common;
-using IXVEVO.PC.Common.Utils;
 using System.IO;
 
 namespace IXVEVO.PC.LT.Model.Configuration

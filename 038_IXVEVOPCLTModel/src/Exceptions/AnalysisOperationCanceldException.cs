@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using IXVEVO.PC.Common.Exceptions;
 
 namespace IXVEVO.PC.LT.Model.Exceptions
 {

@@ -12,6 +12,13 @@ namespace IXVEVO.PC.LT.Model.Exceptions
 	{
 		#region ctors
 		/// <summary>
+		/// For a client rebuilding the exception from its fault (the text comes with the fault).
+		/// </summary>
+		public RunDoesNotExistException()
+		{
+		}
+
+		/// <summary>
 		/// Default ctor. Throws the exception with run id specified.
 		/// </summary>
 		/// <param name="runID">PC run id</param>

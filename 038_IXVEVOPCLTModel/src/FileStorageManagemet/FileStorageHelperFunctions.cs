@@ -2,9 +2,6 @@ using System;
 using System.IO;
 using IXVEVO.PC.Common;
 using IXVEVO.PC.Common.Configuration;
-using IXVEVO.PC.LT.Model.ConfigurationMgmt;
-using IXVEVO.PC.LT.Model.Session;
-using IXVEVO.PC.LT.Model.LoadTestConstants;
 using ResourceManager = IXVEVO.PC.Globalization.ResourceManager;
 
 namespace IXVEVO.PC.LT.Model.FileStorageManagemet

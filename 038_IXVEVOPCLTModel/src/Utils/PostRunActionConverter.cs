@@ -1,4 +1,5 @@
 using IXVEVO.PC.QC.Common;
+using QCListNames = IXVEVO.PC.QC.Common.QCListNames;
 
 namespace IXVEVO.PC.LT.Model.Utils
 {

@@ -7,6 +7,7 @@ using IXVEVO.LT.Logger;
 using IXVEVO.PC.LT.Model.DataProcessor;
 using IXVEVO.PC.LT.Model.Exceptions;
 using IXVEVO.PC.QC.Common;
+using QCListNames = IXVEVO.PC.QC.Common.QCListNames;
 
 #endregion
 
