@@ -3,7 +3,6 @@ using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.EventArguments;
 using IXVEVO.PC.BL.Locking;
 using System.Collections.Generic;
-using IXVEVO.PC.BL.Rest;
 
 namespace IXVEVO.PC.Rest
 {

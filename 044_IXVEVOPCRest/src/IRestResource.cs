@@ -1,4 +1,3 @@
-using IXVEVO.PC.Ava.Common;
 using System.Collections.Generic;
 
 namespace IXVEVO.PC.Rest

@@ -1,4 +1,5 @@
 using IXVEVO.LT.Logger;
+using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.Rest.Common;
 using System;
 using System.Collections.Generic;

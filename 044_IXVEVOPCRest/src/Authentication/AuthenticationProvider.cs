@@ -35,10 +35,9 @@ namespace IXVEVO.PC.Rest.Authentication
                 throw new PCException("AppContext.Current must be initialized in order to add the needed authentication information");
             }
 
-            string username = null;
+            string username = appContext.UserName;
 
             string usernameHashBase = null;
-            // The lookup key is the local username variable, which is null at this point.
             if (_userToHashMap.ContainsKey(username))
             {
                 usernameHashBase = _userToHashMap[username];

@@ -116,6 +116,7 @@ namespace IXVEVO.PC.Rest.Authentication
                     // The response must hold a "username" element, otherwise First throws and the
                     // login is undone.
                     AppContext.Current.UserName = xDocument.Descendants("username").First().Value;
+                    AppContext.Current.AuthenticationToken = GetCookieValue(httpResponse.Headers, "LWSSO_COOKIE_KEY");
                 }
             }
             catch
@@ -164,6 +165,7 @@ namespace IXVEVO.PC.Rest.Authentication
                             throw new AuthenticationException(string.Format("The authentication token [{0}] was invalid on Login request", cause));
                         }
                     }
+                    AppContext.Current.AuthenticationToken = authToken;
                 }
 
                 _logger.Exit("LogIn");
@@ -204,6 +206,23 @@ namespace IXVEVO.PC.Rest.Authentication
             }
 
             AppContext.Current = null;
+        }
+
+        public void OpenSession()
+        {
+            OpenSession(DEFAULT_CLIENT_TYPE);
+        }
+
+        /// <summary>
+        /// A POST on site-session with the client type opens the session.
+        /// </summary>
+        public void OpenSession(string clientType)
+        {
+            HttpWebRequest httpWebRequest = CreateRequest(new Uri(Settings.Uri + SITE_SESSION_URI_SUFFIX), XML_CONTENT_TYPE, XML_CONTENT_TYPE);
+
+            using (ExecuteRequest(HTTP_POST, CreateSessionParameters(clientType), httpWebRequest))
+            {
+            }
         }
 
         /// <summary>

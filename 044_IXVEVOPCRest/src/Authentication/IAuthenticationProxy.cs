@@ -25,6 +25,13 @@ namespace IXVEVO.PC.Rest.Authentication
 
         void LogOut();
 
+        /// <summary>
+        /// Opens a site session for the logged-in user (the default client type when none is given).
+        /// </summary>
+        void OpenSession();
+
+        void OpenSession(string clientType);
+
         void Ping();
     }
 }

@@ -23,7 +23,7 @@ namespace IXVEVO.PC.Rest.Exceptions
         { }
 
         public RestCommonException(string title, string summary)
-            : this(title)
+            : this(string.Format(title, summary))
         { }
 
         public RestCommonException(string title, string summary, string content)

@@ -3,7 +3,6 @@ using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.Metadata;
 using IXVEVO.PC.BL.RemoteExceptions;
 using IXVEVO.PC.Rest.Configuration;
-using IXVEVO.PC.Rest.Converters;
 using IXVEVO.PC.Rest.Serializers;
 using System.Collections.Generic;
 

@@ -289,7 +289,7 @@ namespace IXVEVO.PC.Rest.Metadata
                 return XDocument
                        .Load(responseStream)
                        .Descendants("Extension")
-                       .Select(a => new Extension(a.Attribute("DisplayName").Value, a.Attribute("Name").Value, a.Element("Version").Value))
+                       .Select(a => new Extension(a.Attribute("Name").Value, a.Attribute("DisplayName").Value, a.Element("Version").Value))
                        .ToArray();
             }
         }
