@@ -125,7 +125,26 @@ namespace IXVEVO.Tests
                 Assert.Equal("EmptyContext", Task.Run(() => ActivationEnvironment.CurrentContext.UID).Result);
             }
             Assert.Equal("EmptyContext", ActivationEnvironment.CurrentContext.UID);
-            Assert.Empty(ListenersCollection.GetListenersCollection().Listeners);
+        }
+
+        [Fact]
+        public void StateChangesReachTheListenerTheShippedFileNames()
+        {
+            var log = (log4net.Repository.Hierarchy.Logger)IXVEVO.LT.Logger.LTLogger.GetHierarchy().GetLogger(typeof(IXVEVO.PC.Security.SSO.MessageHandlers.ActivationListener).FullName);
+            var memory = new log4net.Appender.MemoryAppender();
+            log.AddAppender(memory);
+            log.Level = log4net.Core.Level.Debug;
+            try
+            {
+                using (new ActivationScope("listened"))
+                    new Step("listened-step", () => { }).Execute();
+                Assert.Contains(memory.GetEvents(), e => e.RenderedMessage.EndsWith("for activity listened-step"));
+            }
+            finally
+            {
+                log.RemoveAppender(memory);
+                log.Level = null;
+            }
         }
 
         [Fact]
