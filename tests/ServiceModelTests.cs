@@ -8,6 +8,9 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Dispatcher;
 using System.Xml;
+using AlmServer;
+using IXVEVO.PC.BL;
+using IXVEVO.PC.BL.Authentication;
 using IXVEVO.PC.Common.Configuration;
 using IXVEVO.PC.Common.Exceptions;
 using IXVEVO.PC.ServiceModel;
@@ -48,10 +51,10 @@ namespace IXVEVO.Tests
     [ServiceContract]
     public interface ISvcGuarded
     {
-        [OperationContract, AuthorizedMethod(EntityName = "run", ActionToAuthorize = "start")] string Start();
+        [OperationContract, AuthorizedMethod(EntityName = "run", ActionToAuthorize = "StartPCRun")] string Start();
         [OperationContract, AuthorizedMethod(EntityName = "run", ActionToAuthorize = "stop")] string Stop();
-        [OperationContract, AuthorizedEntityPermission(EntityName = "test", PermissionToAuthorize = "CREATE")] string Create();
-        [OperationContract, AuthorizedEntityPermission(EntityName = "test", PermissionToAuthorize = "CREATE|UPDATE")] string Edit();
+        [OperationContract, AuthorizedEntityPermission(EntityName = "host", PermissionToAuthorize = "CREATE")] string Create();
+        [OperationContract, AuthorizedEntityPermission(EntityName = "host", PermissionToAuthorize = "CREATE|UPDATE")] string Edit();
     }
 
     public class SvcGuarded : ISvcGuarded
@@ -60,16 +63,6 @@ namespace IXVEVO.Tests
         public string Stop() { return "stopped"; }
         public string Create() { return "created"; }
         public string Edit() { return "edited"; }
-    }
-
-    [Flags]
-    public enum SvcPermissions { CREATE = 1, UPDATE = 2, DELETE = 4 }
-
-    /// <summary>Authorization manager of the tests: allows run.start and CREATE only.</summary>
-    public class SvcAuthorizationManager
-    {
-        public bool IsActionAllowed(string entityName, string actionName) { return entityName == "run" && actionName == "start"; }
-        public bool IsAuthorized(string entityName, SvcPermissions? flags) { return entityName == "test" && flags == SvcPermissions.CREATE; }
     }
 
     public class SvcRecordingInterceptor : IOperationInterceptor
@@ -212,16 +205,35 @@ namespace IXVEVO.Tests
         [Fact]
         public void AuthorizationAttributesRunAllowedOperationsAndRefuseTheOthers()
         {
-            string components = "<component id='IAuthorizationManager' type='" + typeof(SvcAuthorizationManager).AssemblyQualifiedName + "'/>";
+            // The business layer's authorization manager (BLRegistry) asks the ALM stand-in: the
+            // run actions StartPCRun is listed, stop is not; a viewer may not create or update hosts.
+            Store store = new Store();
+            store.Configure("alice:secret;victor:pw:viewer", "DEFAULT/PC:PCPROJECT", "");
             Uri address = FreeAddress("guarded");
-            Extended(typeof(SvcGuarded), components, () => Hosted(typeof(SvcGuarded), address, ErrorsInterop.Complete, () =>
+            using (AlmServerHost alm = new AlmServerHost(store, AlmServerHost.FreePort()))
             {
-                var proxy = new SvcProxy<ISvcGuarded>(address);
-                Assert.Equal("started", proxy.Call(c => c.Start()));
-                Assert.Equal("created", proxy.Call(c => c.Create()));
-                Assert.IsType<PCServiceAuthorizationException>(RawCall(address, "ISvcGuarded", "Stop", "", ErrorsInterop.Complete));
-                Assert.IsType<PCServiceAuthorizationException>(RawCall(address, "ISvcGuarded", "Edit", "", ErrorsInterop.Complete));
-            }));
+                alm.Start();
+                IAuthenticationBL authentication = BLRegistry.Resolve<IAuthenticationBL>(new { uriPrefix = alm.UriPrefix });
+                try
+                {
+                    Hosted(typeof(SvcGuarded), address, ErrorsInterop.Complete, () =>
+                    {
+                        authentication.LogIn("alice", "secret");
+                        authentication.ConnectToProject("DEFAULT", "PC");
+                        var proxy = new SvcProxy<ISvcGuarded>(address);
+                        Assert.Equal("started", proxy.Call(c => c.Start()));
+                        Assert.Equal("created", proxy.Call(c => c.Create()));
+                        Assert.IsType<PCServiceAuthorizationException>(RawCall(address, "ISvcGuarded", "Stop", "", ErrorsInterop.Complete));
+                        authentication.LogIn("victor", "pw");
+                        authentication.ConnectToProject("DEFAULT", "PC");
+                        Assert.IsType<PCServiceAuthorizationException>(RawCall(address, "ISvcGuarded", "Edit", "", ErrorsInterop.Complete));
+                    });
+                }
+                finally
+                {
+                    IXVEVO.PC.Security.SSO.AppContext.Current = null;
+                }
+            }
         }
     }
 }

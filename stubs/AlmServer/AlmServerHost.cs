@@ -40,6 +40,12 @@ namespace AlmServer
         public const string ENTITY_NOT_FOUND = "entity-not-found";
         private const string XML = "application/xml";
 
+        /// <summary>The collections an entity holds of its own (reached as type/id/collection).</summary>
+        private static readonly HashSet<string> NestedCollections = new HashSet<string>
+        {
+            "load-test-demands", "load-test-groups-data", "assets-relations", "reservation-demands", "repository-items"
+        };
+
         private readonly HttpListener _listener = new HttpListener();
         private Thread _thread;
 
@@ -347,6 +353,10 @@ namespace AlmServer
             {
                 return WriteEventLog(request, project);
             }
+            if (s.Count == 1 && s[0] == "event-log-reads" && request.Method == "GET")
+            {
+                return List(request, project.EventLogs.Select(log => EventLogEntity(project, log)));
+            }
             if (s.Count == 0)
             {
                 throw NotFound(request);
@@ -384,6 +394,11 @@ namespace AlmServer
 
             EntityRecord entity = Find(collection, id);
             List<string> rest = s.Skip(1).ToList();
+            if (rest.Count > 0 && NestedCollections.Contains(rest[0]))
+            {
+                // The entity's own collection of children, e.g. tests/5/load-test-demands.
+                return RouteCollection(request, entity.Children(rest[0]), rest.Skip(1).ToList());
+            }
             if (rest.Count == 0)
             {
                 switch (request.Method)
@@ -587,6 +602,25 @@ namespace AlmServer
             }
             project.EventLogs.Add(record);
             return Response.Of(new XElement("EventLog", new XElement("Id", record.Id)), HttpStatusCode.Created);
+        }
+
+        /// <summary>
+        /// An event log entry as the event-log-reads collection shows it: the template name, the
+        /// joined parameters, the writer, the time and the project's unique id.
+        /// </summary>
+        private static EntityRecord EventLogEntity(ProjectStore project, EventLogRecord log)
+        {
+            EntityRecord entity = new EntityRecord { Id = log.Id, Type = "event-log-read" };
+            entity.Set("id", log.Id.ToString());
+            entity.Set("name", log.TemplateName);
+            entity.Set("description", string.Join(" ", log.DescriptionParams));
+            entity.Set("action", string.Join(" ", log.ActionParams));
+            entity.Set("context", string.Join("", log.ContextParams));
+            entity.Set("owner", log.User);
+            entity.Set("creation-time", log.Time.ToString(Store.DATE_FORMAT, CultureInfo.InvariantCulture));
+            EntityRecord properties = project.Collection("project-properties").Entities.Values.FirstOrDefault();
+            entity.Set("project-uid", properties != null ? properties.Get("project-uid") : null);
+            return entity;
         }
 
         /// <summary>
@@ -830,6 +864,27 @@ namespace AlmServer
                     bool viewer = Store.Users.TryGetValue(request.User ?? string.Empty, out user) && user.ReadOnly;
                     answer["HasPermission"] = viewer ? "false" : "true";
                     break;
+                case "checkhost":
+                case "reboothost":
+                case "reconfigurehost":
+                case "checkserver":
+                case "rebootserver":
+                case "reconfigureserver":
+                case "installpatchserver":
+                    if (entity != null)
+                    {
+                        answer["info"] = "TASK_ID:{" + StartTask(request, command, entity.Collection.Name + ": " + entity.Id + ";") + "}";
+                    }
+                    break;
+                case "installpatch":
+                    // One install task per host named in hostIDs ("3,7"), answered as JSON.
+                    Dictionary<string, List<string>> sent = request.Body.Length > 0 ? ReadFields(request.Xml()) : new Dictionary<string, List<string>>();
+                    string hostIds = sent.ContainsKey("hostIDs") ? string.Join(",", sent["hostIDs"]) : string.Empty;
+                    IEnumerable<string> entries = hostIds.Split(',').Where(h => h.Trim().Length > 0).Select(h =>
+                        string.Format("{{\"hostId\":{0},\"taskId\":{1},\"reservationId\":-1}}", h.Trim(),
+                            StartTask(request, "InstallPatchHostRemoteTask", "Host: " + h.Trim() + "; Patch: " + (entity != null ? entity.Id : 0) + ";")));
+                    answer["info"] = "{\"Entries\":[" + string.Join(",", entries) + "]}";
+                    break;
                 case "gettestfolderfulltreepath":
                 case "gettestsetfolderfulltreepath":
                 case "gettestfulltreepath":
@@ -841,6 +896,24 @@ namespace AlmServer
                     break;
             }
             return answer;
+        }
+
+        /// <summary>
+        /// Queues a task (state 0, running) in the project's tasks collection and returns its id.
+        /// </summary>
+        private int StartTask(Request request, string type, string context)
+        {
+            CollectionStore tasks = Project(request.Segments[request.Segments.IndexOf("domains") + 1], request.Segments[request.Segments.IndexOf("projects") + 1]).Collection("tasks");
+            EntityRecord task = new EntityRecord { Id = tasks.NextId++, Type = "task", Collection = tasks };
+            task.Set("id", task.Id.ToString());
+            task.Set("type", type);
+            task.Set("name", type);
+            task.Set("state", "0");
+            task.Set("context", context);
+            task.Set("owner", request.User);
+            task.Set("creation-time", DateTime.Now.ToString(Store.DATE_FORMAT, CultureInfo.InvariantCulture));
+            tasks.Entities.Add(task.Id, task);
+            return task.Id;
         }
 
         private string TreePath(Request request, EntityRecord entity)

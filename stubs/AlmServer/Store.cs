@@ -66,6 +66,18 @@ namespace AlmServer
         public CollectionStore Collection;
         /// <summary>The state before the current check-out, restored by an undo.</summary>
         public VersionRecord BeforeCheckOut;
+        /// <summary>Collections of the entity's own children, by name.</summary>
+        public Dictionary<string, CollectionStore> Nested = new Dictionary<string, CollectionStore>(StringComparer.OrdinalIgnoreCase);
+        public CollectionStore Children(string name)
+        {
+            CollectionStore collection;
+            if (!Nested.TryGetValue(name, out collection))
+            {
+                collection = new CollectionStore { Name = name };
+                Nested.Add(name, collection);
+            }
+            return collection;
+        }
 
         public string Get(string name)
         {
@@ -195,6 +207,15 @@ namespace AlmServer
                 project.Extensions[parts[0]] = parts.Length > 1 ? parts[1] : parts[0];
             }
             Projects.Add(project);
+            // The project's lab properties, as the server keeps them for every project.
+            CollectionStore properties = project.Collection("project-properties");
+            EntityRecord record = new EntityRecord { Id = properties.NextId++, Type = "project-property", Collection = properties };
+            record.Set("id", record.Id.ToString());
+            record.Set("domain", domain);
+            record.Set("project-name", name);
+            record.Set("state", "1");
+            record.Set("project-uid", Guid.NewGuid().ToString());
+            properties.Entities.Add(record.Id, record);
             return project;
         }
 

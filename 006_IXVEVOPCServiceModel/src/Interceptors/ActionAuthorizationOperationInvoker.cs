@@ -1,12 +1,15 @@
 using System.ServiceModel.Dispatcher;
+using IXVEVO.PC.BL;
+using IXVEVO.PC.BL.Authorization;
 using IXVEVO.PC.Common.Exceptions;
 using IXVEVO.PC.Globalization;
 
 namespace IXVEVO.PC.ServiceModel.Interceptors
 {
     /// <summary>
-    /// Runs the operation only when the action is allowed on the entity (or, without an entity,
-    /// allowed at all); otherwise the call fails with PCServiceAuthorizationException.
+    /// Runs the operation only when the business layer's authorization manager allows the action
+    /// on the entity (or, without an entity, allows it at all); otherwise the call fails with
+    /// PCServiceAuthorizationException.
     /// </summary>
     public class ActionAuthorizationOperationInvoker : OperationInvoker, INotReplaceableOperationInvoker
     {
@@ -22,10 +25,11 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
 
         public override object Invoke(object instance, object[] inputs, out object[] outputs)
         {
+            IAuthorizationManager authorizationManager = BLRegistry.Resolve<IAuthorizationManager>();
             bool general = string.IsNullOrEmpty(_entityName);
             bool allowed = general
-                ? AuthorizationManagerFetcher.IsAllowed(instance, false, "IsActionAllowed", _actionToAuthorize)
-                : AuthorizationManagerFetcher.IsAllowed(instance, false, "IsActionAllowed", _entityName, _actionToAuthorize);
+                ? authorizationManager.IsActionAllowed(_actionToAuthorize)
+                : authorizationManager.IsActionAllowed(_entityName, _actionToAuthorize);
             if (!allowed)
             {
                 throw new PCServiceAuthorizationException(ResourceManager.ExceptionMessages[

@@ -1,6 +1,7 @@
 using System;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 namespace IXVEVO.PC.BL.Authentication
 {
     public static class AuthenticationUtil

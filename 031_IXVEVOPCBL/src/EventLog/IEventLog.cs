@@ -2,7 +2,7 @@ using IXVEVO.PC.BL.Api;
 
 namespace IXVEVO.PC.BL.EventLog
 {
-    using Api.Filter;
+    using static Api.Filter;
 
     /// <summary>
     /// Represents event log from the system.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using IXVEVO.PC.BL.Api;
-using IXVEVO.PC.BL.Api.Filter;
+using static IXVEVO.PC.BL.Api.Filter;
 using IXVEVO.PC.BL.Locking;
 using IXVEVO.PC.BL.Versions;
 

@@ -45,7 +45,7 @@ namespace IXVEVO.PC.BL.Hosts
             }
             if (installationType.ToLower().Contains("unix"))
             {
-                platform = HostPlatform.Unix;
+                platform = HostPlatform.UNIX;
             }
             return platform;
         }
@@ -71,7 +71,7 @@ namespace IXVEVO.PC.BL.Hosts
             actualHost.SSLEnabled = resource.SSLEnabled;
             // The state is matched to HostState by name, ignoring case; a name with no matching
             // member throws.
-            actualHost.Condition = (HostState)Enum.Parse(typeof(HostState), resource.State.ToString(), true);
+            actualHost.Condition = (IXVEVO.PC.LTOM.Model.Enums.HostState)Enum.Parse(typeof(IXVEVO.PC.LTOM.Model.Enums.HostState), resource.State.ToString(), true);
             actualHost.RealPurposes = resource.Purposes;
 
             if (actualHost.IsOverFW)
@@ -80,7 +80,7 @@ namespace IXVEVO.PC.BL.Hosts
                 actualHost.LogicalName = resource.LogicalName;
             }
             actualHost.Platform = GetPlatformFromInstallationType(resource.Installation);
-            if (actualHost.Platform == HostPlatform.Unix)
+            if (actualHost.Platform == HostPlatform.UNIX)
             {
                 // Login credentials are only copied for Unix hosts.
                 actualHost.UnixLoginName = resource.UserName;

@@ -673,7 +673,7 @@ namespace IXVEVO.PC.BL.LoadTests {
 
             try
             { 
-            testToSave.CLOB = Helper.SerialzeToCLOB(loadTest);
+            testToSave.CLOB = Helper.SerialzeToCLOB<LoadTest>(loadTest);
 
             testToSave.Valid = Convert.ToInt32(loadTest.IsValid);
             testToSave.Vusers = GetRequestedVusers(loadTest);

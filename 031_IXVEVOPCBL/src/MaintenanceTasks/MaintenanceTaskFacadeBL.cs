@@ -113,7 +113,7 @@ namespace IXVEVO.PC.BL.MaintenanceTasks
             IHost resource = BLRegistry.Resolve<IHost>();
             IHostBL resourceBl = BLRegistry.Resolve<IHostBL>();
 
-            resource.State = hostState;
+            resource.State = (Hosts.HostState)hostState;
             // A state change starts the recovery counter again.
             resource.RecoveryAttempt = 0;
             resourceBl.Update(resourceId, resource);

@@ -55,7 +55,7 @@ namespace IXVEVO.PC.BL.MonitorsOverFirewall
                 {
                     EnableSSL = profile.SSLEnabled,
                     MIListenerName = !String.IsNullOrEmpty(profile.MilName) ? profile.MilName : null,
-                    Name = NetworkProfileHelper.GetNetworkProfileName(false, !String.IsNullOrEmpty(profile.MilName) ? profile.MilName : "none", profile.SSLEnabled)
+                    Name = NetworkProfileHelper.GetNetworkProfileName(false, !String.IsNullOrEmpty(profile.MilName) ? profile.MilName : "none", profile.SSLEnabled, false)
                 };
             }
             return profile;

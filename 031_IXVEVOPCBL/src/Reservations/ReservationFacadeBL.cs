@@ -5,7 +5,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text;
-using IXVEVO.LT.ModelUtils;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.BL.Hosts;
 using IXVEVO.PC.BL.Tests;
@@ -15,12 +14,9 @@ using IXVEVO.PC.BL.LegacyApi;
 using IXVEVO.PC.BL.NetworkProfiles;
 using IXVEVO.PC.BL.ReservationDemands;
 using IXVEVO.PC.BL.Reservations.Exceptions;
-using IXVEVO.PC.LT.Helpers;
 using IXVEVO.PC.LTOM.Model;
 using IXVEVO.PC.QC.Common.ReasonsManagement;
 
-using IXVEVO.PC.PALModel;
-using IXVEVO.PC.PALModel.RSE;
 
 using IXVEVO.PC.LT.Model;
 using IXVEVO.PC.LT.Model.Exceptions;
@@ -84,7 +80,7 @@ namespace IXVEVO.PC.BL.Reservations
                     IReservationDemand reservationDemand = BLRegistry.Resolve<IReservationDemand>();
                     reservationDemand.ReservationId = reservationID;
                     reservationDemand.Purpose = LOADGENERATOR;
-                    reservationDemand.ResrevationDemandType = (int)ResrevationDemandTypes.HostAmountAllocation;
+                    reservationDemand.ResrevationDemandType = (int)ReservationDemandTypeEnum.Automatic;
                     reservationDemand.Source = (int)ResrevationDemandSources.ByUser;
                     reservationDemand.Amount = hostsNum;
                     reservationDemandBl.Create(reservationDemand);
@@ -117,7 +113,7 @@ namespace IXVEVO.PC.BL.Reservations
                 IReservationDemand reservationDemand = BLRegistry.Resolve<IReservationDemand>();
                 reservationDemand.ReservationId = reservationID;
                 reservationDemand.Purpose = LOADGENERATOR;
-                reservationDemand.ResrevationDemandType = (int)ResrevationDemandTypes.SpecificHostAllocation;
+                reservationDemand.ResrevationDemandType = (int)ReservationDemandTypeEnum.Manual;
                 reservationDemand.Source = (int)ResrevationDemandSources.ByUser;
                 reservationDemand.Amount = 1;
                 reservationDemand.FilterString = hostName;

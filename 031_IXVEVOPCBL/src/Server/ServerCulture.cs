@@ -1,5 +1,6 @@
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System;
 
 using System.Globalization;

@@ -2,7 +2,6 @@
 
 using IXVEVO.PC.BL.LegacyApi;
 using System;
-using IXVEVO.LT.ModelUtils;
 
 #endregion
 

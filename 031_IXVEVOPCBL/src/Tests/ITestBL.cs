@@ -6,7 +6,6 @@ using IXVEVO.PC.BL.Locking;
 using IXVEVO.PC.BL.MonitorProfiles;
 using IXVEVO.PC.BL.MonitorsOverFirewall;
 using IXVEVO.PC.BL.Repository;
-using IXVEVO.PC.DataLayer.Enums;
 using IXVEVO.PC.BL.Versions;
 using System;
 using IXVEVO.PC.Platform.Common;

@@ -174,7 +174,7 @@ namespace IXVEVO.PC.BL.Tree
 
         /// <summary>
         /// Returns null when a folder ends up with no folders and no items. Child folders are only
-        /// detached when the status is Full; any other status reports emptiness without changing
+        /// detached when the status is DoNotDisplayEmpty; any other status reports emptiness without changing
         /// the tree.
         /// </summary>
         protected virtual Node RemoveEmptyFoldersRecursively(Node rootFolder, Folder.Status folderStatus)
@@ -206,7 +206,7 @@ namespace IXVEVO.PC.BL.Tree
             }
 
             //delete al empty folder from the list o child folders
-            if (folderStatus == Folder.Status.Full)
+            if (folderStatus == Folder.Status.DoNotDisplayEmpty)
             {
                 // Removal is done after the loop so ChildrenFolder is not modified while it is
                 // being enumerated.

@@ -1,5 +1,6 @@
 using IXVEVO.PC.BL.Projects;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System;
 
 namespace IXVEVO.PC.BL.Versions

@@ -5,23 +5,17 @@ namespace IXVEVO.PC.BL.QC.Api
     using System.Collections.Specialized;
     using System.IO;
     using System.Linq;
-    using IXVEVO.Attach;
     using IXVEVO.LT.Logger;
     using IXVEVO.PC.BL.Api;
-    using IXVEVO.PC.BL.Dump;
     using IXVEVO.PC.BL.EventArguments;
     using IXVEVO.PC.BL.Locking;
-    using IXVEVO.PC.BL.QC.Model;
     using IXVEVO.PC.BL.RemoteExceptions;
     using IXVEVO.PC.BL.Repository;
     using IXVEVO.PC.BL.Versions;
     using IXVEVO.PC.Common.Exceptions;
     using IXVEVO.PC.FileUtils;
-    using IXVEVO.PC.LTOM.Model.Api;
-    using IXVEVO.PC.LTOM.Model.Impl;
     using IXVEVO.PC.Platform.Common;
     using IXVEVO.PC.Rest;
-    using Model.BPM;
 
 	/// <summary>
 	/// Implementation of business logic entity service
@@ -66,7 +60,7 @@ namespace IXVEVO.PC.BL.QC.Api
             }
             catch (CheckInFailureException ex)
             {
-                result.Status = CheckInStatus.Fail;
+                result.Status = CheckInStatus.NotCheckedOut;
                 result.Message = ex.ServerTitleString;
             }
 
@@ -98,7 +92,7 @@ namespace IXVEVO.PC.BL.QC.Api
             catch (CheckOutFailureException ex)
             {
                 result.Message = ex.ServerTitleString;
-                result.Status = CheckOutStatus.Fail;
+                result.Status = CheckOutStatus.AlreadyCheckedOut;
                 result.CheckOutUser = ex.CheckOutUser;
             }
             return result;
@@ -469,7 +463,7 @@ namespace IXVEVO.PC.BL.QC.Api
             catch (UndoCheckOutFailureException ex)
             {
                 result.Message = ex.ServerTitleString;
-                result.Status = UndoCheckOutStatus.Fail;
+                result.Status = UndoCheckOutStatus.NotCheckedOut;
             }
             return result;
         }
@@ -578,7 +572,7 @@ namespace IXVEVO.PC.BL.QC.Api
         /// <param name="suffix">the alm resource specific url</param>
         /// <param name="filter">ALM filter to query the data</param>
         /// <returns>return collection of entities</returns>
-        protected IList<GEntity> GetResourcesBySuffix<GEntity, GResource>(int id, string suffix, Filter filter)
+        protected IList<GEntity> GetResourcesBySuffix<GEntity, GResource>(int id, string suffix, Filter filter = null)
             where GEntity : class, IEntity
             where GResource : class, IRestResource, GEntity, new()
         {
@@ -587,7 +581,7 @@ namespace IXVEVO.PC.BL.QC.Api
             return Helper.ToList<GEntity, GResource>(resourceList);
         }
 
-        protected IList<GEntity> GetLinksByRelation<GEntity, GResource>(int id, string relationName, string entityName, Filter filter)
+        protected IList<GEntity> GetLinksByRelation<GEntity, GResource>(int id, string relationName, string entityName, Filter filter = null)
           where GEntity : class, IEntity
           where GResource : class, IRestResource, GEntity, new()
         {
@@ -604,7 +598,7 @@ namespace IXVEVO.PC.BL.QC.Api
             return GetResourcesBySuffix<GEntity, GResource>(URL, filter);
         }
 
-        protected IList<GEntity> GetChildren<GEntity, GResource>(int id, Filter filter)
+        protected IList<GEntity> GetChildren<GEntity, GResource>(int id, Filter filter = null)
             where GEntity : class, IEntity
             where GResource : class, IRestResource, GEntity, new()
         {
@@ -627,7 +621,7 @@ namespace IXVEVO.PC.BL.QC.Api
         }
 
 
-        protected IList<GEntity> GetChildren<GEntity, GResource>(int id, string type, Filter filter)
+        protected IList<GEntity> GetChildren<GEntity, GResource>(int id, string type, Filter filter = null)
             where GEntity : class, IEntity
             where GResource : class, IRestResource, GEntity, new()
         {
@@ -640,7 +634,7 @@ namespace IXVEVO.PC.BL.QC.Api
             return GetResourcesBySuffix<GEntity, GResource>(URL, filter);
         }
 
-        protected IList<TEntity> GetHeaders(DateRange filter, IList<string> fields, string dateFieldName, NameValueCollection query)
+        protected IList<TEntity> GetHeaders(DateRange filter, IList<string> fields, string dateFieldName, NameValueCollection query = null)
         {
             return Get(ToQueryFilter(filter, dateFieldName, fields, query));
         }
@@ -692,7 +686,7 @@ namespace IXVEVO.PC.BL.QC.Api
             }
             catch (LockFailureException ex)
             {
-                lockresult.LockStatus = LockStatus.Locked;
+                lockresult.LockStatus = LockResult<TEntity>.Status.AlreadyLocked;
                 // The locking user is taken from the text after the first colon in the server
                 // title; with no colon it stays unset.
                 if (ex.ServerTitleString.Split(':').Length > 1)

@@ -1,3 +1,4 @@
+using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.AssetRelations;
 using IXVEVO.PC.BL.QC.Api;
 using System.Collections.Generic;

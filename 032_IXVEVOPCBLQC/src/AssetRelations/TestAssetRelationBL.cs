@@ -21,7 +21,7 @@ namespace IXVEVO.PC.BL.QC.AssetRelations
         public IList<int> GetRelatedResourcesIds()
         {
             // Returns null when the test has no related resources.
-            return GetRelatedIds(RelatedType.Resource);
+            return GetRelatedIds(RelatedType.RESOURCE);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace IXVEVO.PC.BL.QC.AssetRelations
         public IList<int> GetRelatedMonitorProfileIds()
         {
             // This queries the Resource type, the same as GetRelatedResourcesIds.
-            return GetRelatedIds(RelatedType.Resource);
+            return GetRelatedIds(RelatedType.RESOURCE);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace IXVEVO.PC.BL.QC.AssetRelations
         /// <returns>List<br/> return null if unavailable or an empty list</returns>
         public IList<int> GetRelatedTopologyIds()
         {
-            return GetRelatedIds(RelatedType.Topology);
+            return GetRelatedIds(RelatedType.TOPOLOGY);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace IXVEVO.PC.BL.QC.AssetRelations
         /// <returns>List<br/>null if relations are not found</returns>
         public IList<int> GetRelatedScriptIds()
         {
-            return GetRelatedIds(RelatedType.Script);
+            return GetRelatedIds(RelatedType.TEST);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace IXVEVO.PC.BL.QC.AssetRelations
         /// <returns>The first related topology id<br/>0 if relations are not found</returns>
         public int GetRelatedTopologyId()
         {
-            IList<int> ids = GetRelatedIds(RelatedType.Topology);
+            IList<int> ids = GetRelatedIds(RelatedType.TOPOLOGY);
             // Returns 0 when no topology is related. When several are related, the first one in
             // server order is returned.
             return (ids != null && ids.Count > 0) ? ids[0] : 0;

@@ -85,6 +85,17 @@ namespace IXVEVO.PC.BL.QC.AutEnvironment
             folders.AddRange(enviromentsForFolder);
             return folders;
         }
+        // TreeBL asks for children by node (above); the id forms are reached only through them.
+        protected override IList<IAUTEnvironmentConfiguration> GetChildEntities(int parentId)
+        {
+            return GetChildEntities(new Folder { ID = parentId });
+        }
+
+        protected override IList<IAUTEnviromentFolderNode> GetChildFolders(int parentId)
+        {
+            return GetChildFolders(new Folder { ID = parentId });
+        }
+
         #endregion
 
         /// <summary>

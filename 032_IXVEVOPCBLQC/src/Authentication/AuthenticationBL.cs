@@ -76,12 +76,12 @@ namespace IXVEVO.PC.BL.QC.Authentication
             catch (ServerUnavailableException sue)
             {
                 _logger.Error("Login failed due to ServerUnavailableException", sue);
-                result = LoginResult.ServerUnavailableException;
+                result = LoginResult.ServerUnavailable;
             }
             catch (PCRemoteException rrex)
             {
                 _logger.Error("Login failed due to PCRemoteException", rrex);
-                result = LoginResult.UnknownException;
+                result = LoginResult.GeneralError;
             }
             return result;
         }
@@ -97,18 +97,18 @@ namespace IXVEVO.PC.BL.QC.Authentication
             catch (ServerUnavailableException sue)
             {
                 _logger.Error("Login failed due to ServerUnavailableException", sue);
-                result = LoginResult.ServerUnavailableException;
+                result = LoginResult.ServerUnavailable;
             }
             catch (AuthenticationException)
             {
                 // Rejected credentials are an expected outcome, so they are reported without
                 // logging.
-                result = LoginResult.AuthenticationException;
+                result = LoginResult.UnAuthorized;
             }
             catch (PCRemoteException rrex)
             {
                 _logger.Error("Login failed due to PCRemoteException", rrex);
-                result = LoginResult.UnknownException;
+                result = LoginResult.GeneralError;
             }
             return result;
         }

@@ -5,6 +5,7 @@ using IXVEVO.PC.BL.QC.Commands;
 using IXVEVO.PC.Platform.Common;
 using IXVEVO.PC.Rest.Exceptions;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System;
 using System.Collections.Generic;
 
@@ -182,8 +183,8 @@ namespace IXVEVO.PC.BL.QC.Authorization
 
     /// <summary>
     /// Every flag passed must be granted for the entity. e.g. when "D" grants Create and Delete but not Update:
-    /// IsAuthorized("D", (PermissionTypes.Create | PermissionTypes.Delete)) will return true 
-    /// IsAuthorized("D", (PermissionTypes.Create | PermissionTypes.Delete | PermissionTypes.Update))  will return false 
+    /// IsAuthorized("D", (PermissionTypes.CREATE | PermissionTypes.DELETE)) will return true 
+    /// IsAuthorized("D", (PermissionTypes.CREATE | PermissionTypes.DELETE | PermissionTypes.UPDATE))  will return false 
     /// </summary>
     public bool IsAuthorized(string entityName, PermissionTypes? permissionFlags)
     {
@@ -196,18 +197,18 @@ namespace IXVEVO.PC.BL.QC.Authorization
       // contain none of Create, Update or Delete deny rather than grant.
       bool result = true;
       bool oneWasCheck = false;
-      if (IsEnumFlagPresent(permissionFlags, PermissionTypes.Create))
+      if (IsEnumFlagPresent(permissionFlags, PermissionTypes.CREATE))
       {
         result &= permissions.Create;
         oneWasCheck = true;
       }
-      if (IsEnumFlagPresent(permissionFlags, PermissionTypes.Update))
+      if (IsEnumFlagPresent(permissionFlags, PermissionTypes.UPDATE))
       {
         // The Update flag is checked against the Modify permission.
         result &= permissions.Modify;
         oneWasCheck = true;
       }
-      if (IsEnumFlagPresent(permissionFlags, PermissionTypes.Delete))
+      if (IsEnumFlagPresent(permissionFlags, PermissionTypes.DELETE))
       {
         result &= permissions.Delete;
         oneWasCheck = true;

@@ -97,7 +97,7 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 			collaboration.CreationDate = DateTime.Now;
 			collaboration.CreatedBy = createdBy;
 			collaboration.Description = notification;
-			collaboration.Type = CollaborationType.User.ToString();
+			collaboration.Type = CollaborationType.USER.ToString();
 			collaboration.Name = @"";
 
 			if (parentId.HasValue)
@@ -118,7 +118,7 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 
 			collaboration.CreationDate = DateTime.Now;
 			collaboration.CreatedBy = createdBy;
-			collaboration.Type = CollaborationType.Like.ToString();
+			collaboration.Type = CollaborationType.USER_LIKE.ToString();
 			collaboration.ParentID = parentId;
 			collaboration.Name = @"";
 
@@ -132,7 +132,7 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 		{
 			var nameValueFilter = new System.Collections.Specialized.NameValueCollection();
 			nameValueFilter.Add(Collaboration.TYPE, 
-						CollaborationType.Document.ToString() 
+						CollaborationType.FOLDER.ToString() 
 			);
 			var filter = new Filter {Query = nameValueFilter};
 			return Get(filter, false, "");
@@ -147,7 +147,7 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 			collaboration.Name = name;
 			collaboration.CreationDate = DateTime.Now;
 			collaboration.CreatedBy = createdBy;
-			collaboration.Type = CollaborationType.Document.ToString();
+			collaboration.Type = CollaborationType.FOLDER.ToString();
 			collaboration.ParentID = parentId;
 			Create(collaboration);
 		}

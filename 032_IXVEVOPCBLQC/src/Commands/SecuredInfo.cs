@@ -1,5 +1,5 @@
 using IXVEVO.PC.BL.Commands;
-using IXVEVO.PC.BL.QC.Resources;
+using Resource = IXVEVO.PC.Rest.Resource;
 using IXVEVO.PC.Common.Security;
 
 namespace IXVEVO.PC.BL.QC.Commands

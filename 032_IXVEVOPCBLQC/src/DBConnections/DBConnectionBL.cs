@@ -2,7 +2,7 @@ using System;
 using IXVEVO.PC.BL.DBConnections;
 using IXVEVO.PC.BL.QC.Api;
 using System.Collections.Specialized;
-using IXVEVO.PC.BL.QC.Resources;
+using Resource = IXVEVO.PC.Rest.Resource;
 
 namespace IXVEVO.PC.BL.QC.DBConnections
 {

@@ -4,6 +4,7 @@ using IXVEVO.PC.BL.Projects;
 using IXVEVO.PC.Platform.Common;
 using IXVEVO.PC.Rest.EventLog;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -132,7 +133,8 @@ namespace IXVEVO.PC.BL.QC.EventLog
                 filter.Sorting = sortList;
             }
 
-            return _readProxy.Get(pageSize, pageIndex, filter, out totalRecords);
+            // Pages count from 1; the proxy takes the 1-based index of the page's first record.
+            return _readProxy.Get(pageSize, (pageIndex - 1) * pageSize + 1, filter, out totalRecords);
         }
 
 

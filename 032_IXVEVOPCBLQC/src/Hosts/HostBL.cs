@@ -51,11 +51,11 @@ namespace IXVEVO.PC.BL.QC.Hosts
             {
                 // The third state is formatted without EnumHelper.GetDescription, so it uses the
                 // enum name rather than its description.
-                query.Add(Host.QCSchemaParams.STATE, string.Format("\"{0}\" OR \"{1}\" OR \"{2}\"", EnumHelper.GetDescription(HostState.Ready), EnumHelper.GetDescription(HostState.Reserved), HostState.Running));
+                query.Add(Host.QCSchemaParams.STATE, string.Format("\"{0}\" OR \"{1}\" OR \"{2}\"", EnumHelper.GetDescription(HostState.Operational), EnumHelper.GetDescription(HostState.Operational), HostState.Operational));
             }
             else
             {
-                query.Add(Host.QCSchemaParams.STATE, string.Format("\"{0}\" OR \"{1}\"", EnumHelper.GetDescription(HostState.Ready), EnumHelper.GetDescription(HostState.Reserved)));
+                query.Add(Host.QCSchemaParams.STATE, string.Format("\"{0}\" OR \"{1}\"", EnumHelper.GetDescription(HostState.Operational), EnumHelper.GetDescription(HostState.Operational)));
                 // Empty quoted value: only hosts with no active reservation.
                 query.Add(Host.QCSchemaParams.ACTIVE_RESERVATION_ID, "\"\"");
             }
@@ -108,8 +108,8 @@ namespace IXVEVO.PC.BL.QC.Hosts
         public IList<IXVEVO.PC.BL.Hosts.IHost> GetAvailableHosts()
         {
             NameValueCollection query = new NameValueCollection();
-            query.Add(Host.QCSchemaParams.RUNTIME_STATE, EnumHelper.GetDescription(HostRunTimeState.Init));
-            query.Add(Host.QCSchemaParams.STATE, EnumHelper.GetDescription(HostState.Reserved));
+            query.Add(Host.QCSchemaParams.RUNTIME_STATE, EnumHelper.GetDescription(HostRunTimeState.Idle));
+            query.Add(Host.QCSchemaParams.STATE, EnumHelper.GetDescription(HostState.Operational));
             // Single-quoted purpose value. The PC-purposes filter is deliberately not applied, so
             // the query stays restricted to load generators.
             string purpose = string.Format("'{0}'", "Load Generator");
@@ -120,7 +120,7 @@ namespace IXVEVO.PC.BL.QC.Hosts
 
         public IList<IXVEVO.PC.BL.Hosts.IHost> GetHostsForRecovery() {
             // Ready hosts with no reservation and no listener id ("None"), i.e. not over firewall.
-            NameValueCollection query = new NameValueCollection { { Host.QCSchemaParams.STATE, EnumHelper.GetDescription(HostState.Ready) },
+            NameValueCollection query = new NameValueCollection { { Host.QCSchemaParams.STATE, EnumHelper.GetDescription(HostState.Operational) },
                                                                        { Host.QCSchemaParams.ACTIVE_RESERVATION_ID, "\"\"" },
                                                                        { Host.QCSchemaParams.MIL_ID, "None" }
                                                                      };

@@ -1,4 +1,4 @@
-using IXVEVO.PC.BL.QC.Resources;
+using Resource = IXVEVO.PC.Rest.Resource;
 
 namespace IXVEVO.PC.BL.QC.Hosts
 {

@@ -5,6 +5,7 @@ using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.LabRuns;
 using IXVEVO.PC.Platform.Common;
 using IXVEVO.PC.QC.Common;
+using QCListNames = IXVEVO.PC.QC.Common.QCListNames;
 
 namespace IXVEVO.PC.BL.QC.LabRuns
 {
@@ -74,7 +75,7 @@ namespace IXVEVO.PC.BL.QC.LabRuns
                     new Filter.Sort
                     {
                         Field = "id",
-                        Order = Filter.Sort.Direction.Ascending
+                        Order = Filter.Sort.Direction.ASC
                     }
                 }
             };
@@ -117,8 +118,8 @@ namespace IXVEVO.PC.BL.QC.LabRuns
         {
             // args and info are resolved separately so that the request payload and the response
             // are held in distinct objects.
-            Commands.IInfo args = Registry.BLRegistry.Resolve<Commands.IInfo>();
-            Commands.IInfo info = Registry.BLRegistry.Resolve<Commands.IInfo>();
+            IXVEVO.PC.BL.Commands.IInfo args = BLRegistry.Resolve<IXVEVO.PC.BL.Commands.IInfo>();
+            IXVEVO.PC.BL.Commands.IInfo info = BLRegistry.Resolve<IXVEVO.PC.BL.Commands.IInfo>();
             info.Data = @"<REVALIDATE_SIGNATURE>";
 
             Execute("vuds/commands/revalidate", info, args);

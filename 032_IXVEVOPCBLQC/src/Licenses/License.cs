@@ -94,7 +94,7 @@ namespace IXVEVO.PC.BL.QC.Licenses
                     new Filter.Sort
                     {
                         Field = License.ASSIGNED_DATE,
-                        Order = Filter.Sort.Direction.Ascending
+                        Order = Filter.Sort.Direction.ASC
                     }
                 }
             };

@@ -99,7 +99,7 @@ namespace IXVEVO.PC.BL.QC.MonitorProfiles
                     new Filter.Sort
                     {
                         Field = "vts",
-                        Order = Filter.Sort.Direction.Descending
+                        Order = Filter.Sort.Direction.DESC
                     }
                 }
             }, out totalCount);

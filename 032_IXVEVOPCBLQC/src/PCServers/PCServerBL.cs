@@ -3,17 +3,15 @@ using System.Collections.Generic;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.Commands;
-using IXVEVO.PC.BL.Core;
-using IXVEVO.PC.BL.DashboardRest;
 using IXVEVO.PC.BL.GeneralSettings;
 using IXVEVO.PC.BL.Locking;
 using IXVEVO.PC.BL.PCServers;
 using IXVEVO.PC.BL.QC.Api;
-using IXVEVO.PC.BL.Sites;
 using IXVEVO.PC.BL.Versions;
 using IXVEVO.PC.Configuration;
 using IXVEVO.PC.BL.Server;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using IXVEVO.PC.BL.Authentication;
 
 namespace IXVEVO.PC.BL.QC.PCServers

@@ -4,7 +4,6 @@ using System.Linq;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.Commands;
-using IXVEVO.PC.BL.Core;
 using IXVEVO.PC.BL.GeneralSettings;
 using IXVEVO.PC.BL.Locking;
 using IXVEVO.PC.BL.Patches;

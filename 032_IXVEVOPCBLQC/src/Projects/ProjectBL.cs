@@ -7,6 +7,7 @@ using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.Projects;
 using IXVEVO.PC.BL.QC.Api;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System.Web;
 using IXVEVO.PC.Rest.Serializers;
 

@@ -1,7 +1,6 @@
 using IXVEVO.PC.BL.Commands;
 using IXVEVO.PC.BL.QC.Api;
 using IXVEVO.PC.BL.Reports;
-using IXVEVO.PC.Common.Extensions;
 using IXVEVO.PC.Rest;
 
 namespace IXVEVO.PC.BL.QC.Reports

@@ -7,6 +7,7 @@ using IXVEVO.PC.Common.Exceptions;
 using IXVEVO.PC.DAL;
 using IXVEVO.PC.FileUtils;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System;
 using System.Data;
 using System.IO;

@@ -6,8 +6,6 @@ namespace IXVEVO.PC.BL.QC.Resources
     using IXVEVO.PC.BL.Resources;
     using IXVEVO.PC.BL.Versions;
     using IXVEVO.PC.Common.Exceptions;
-    using IXVEVO.PC.LTOM.Model.Api;
-    using IXVEVO.PC.LTOM.Model.Impl;
     using IXVEVO.PC.Rest;
 
     /// <summary>

@@ -51,7 +51,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
             {
                 Query = nameValues,
                 Fields = fields,
-                Sorting = new[] { new Filter.Sort { Field = "creation-time", Order = Filter.Sort.Direction.Desc } }
+                Sorting = new[] { new Filter.Sort { Field = "creation-time", Order = Filter.Sort.Direction.DESC } }
             };
 
             

@@ -56,7 +56,7 @@ namespace IXVEVO.PC.BL.QC.TestFolders
 
         private void SetSortOrder(Filter filter)
         {
-            Filter.Sort nameSort = new Filter.Sort() {Field = "name", Order = Filter.Sort.Direction.Asc};
+            Filter.Sort nameSort = new Filter.Sort() {Field = "name", Order = Filter.Sort.Direction.ASC};
             List <Filter.Sort> sorts= new List<Filter.Sort>(){nameSort};
             filter.Sorting = sorts;
         }
@@ -64,7 +64,7 @@ namespace IXVEVO.PC.BL.QC.TestFolders
         public IList<ITest> GetChildScripts(int id)
         {
             Filter filter =  QC.Tests.TestBL.GetScriptsFilter(false);
-            Filter.Sort nameSort = new Filter.Sort(){Field = "name", Order = Filter.Sort.Direction.Asc};
+            Filter.Sort nameSort = new Filter.Sort(){Field = "name", Order = Filter.Sort.Direction.ASC};
             List<Filter.Sort> sorts = new List<Filter.Sort>() { nameSort };
             filter.Sorting = sorts;
 
@@ -82,14 +82,14 @@ namespace IXVEVO.PC.BL.QC.TestFolders
 
         public IList<ITest> GetChildTests(int id)
         {
-            Filter filter = QC.Tests.TestBL.GetTestsFilter();
+            Filter filter = QC.Tests.TestBL.GetTestsFilter(false);
             return GetChildren<ITest, QC.Tests.Test>(id, "tests", filter);
         }
 
         public IInfo GetFullPath(int id)
         {
             IInfo info = BLRegistry.Resolve<IInfo>();
-            Execute("gettestfolderfulltreepath", id: id, requestData: null, codecData: info);
+            Execute("gettestfolderfulltreepath", id: id, input: null, output: info);
 
             return info;
         }

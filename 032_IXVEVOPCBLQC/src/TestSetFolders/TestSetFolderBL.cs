@@ -73,7 +73,7 @@ namespace IXVEVO.PC.BL.QC.TestSetFolders
         public IInfo GetFullPath(int id)
         {
             IInfo info = BLRegistry.Resolve<IInfo>();
-            Execute("gettestsetfolderfulltreepath", id: id, requestData: null, codecData: info);
+            Execute("gettestsetfolderfulltreepath", id: id, input: null, output: info);
 
             return info;
         }

@@ -19,6 +19,7 @@ using IXVEVO.PC.BL.Versions;
 using IXVEVO.PC.Common.Exceptions;
 using IXVEVO.PC.Platform.Common;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using System.IO;
 using IXVEVO.PC.BL.UserAssets;
 using IXVEVO.PC.BL.Tests;
@@ -68,7 +69,7 @@ namespace IXVEVO.PC.BL.QC.Tests
             // The GUID keeps concurrent downloads from unzipping into the same folder.
             var baseUnzipPath = tempFileDirectory + Path.DirectorySeparatorChar + Guid.NewGuid();
             _logger.Debug(() => { return String.Format("DownloadScript with baseUnzipPath={0} name={1} id={2} localPath={3}", baseUnzipPath, name, id, localPath); });
-            var dirPath = this.DownloadUnzippedEntity(IXVEVO.PC.BL.Repository.RepositoryType.SCRIPT_REPOSITORY, id, tempFileDirectory, baseUnzipPath, SCRIPT_BIT_FILTER);
+            var dirPath = this.DownloadUnzippedEntity(IXVEVO.PC.BL.Repository.RepositoryType.test, id, tempFileDirectory, baseUnzipPath, SCRIPT_BIT_FILTER);
             var localDirPath = Path.Combine(localPath, name);
 
             // Directory.Move throws if the target already exists, so the old copy is removed
@@ -158,7 +159,7 @@ namespace IXVEVO.PC.BL.QC.Tests
             downloadedTestInfo.IsCached = !operationSettings.Version.HasValue && !test.IsCheckedOutByMe();
             if (downloadedTestInfo.IsCached)
             {
-                downloadedTestInfo.RootPath = rm.DownloadCachedEntity<ITest>(this, operationSettings, test.VerStamp, IXVEVO.PC.BL.Repository.RepositoryType.SCRIPT_REPOSITORY, SCRIPT_BIT_FILTER, afterDownloadAndUnzipAction);
+                downloadedTestInfo.RootPath = rm.DownloadCachedEntity<ITest>(this, operationSettings, test.VerStamp, IXVEVO.PC.BL.Repository.RepositoryType.test, SCRIPT_BIT_FILTER, afterDownloadAndUnzipAction);
             }
             else
             {
@@ -173,7 +174,7 @@ namespace IXVEVO.PC.BL.QC.Tests
             }
             else
             {
-                downloadedTestInfo.Path = rm.GetPath(operationSettings.EntityId, IXVEVO.PC.BL.Repository.RepositoryType.SCRIPT_REPOSITORY, downloadedTestInfo.RootPath);
+                downloadedTestInfo.Path = rm.GetPath(operationSettings.EntityId, IXVEVO.PC.BL.Repository.RepositoryType.test, downloadedTestInfo.RootPath);
             }
 
             // If the entity folder is absent after download, this is treated as an empty download

@@ -8,7 +8,6 @@ using IXVEVO.PC.BL.Versions;
 using IXVEVO.PC.BL.Locking;
 using IXVEVO.PC.BL.Projects;
 using IXVEVO.PC.BL.Topologies;
-using IXVEVO.PC.BL.Scripts;
 
 namespace IXVEVO.PC.BL.QC.Topologies
 {
@@ -100,7 +99,7 @@ namespace IXVEVO.PC.BL.QC.Topologies
         public IList<ITopology> GetTopLatest(int top)
         {
             int total;
-            return Get(top, 1, new Filter { Sorting = new List<Filter.Sort> { new Filter.Sort { Field = Topology.LAST_MODIFIED, Order = Filter.Sort.Direction.Descending } } }, out total);
+            return Get(top, 1, new Filter { Sorting = new List<Filter.Sort> { new Filter.Sort { Field = Topology.LAST_MODIFIED, Order = Filter.Sort.Direction.DESC } } }, out total);
         }
     }
 }

@@ -1,8 +1,6 @@
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.BL.AssetRelations;
 using IXVEVO.PC.BL.DeletedAssetsInfo;
-using IXVEVO.PC.BL.LTDiff;
-using IXVEVO.PC.BL.LoadTests.Transformers;
 using IXVEVO.PC.BL.LoadTests.Wrappers.Collections;
 using IXVEVO.PC.BL.LoadTests.Wrappers.Helpers;
 using IXVEVO.PC.BL.MonitorProfiles;

@@ -30,13 +30,13 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             // Hosts are added in a fixed order: controller, actual hosts, virtual hosts with
             // properties, then the rest; the first host of each demand sets its Context and
             // filter.
-            var actualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.ACTUAL);
+            var actualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.Actual);
             foreach (HostBase host in actualHosts)
             {
                 AddDemandToList(tmpLTDemandsDataList, host, lt.ID, hostDemands);
             }
             // Get all virtual hosts with name filter only
-            var virtualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.VIRTUAL && h.Demand.HostProperties.Properties.Count > 0);
+            var virtualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.Virtual && h.Demand.HostProperties.Properties.Count > 0);
             foreach (HostBase host in virtualHosts)
             {
                 AddDemandToList(tmpLTDemandsDataList, host, lt.ID, hostDemands);
@@ -44,7 +44,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
 
             // This pass also reaches the virtual hosts with properties again; the ID check in
             // AddDemandToList skips them.
-            foreach (HostBase host in lt.Hosts.Where(h => h.GetHostType() == HostType.VIRTUAL))
+            foreach (HostBase host in lt.Hosts.Where(h => h.GetHostType() == HostType.Virtual))
             {
                 AddDemandToList(tmpLTDemandsDataList, host, lt.ID, hostDemands);
             }
@@ -71,7 +71,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
                 demandsData.HostProperties = host.Demand.HostProperties;
                 // Allocation by name filters on the host's own name, so such demands rarely merge
                 // unless the comparer says they are equal.
-                if (host.Demand.AllocationType == HostAllocationType.NAME)
+                if (host.Demand.AllocationType == HostAllocationType.Manual)
                 {
                     demandsData.CustomFilter = host.Name;
                 }
@@ -81,7 +81,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
                     if (!string.IsNullOrEmpty(host.Demand.Filter))
                     {
                         // A non-empty filter turns the allocation into a filter-and-solution type.
-                        demandsData.AllocationType = HostAllocationType.FILTER_AND_SOLUTION;
+                        demandsData.AllocationType = HostAllocationType.Filtered;
                     }
                 }
 

@@ -19,7 +19,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             IList<ActualHost> actualHosts = new List<ActualHost>();
             for (int i = 0; i < lt.Hosts.Count; i++)
             {
-                if (lt.Hosts[i].GetHostType() == HostType.ACTUAL)
+                if (lt.Hosts[i].GetHostType() == HostType.Actual)
                 {
                     actualHosts.Add(lt.Hosts[i] as ActualHost);
                 }
@@ -314,7 +314,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             IList<VirtualHost> virtualHosts = new List<VirtualHost>();
             for (int i = 0; i < lt.Hosts.Count; i++)
             {
-                if (lt.Hosts[i].GetHostType() == HostType.VIRTUAL)
+                if (lt.Hosts[i].GetHostType() == HostType.Virtual)
                 {
                     virtualHosts.Add(lt.Hosts[i] as VirtualHost);
                 }

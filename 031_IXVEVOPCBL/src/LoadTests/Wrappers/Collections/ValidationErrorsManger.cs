@@ -69,7 +69,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             groupModel.GroupInvalidity = new Collection<Invalidity>();
             foreach (Invalidity grInv in group.GroupInvalidity)
             {
-                if (grInv.Source == InvaliditySource.LOADTEST)
+                if (grInv.Source == InvaliditySource.Internal)
                 {
                     groupModel.GroupInvalidity.Add(grInv);
                 }

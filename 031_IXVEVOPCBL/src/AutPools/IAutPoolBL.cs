@@ -1,0 +1,11 @@
+using IXVEVO.PC.BL.Api;
+
+namespace IXVEVO.PC.BL.AutPools
+{
+    /// <summary>
+    /// AUT host pools.
+    /// </summary>
+    public interface IAutPoolBL : IEntityBL<IAutPool>
+    {
+    }
+}

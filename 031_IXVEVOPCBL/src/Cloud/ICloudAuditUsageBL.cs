@@ -1,0 +1,11 @@
+using IXVEVO.PC.BL.Api;
+
+namespace IXVEVO.PC.BL.Cloud
+{
+    /// <summary>
+    /// Cloud audit usages.
+    /// </summary>
+    public interface ICloudAuditUsageBL : IEntityBL<ICloudAuditUsage>
+    {
+    }
+}

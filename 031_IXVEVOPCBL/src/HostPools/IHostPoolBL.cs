@@ -1,0 +1,11 @@
+using IXVEVO.PC.BL.Api;
+
+namespace IXVEVO.PC.BL.HostPools
+{
+    /// <summary>
+    /// Host pools.
+    /// </summary>
+    public interface IHostPoolBL : IEntityBL<IHostPool>
+    {
+    }
+}

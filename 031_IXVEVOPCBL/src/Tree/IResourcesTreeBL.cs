@@ -1,0 +1,11 @@
+using IXVEVO.PC.BL.Api;
+
+namespace IXVEVO.PC.BL.Tree
+{
+    /// <summary>
+    /// Folder tree: Resources.
+    /// </summary>
+    public interface IResourcesTreeBL : ITreeBL
+    {
+    }
+}
