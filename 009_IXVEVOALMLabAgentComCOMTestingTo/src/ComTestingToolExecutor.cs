@@ -234,7 +234,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
             Trace.WriteLine("Raising TaskProgress event.");
             RaiseProgress(this, new ProgressEventArgs(new TaskProgress(_currentTaskProgress.ProgressDescription,
                 _currentTaskProgress.RunId,
-                _currentTaskProgress.Progress)));
+                ComUtilities.ToAgentProgress(_currentTaskProgress.Progress))));
         }
 
         private void RaiseProgress(object sender, ProgressEventArgs args)
@@ -285,7 +285,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
             {
                 Trace.TraceError("Error inside progress listener: {0}", ex);
                 RunResult result = new RunResult("Error getting status from testing tool", _currentTaskProgress.RunId,
-                    Results.TOOL_ERROR, ex);                
+                    Results.Failed, ex);                
                 RaiseRunEnded(this, new RunResultEventArgs(result));
             }
         }
@@ -319,7 +319,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
                                 Trace.WriteLine("Raising Task started event.");
                                 RaiseProgress(this, new ProgressEventArgs(new TaskProgress(_currentTaskProgress.ProgressDescription,
                                     _currentTaskProgress.RunId,
-                                    Progresses.RUN_STARTED)));
+                                    ComUtilities.ToAgentProgress(Progresses.RUN_STARTED))));
                             }
                             if (!ComUtilities.GetRunFinishedByProgress(taskProgress.Progress))
                             {
@@ -356,32 +356,32 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
             Results results;
             Exception exception = null;
 
-            // Any progress not listed, like RUN_FAILED, becomes TOOL_ERROR with a
+            // Any progress not listed, like RUN_FAILED, becomes Failed with a
             // GeneralTestingToolException carrying the progress description.
             switch (_currentTaskProgress.Progress)
             {
                 case Progresses.RUN_FINISHED: 
                 case Progresses.RUN_FINISHED_WITH_WARNING:
                 case Progresses.RUN_COMPLETED:
-                    results = Results.OK;
+                    results = Results.Succeeded;
                     break;
                 case Progresses.AGENT_STOPPED:            
-                    results = Results.USER_STOPPED;
+                    results = Results.Stopped;
                     break;
                 case Progresses.END:
-                    results = Results.ABORTED;
+                    results = Results.Aborted;
                     break;
                 case Progresses.EXE_ERROR:                
-                    results = Results.TOOL_ERROR;
+                    results = Results.Failed;
                     exception = new TestingToolNonOperationalException(_currentTaskProgress.ProgressDescription);
                     break;
                 case Progresses.TEST_INVALID:
-                    results = Results.TOOL_ERROR;
+                    results = Results.Failed;
                     exception = new TestNotValidException(_currentTaskProgress.ProgressDescription);
                     break;
                 case Progresses.RUN_FAILED:
                 default:
-                    results = Results.TOOL_ERROR;
+                    results = Results.Failed;
                     exception = new GeneralTestingToolException(_currentTaskProgress.ProgressDescription);
                     break;
             }

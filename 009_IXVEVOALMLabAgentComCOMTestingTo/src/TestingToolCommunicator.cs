@@ -372,7 +372,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
 
         /// <summary>
         /// TaskCanceled maps to Failed, UserStopped and TaskAborted to Stopped, and any other
-        /// state, including RunError and ExecutionTimeOut, to Passed; the error travels separately
+        /// state, including RunError and ExecutionTimeOut, to Succeeded; the error travels separately
         /// as the RunResult exception.
         /// </summary>
         private Results ExecutionResultFromCurrentProgress()
@@ -385,7 +385,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
                 case Progresses.TaskAborted:
                     return Results.Stopped;
                 default:
-                    return Results.Passed;
+                    return Results.Succeeded;
             }
         }
 

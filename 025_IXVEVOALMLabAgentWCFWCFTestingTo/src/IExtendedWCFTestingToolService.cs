@@ -8,10 +8,10 @@ using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.TaskInformation;
 namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor
 {
     /// <summary>
-    /// Callbacks travel over IWCFTestingToolCallback, so a binding without duplex support cannot
+    /// Callbacks travel over IWCFAgentService, so a binding without duplex support cannot
     /// host this contract.
     /// </summary>
-    [ServiceContract(CallbackContract = typeof(IWCFTestingToolCallback))]
+    [ServiceContract(CallbackContract = typeof(IWCFAgentService))]
     public interface IExtendedWCFTestingToolService : IWCFTestingToolService, IBaseTestingTool
     {        
         //testing tool

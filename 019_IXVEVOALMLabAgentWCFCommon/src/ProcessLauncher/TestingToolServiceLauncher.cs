@@ -134,7 +134,7 @@ namespace  IXVEVO.ALM.Lab.Agent.WCF.Common.ProcessLauncher
 
                     //launcher creates the process under her session
                     bool isVisible = serviceProcessCreator.
-                        CreateServiceProcess(_serviceHostProcessPath,
+                        CreateServiceProcess(_serviceHostProcessPath, string.Empty,
                                                                 out _testingToolProcessId, out _wcfServiceSessionId);
 
                     var testingToolExeName = Utilities.GetTestingToolExeName(_serviceHostProcessPath);

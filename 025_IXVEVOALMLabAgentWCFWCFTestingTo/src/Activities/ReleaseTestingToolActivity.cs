@@ -1,4 +1,5 @@
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
+using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
 using IXVEVO.ALM.Lab.Agent.WCF.Common.Events;
 using IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolCommunicationAPI;
 using IXVEVO.PC.Activation.Activities;
@@ -104,7 +105,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
                 }
 
             }
-            private set { Context[ContextParameters.ReservingKey] = value; }
+            private set { Context[ContextParameters.TaskInformation] = value; }
         }
 
         public IExtendedWCFTestingToolService Proxy
@@ -122,7 +123,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
                     return Context[ContextParameters.Proxy] as IExtendedWCFTestingToolService;
                 }
             }
-            private set { Context[ContextParameters.ReservingKey] = value; }
+            private set { Context[ContextParameters.Proxy] = value; }
         }
 
         private void OnActionEnded(object sender, ActionEventArgs args)

@@ -1,5 +1,7 @@
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events;
+using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
+using ProgressEventArgs = IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events.ProgressEventArgs;
 using IXVEVO.ALM.Lab.Agent.WCF.Common.Events;
 using IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolCommunicationAPI;
 using IXVEVO.PC.Activation.Activities;
@@ -115,7 +117,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             if (numOfRetry == 5)
             {
                 Trace.TraceError("Can't reserve testing tool after {0} retries because {1}", 5, messgaae);
-                throw new Exception(string.Format(ExecutionAgentAPI.Messages.CantReserveTestingToolLong, 5, messgaae));
+                throw new Exception(string.Format(Messages.CantReserveTestingToolLong, 5, messgaae));
             }
             if (_isCanceled)
             {

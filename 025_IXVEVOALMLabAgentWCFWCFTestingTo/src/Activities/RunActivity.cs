@@ -1,13 +1,13 @@
 using IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolCommunicationAPI;
 using System;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events;
+using ProgressEventArgs = IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events.ProgressEventArgs;
 using IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Events;
 using IXVEVO.PC.Activation.Activities;
 using System.Threading;
 using IXVEVO.ALM.Lab.Agent.WCF.Common.Events;
 using IXVEVO.PC.Activation;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
-using IXVEVO.ALM.Lab.Agent.WCF.Common.AgentWCFTestInfo;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.TaskInformation;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
 
@@ -132,7 +132,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             }
 
             // A stop that ends without an error does not release this wait. It ends when the tool
-            // reports TestStopped, when the run ends, or when an action fails.
+            // reports Stopped, when the run ends, or when an action fails.
             _stopActionEndedEvent.WaitOne(); //We have to wait till the action has stop
             DoShutdown(); //We are done we are going to shutdown
             _logger.ExitFunction(_ownerName);
@@ -164,7 +164,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
 
         /// <summary>
         /// Only a failed stop releases the waiters here. A successful stop is confirmed later
-        /// through the TestStopped progress.
+        /// through the Stopped progress.
         /// </summary>
         private void OnStopEnded(object sender, ActionEventArgs args)
         {
@@ -219,16 +219,16 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             _logger.EnterFunction(_ownerName, "A progress was recieved fron the testing tool ");
 
             // Subscribers get the report before the stop check, outside the lock, so they see
-            // TestStopped before the waiters are released.
+            // Stopped before the waiters are released.
             if (_taskProgress != null)
                 _taskProgress(sender, e);
             lock (_cancelEndStopLock)
             {
-                if (e.TaskProgress.Progress.Equals(Progresses.TestStopped))
+                if (e.TaskProgress.Progress.Equals(Progresses.Stopped))
                 {
                     // A stop is recorded as Canceled under the reported run id. _error is left as
                     // it is.
-                    _runResult = new RunResultEventArgs(new RunResult(Messages.TestWasStopped, e.TaskProgress.RunId, Results.Canceled));
+                    _runResult = new RunResultEventArgs(new RunResult(Messages.TestWasStopped, e.TaskProgress.RunId, Results.Stopped));
                     ReleaseWaitingEvents();
                 }
             }

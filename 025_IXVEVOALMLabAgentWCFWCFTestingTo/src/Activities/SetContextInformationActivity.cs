@@ -1,5 +1,7 @@
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events;
+using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
+using ProgressEventArgs = IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events.ProgressEventArgs;
 using IXVEVO.ALM.Lab.Agent.WCF.Common.Events;
 using IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolCommunicationAPI;
 using IXVEVO.PC.Activation.Activities;

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Threading;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events;
+using ProgressEventArgs = IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events.ProgressEventArgs;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Exceptions;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
 using IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Events;

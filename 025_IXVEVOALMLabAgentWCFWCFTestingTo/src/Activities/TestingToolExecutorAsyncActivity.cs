@@ -1,6 +1,7 @@
 using System;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events;
+using ProgressEventArgs = IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Events.ProgressEventArgs;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.TaskInformation;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
 using IXVEVO.ALM.Lab.Agent.WCF.Common.AsyncExecution;

@@ -25,11 +25,6 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
         readonly BaseWcfClient<IExtendedWCFTestingToolService, IWCFTestingToolService, IWCFAgentService, WCFAgentService> _wcfClient;
         Guid _connectionKey;
         ITestTaskInformation _currentTask;
-        /// <summary>
-        /// Static, so every instance shares one reservation key; a new ConnectToService call
-        /// replaces the key an earlier instance reserved with.
-        /// </summary>
-        static Guid _reservationKey;
         bool _isRunning;
         bool _isStopping;
         /// <summary>
@@ -118,7 +113,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
             {
                 // We need to report run ended with error else testset hangs
                 ClientServiceOnRunEnded(this, new RunResultEventArgs(new RunResult(
-                    string.Format(Messages.TestingToolDisconnected, e.TerminationReason), _runId, Results.Fail,
+                    string.Format(Messages.TestingToolDisconnected, e.TerminationReason), _runId, Results.Failed,
                     new GeneralTestingToolException(string.Format(
                         "The testing tool service was disconnected because {0}", e.TerminationReason)))));
             }
@@ -144,7 +139,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
             {
                 // A null result also counts as a failure, but res.Message is then read from null
                 // and the catch below turns it into a ReserveServiceException.
-                Result res = Proxy.ReserveTestingTool(_reservationKey.ToString());
+                Result res = Proxy.ReserveTestingTool(_connectionKey.ToString());
                 if (res != null && res.IsSucess)
                 {
                     return;
@@ -167,7 +162,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
         {
             try
             {
-                Proxy.ReleaseTestingTool(closeServiceHostProcess,_reservationKey.ToString());
+                Proxy.ReleaseTestingTool(closeServiceHostProcess,_connectionKey.ToString());
                 // The proxy is cleared only after a successful release; if release throws, the
                 // proxy stays and the caller disconnects.
                 _wcfClient.ClearProxy();
@@ -193,9 +188,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
             RaiseTaskProgressInBaseExecutor(sender, new AgentProgressEventArgs(
                 TestExecutionItemProgressInfo.CreateTestProgressInfoFromTaskProgress(tp), tp));
 
-            // Run_Started raises the task-started event as well as the ordinary progress event, in
+            // LogicalRunning raises the task-started event as well as the ordinary progress event, in
             // that order.
-            if (e.TaskProgress.Progress.Equals(Progresses.Run_Started))
+            if (e.TaskProgress.Progress.Equals(Progresses.LogicalRunning))
             {
                 RaiseTaskStartedInBaseTaskExecutor(this, new AgentProgressEventArgs(
                 TestExecutionItemProgressInfo.CreateTestProgressInfoFromTaskProgress(tp), tp));
@@ -343,7 +338,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
                     {
                         // A fresh key per connection; ReleaseService later sends the same key to
                         // free the tool.
-                        _reservationKey = Guid.NewGuid();
+                        _connectionKey = Guid.NewGuid();
                         ReserveTestingTool(0,null);
                     }
                 }
@@ -420,7 +415,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
                 return;
             }
             // If we are reserved on remote PC we will not kill the process 
-            if (_currentTask.TaskPurpose.Equals(TaskType.ExecutionTask))
+            if (_currentTask.TaskPurpose.Equals(TaskType.Com))
             {
                 KillTestingToolProcess();
             }
@@ -430,8 +425,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
         {
             try
             {
-                // Releases with _connectionKey, the key Reserve used; the ConnectToService path
-                // uses _reservationKey instead.
+                // Releases with _connectionKey, the key Reserve or ConnectToService reserved with.
                 _wcfClient.Proxy.ReleaseTestingTool(true, _connectionKey.ToString());
             }
             catch (CommandExecutorException exc)
@@ -463,7 +457,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
 
         void SetConnectionKey()
         {
-            if (_currentTask.TaskPurpose.Equals(TaskType.ExecutionTask))
+            if (_currentTask.TaskPurpose.Equals(TaskType.Com))
             {
                 _connectionKey = _currentTask.RemoteAgentGuid;
             }

@@ -68,7 +68,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolAdapter
 		private static void OnClientDisconnected(object sender, ServiceDisconnectedEventArgs e)
 		{
 			//terminate the adapter when the client is not gracefully closed
-			if (!e.TerminationReason.Equals(ServiceCommunicationTerminationReasons.GracefullShutdown))
+			if (!e.TerminationReason.Equals(ServiceCommunicationTerminationReasons.RemoteDisconnect))
 			{
 				Trace.TraceInformation("Client disconnected unexpectedly shutting down, Termination reason: " + e.TerminationReason);
 				_resetEvent.Set();

@@ -768,8 +768,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServiceProxy
             {
                 Trace.TraceError("Failed to initialize communication with Client - {0}", ex);
                 StopTrackingCommunication();
-                // The exception's message is the literal format string, with "{0}" left unfilled.
-                throw new InitializationHandshakeException("Failed to initialize communication with Client - {0}", ex);
+                throw new InitializationHandshakeException(string.Format("Failed to initialize communication with Client - {0}", ex.Message), ex);
 
             }
         }
@@ -837,7 +836,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServiceProxy
             {
                 Trace.TraceError(string.Format("Failed to terminate communication with client - {0}", ex));
                 StopTrackingCommunication();
-                throw new TerminationHandshakeException("Failed to terminate communication with client - {0}", ex);
+                throw new TerminationHandshakeException(string.Format("Failed to terminate communication with client - {0}", ex.Message), ex);
             }
         }
 

@@ -169,6 +169,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolAdapter.Logic
 			{
 				_testingToolexecutor.CleanExecutorAfterExecutingTask();
 				UnregisterEvents();
+				_testingToolexecutor = null;
 			}
 		}
 
