@@ -321,7 +321,9 @@ namespace IXVEVO.Tests
                     finally { ((IClientChannel)channel).Abort(); factory.Abort(); }
                 }
             };
-            SsoWrapperProbe.InDomain(Setting("LW_CRYPTO_INIT_STRING", InitString), probe =>
+            // In this domain (its init string is the test run's): a service host in an AppDomain that
+            // is unloaded leaves Mono's listener thread behind, and it crashes the process later.
+            var probe = new SsoWrapperProbe();
             {
                 probe.HostEcho(address);
                 try
@@ -337,8 +339,7 @@ namespace IXVEVO.Tests
                 {
                     probe.StopEcho();
                 }
-                return 0;
-            });
+            }
         }
 
         [Fact]
