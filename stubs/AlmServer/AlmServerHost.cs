@@ -34,7 +34,7 @@ namespace AlmServer
         public Dictionary<string, string> Properties = new Dictionary<string, string>();
     }
 
-    public class AlmServerHost : IDisposable
+    public partial class AlmServerHost : IDisposable
     {
         public const string LWSSO_COOKIE = "LWSSO_COOKIE_KEY";
         public const string ENTITY_NOT_FOUND = "entity-not-found";
@@ -300,7 +300,10 @@ namespace AlmServer
             {
                 if (request.Method == "DELETE")
                 {
-                    Store.OpenSessions.Remove(request.Token);
+                    // The user's session ends, whichever of the user's tokens opened it (a client
+                    // with the SSO provider signs each request with a new token).
+                    string user = null;
+                    Store.OpenSessions.RemoveWhere(t => t == request.Token || (SSOWrapper.Instance.Validate(t, out user) && user == request.User));
                     return Response.Text(string.Empty);
                 }
                 Store.OpenSessions.Add(request.Token);
@@ -360,6 +363,11 @@ namespace AlmServer
             if (s.Count == 0)
             {
                 throw NotFound(request);
+            }
+            Response businessLogic = BusinessLogicRoute(request, project, s);
+            if (businessLogic != null)
+            {
+                return businessLogic;
             }
             return RouteCollection(request, project.Collection(s[0]), s.Skip(1).ToList());
         }
@@ -635,6 +643,11 @@ namespace AlmServer
                 throw NotFound(request);
             }
             Store.HostEvents.Add(new HostEventRecord { Project = project.Name, Command = command, Inputs = inputs });
+            Response agentResponse = AgentHostOperation(request, project, command, inputs);
+            if (agentResponse != null)
+            {
+                return agentResponse;
+            }
 
             switch (command)
             {

@@ -320,7 +320,8 @@ namespace AlmServer
                     break;
                 }
             }
-            string expected = Unquote(term);
+            // An unquoted None stands for an empty value (a field with nothing in it).
+            string expected = term == "None" ? string.Empty : Unquote(term);
 
             bool holds;
             if (op == "=" || op == "<>")
@@ -332,8 +333,9 @@ namespace AlmServer
             }
             else
             {
+                // An empty field is neither before nor after anything.
                 int comparison = Compare(value, expected);
-                holds = op == ">=" ? comparison >= 0 : op == "<=" ? comparison <= 0 : op == ">" ? comparison > 0 : comparison < 0;
+                holds = value.Length > 0 && (op == ">=" ? comparison >= 0 : op == "<=" ? comparison <= 0 : op == ">" ? comparison > 0 : comparison < 0);
             }
             return negate ? !holds : holds;
         }

@@ -367,9 +367,11 @@ namespace IXVEVO.PC.BL.LoadTests {
                 if (!potentialRelations.Contains(exR))
                 {
                     relationsToDelete.Add(exR.ID);
-                    // Only relations whose RelatedType is exactly "resource" are treated as
-                    // monitors whose graphs must be removed from online layouts.
-                    if (exR.RelatedType.Equals("resource"))
+                    // Monitor profile relations (type resource in any case, as other readers
+                    // compare it) are the monitors whose graphs must be removed from online
+                    // layouts; other resources (monitors over firewall, analysis templates) hold
+                    // no monitor XML.
+                    if (exR.RelatedType.Equals("resource", StringComparison.OrdinalIgnoreCase) && exR.Condition == "PCMonitorProfileERI")
                     {
                         monitorsIdsToDelete.Add(exR.RelatedID);
                     }
@@ -525,7 +527,7 @@ namespace IXVEVO.PC.BL.LoadTests {
             IDictionary<int, bool> monitorsTypeExists = new Dictionary<int, bool>();
             var testBL = BLRegistry.Resolve<ITestBL>();
             IList<IAssetRelation> assetRelations = 
-                testBL.GetAssetRelations(testID,RelatedType.RESOURCE);
+                testBL.GetAssetRelations(testID,RelatedType.RESOURCE, "PCMonitorProfileERI");
             IList<int> resourceIds = new List<int>();
             foreach (var relation in assetRelations) {
                 resourceIds.Add(relation.RelatedID);

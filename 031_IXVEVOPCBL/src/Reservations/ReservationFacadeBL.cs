@@ -214,11 +214,10 @@ namespace IXVEVO.PC.BL.Reservations
                 // and the load generator branch.
                 if (reservationDemand.Purpose.Contains(CONTROLLER))
                 {
-                    // AllocatedHosts of a controller demand is expected to hold a single id. The
-                    // dictionary indexer throws KeyNotFoundException for an id it does not hold,
-                    // so that case never reaches the null check below.
+                    // AllocatedHosts of a controller demand is expected to hold a single id. An id
+                    // the lookup did not return leaves host null for the check below.
                     int controllerID = Convert.ToInt32(reservationDemand.AllocatedHosts);
-                    host = id2Hosts[controllerID];                    
+                    id2Hosts.TryGetValue(controllerID, out host);
                     if (host == null)
                     {
                         string message = string.Format("Failed to get controller host for reservation ID:{0}. HostID:{1}", reservationID, controllerID);

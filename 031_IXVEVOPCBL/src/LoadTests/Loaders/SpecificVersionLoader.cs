@@ -92,7 +92,8 @@ namespace IXVEVO.PC.BL.LoadTests.Loaders
         /// <summary>
         /// For this version, deleted assets are inferred from broken relations. Since no name is
         /// stored, the asset name is the related ID as a string, and the asset type is the
-        /// relation's RelatedType string.
+        /// relation's RelatedType string, a RESOURCE relation giving the RESOURCES type Load looks
+        /// deleted resources up by.
         /// </summary>
         protected override IList<IDeletedAssetInfo> GetDeletedAssetRelations()
         {
@@ -104,7 +105,8 @@ namespace IXVEVO.PC.BL.LoadTests.Loaders
                     var deletedAsset = BLRegistry.Resolve<IDeletedAssetInfo>();
                     deletedAsset.ID = relatedResource.RelatedID;
                     deletedAsset.AssetName = relatedResource.RelatedID.ToString();
-                    deletedAsset.AssetType = relatedResource.RelatedType;
+                    deletedAsset.AssetType = string.Equals(relatedResource.RelatedType, RelatedType.RESOURCE.ToString(), System.StringComparison.OrdinalIgnoreCase)
+                        ? RelatedDeletedType.RESOURCES.ToString() : relatedResource.RelatedType;
                     deletedAssets.Add(deletedAsset);
                 }
             }
