@@ -34,17 +34,23 @@ namespace IXVEVO.Tests
         [Fact]
         public void InstallerRegistersAndRemovesATestingTool()
         {
-            string dataHome = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            // The installation file manager keeps the user folder it saw first, so the folder is set
+            // only when no other test has set it.
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            if (dataHome == null)
+            {
+                dataHome = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            }
             string tool = Path.GetTempFileName();
             string workingDirectory = "WorkingDirectory=" + OutputFolder;
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
 
             Assert.Equal(0, RunInstaller(dataHome, "U", "tool-1", Uri.EscapeDataString(tool), "UserOnly", "-ALMServer:HTTP://Alm", workingDirectory));
             var installed = InstalledTestingToolFileManager.Instance.FetchDataFromFile(true, OutputFolder);
             Assert.Equal(tool, InstalledTestingToolManager.GetInstallationPath("TOOL-1", "http://alm", installed));
 
             Assert.Equal(0, RunInstaller(dataHome, workingDirectory, "-U", "tool-1", tool, "UserOnly", "-ALMServer:http://alm"));
-            Assert.Empty(InstalledTestingToolFileManager.Instance.FetchDataFromFile(true, OutputFolder).TestingTool ?? new IXVEVO.ALM.Agent.WCF.TestingToolInstallationManager.TestingTool[0]);
+            Assert.True(string.IsNullOrEmpty(InstalledTestingToolManager.GetInstallationPath("TOOL-1", "http://alm", InstalledTestingToolFileManager.Instance.FetchDataFromFile(true, OutputFolder))));
 
             Assert.Equal(-1, (sbyte)RunInstaller(dataHome, "U", "tool-1"));
             Assert.Equal(-1, (sbyte)RunInstaller(dataHome, "U", "tool-1", dataHome, "UserOnly"));

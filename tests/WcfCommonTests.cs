@@ -147,6 +147,12 @@ namespace IXVEVO.Tests
                 Assert.Equal(Process.GetCurrentProcess().SessionId, sessionId);
                 using (Process process = Process.GetProcessById(processId))
                 {
+                    // until the child has run exec, it still bears this process's name
+                    for (int i = 0; i < 50 && Path.GetFileName(process.ProcessName) != "sleep"; i++)
+                    {
+                        Thread.Sleep(100);
+                        process.Refresh();
+                    }
                     Assert.Equal("sleep", Path.GetFileName(process.ProcessName));
                     process.Kill();
                 }

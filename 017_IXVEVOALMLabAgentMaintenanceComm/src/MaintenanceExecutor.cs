@@ -124,17 +124,17 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
 
             switch (_currentTask.OperationType)
             {
-                case ExecutionItemType.CheckHost:
+                case ExecutionItemType.hpalmcheckhost:
                     {
                         _maintennanceExecutor = new CheckHostExecutor(_currentTask);
                         break;
                     }
-                case ExecutionItemType.RecoverHost:
+                case ExecutionItemType.hpalmrecoverhost:
                     {
                         _maintennanceExecutor = new RecoverHostExecutor(_currentTask);
                         break;
                     }
-                case ExecutionItemType.RebootHost:
+                case ExecutionItemType.hpalmreboot:
                     {
                         _maintennanceExecutor = new HostRebootExecuter.HostRebootExecuter(_currentTask);
                         break;
@@ -143,7 +143,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
                     Trace.TraceError("The given task is not of the type Check/Recover/Reboot host , Executor can't execute it");
                     // An unknown type ends the run at once with a failure and no background work,
                     // so no started event is raised.
-                    RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(MaintenanaceMessages.WrongMaintenanceTaskTypeError, _currentTask.ExecutionItemId, Results.Failure)));
+                    RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(MaintenanaceMessages.WrongMaintenanceTaskTypeError, _currentTask.ExecutionItemId, Results.Failed)));
                     return;
             }
             _runThread.RunWorkerAsync();            
@@ -160,7 +160,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
             {
                 // The started event is raised on the worker thread before the task executes, so
                 // the agent sees it ahead of any progress.
-                RaiseTaskStartedInBaseTaskExecutor(this, new AgentProgressEventArgs(new MaintenanceExecutionItemProgressInfo(0, string.Empty), new AgentTaskProgress(_currentTask.ExecutionItemId, Progresses.OperationStarted)));
+                RaiseTaskStartedInBaseTaskExecutor(this, new AgentProgressEventArgs(new MaintenanceExecutionItemProgressInfo(0, string.Empty), new AgentTaskProgress(_currentTask.ExecutionItemId, Progresses.Executing)));
                 // Subscribing right before execution and unsubscribing in finally means progress
                 // is forwarded only while this run is active.
                 _maintennanceExecutor.Progress += OnMaintennanceExecutorProgress;
@@ -232,7 +232,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
         {
             if (e.Error != null)
             {
-                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(string.Format(MaintenanaceMessages.MaintenanceTaskStopError, _maintennanceExecutor.MaintenanceTaskPurpose), _currentTask.ExecutionItemId, Results.Failure, e.Error)));
+                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(string.Format(MaintenanaceMessages.MaintenanceTaskStopError, _maintennanceExecutor.MaintenanceTaskPurpose), _currentTask.ExecutionItemId, Results.Failed, e.Error)));
                 return;
             }
             if (e.Result is RunMaintenanaceResult)
@@ -245,10 +245,10 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
                 }
                 // A failed stop result does not return here, so the parse-error failure below is
                 // also raised, and the run ends twice.
-                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(result.Description, _currentTask.ExecutionItemId, Results.Failure, e.Error)));
+                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(result.Description, _currentTask.ExecutionItemId, Results.Failed, e.Error)));
             }
             Trace.TraceError("Can not parse Stop completed the result is not of the type RunMaintenanaceResult");
-            RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult("Can not parse Stop completed the result is not of the type RunMaintenanaceResult", _currentTask.ExecutionItemId, Results.Failure)));
+            RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult("Can not parse Stop completed the result is not of the type RunMaintenanaceResult", _currentTask.ExecutionItemId, Results.Failed)));
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
         {
             if (e.Error != null)
             {
-                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(String.Format(MaintenanaceMessages.ErrorOccured, _maintennanceExecutor.MaintenanceTaskPurpose), _currentTask.ExecutionItemId, Results.Failure, e.Error)));
+                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(String.Format(MaintenanaceMessages.ErrorOccured, _maintennanceExecutor.MaintenanceTaskPurpose), _currentTask.ExecutionItemId, Results.Failed, e.Error)));
             }
             else
             {
@@ -268,14 +268,14 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
                     var result = e.Result as RunMaintenanaceResult;
                     if (result.IsSucess)
                     {
-                        RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(String.Format(MaintenanaceMessages.MaintenanceTaskSuccedded,_maintennanceExecutor.MaintenanceTaskPurpose), _currentTask.ExecutionItemId, Results.Done)));
+                        RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult(String.Format(MaintenanaceMessages.MaintenanceTaskSuccedded,_maintennanceExecutor.MaintenanceTaskPurpose), _currentTask.ExecutionItemId, Results.Succeeded)));
                         return;
                     }
                 }
                 // This failure is also reached by a RunMaintenanaceResult whose IsSucess is false,
                 // not only by a result of another type.
                 Trace.TraceError("Can not parse Run completed the result is not of the type RunMaintenanaceResult");
-                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult("Can not parse Run completed the result is not of the type RunMaintenanaceResult", _currentTask.ExecutionItemId, Results.Failure)));
+                RaiseRunEndedInBaseExecutor(this, new RunResultEventArgs(new RunResult("Can not parse Run completed the result is not of the type RunMaintenanaceResult", _currentTask.ExecutionItemId, Results.Failed)));
             }
 
         }

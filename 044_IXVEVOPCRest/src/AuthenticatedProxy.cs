@@ -569,6 +569,7 @@ namespace IXVEVO.PC.Rest
             registrar.RegisterException("entity-locked", typeof(LockFailureException));
             registrar.RegisterExceptionByCode(typeof(AuthenticationException));
             registrar.RegisterExceptionByCode(typeof(EntityNotFoundException));
+            registrar.RegisterExceptionByCode(typeof(ForbiddenException));
             registrar.RegisterExceptionByCode(typeof(ProxyAuthenticationRequiredException));
             return registrar;
         }

@@ -7,6 +7,7 @@ using IXVEVO.ALM.Lab.Agent.ExecutionManager.ConnectionProvider;
 using IXVEVO.ALM.Lab.Agent.ExecutionManager.Messaging;
 using IXVEVO.ALM.Lab.Agent.ExecutionManager.SSEHostOperations;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 
 namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
 {
@@ -57,7 +58,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
         public static ISSEHostOperations GetHostOperations()
         {
             Trace.WriteLine("Getting ISSEHostOperations");
-            return CommunicatorFactory.ServiceRegistry.ServicesRegistry.Resolve<ISSEHostOperations>(new ConstructorParameter<string>(HostName));
+            return CommunicatorFactory.ServiceRegistry.ServicesRegistry.Resolve<ISSEHostOperations>(new { hostUniqueId = HostName });
         }
 
         public static IMessageSender GetMessageSender()
@@ -119,7 +120,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
         /// True only for a start item whose connection info has a non-empty ALM address; otherwise
         /// the out value is an empty string.
         /// </summary>
-        public static bool TryGetAlmServerFromExecutionItem(ExecutionAgentAPI.Task.ExecutionItem executionItem,
+        public static bool TryGetAlmServerFromExecutionItem(this ExecutionAgentAPI.Task.ExecutionItem executionItem,
                                                             out String almServerUrl)
         {
             if (executionItem.TestExecutionItemStart != null)

@@ -90,7 +90,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
                 else
                 {
                     messageSender.Send(new ExecutionItemProgressMessage(executionItemId,
-                    new TestExecutionItemProgressInfo(ProgressStatus.Error, ex.Message)));
+                    new TestExecutionItemProgressInfo(ProgressStatus.RunFailure, ex.Message)));
                 }
             }
             
@@ -197,19 +197,20 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
         }
 
         /// <summary>
-        /// Only errors on a fetched item notify the server. Fetch errors are only logged, with
+        /// An item the host cannot decrypt means the server has no key of this host: only logged.
+        /// Other errors on a fetched item notify the server. Fetch errors are only logged, with
         /// extra guidance for unreachable servers and proxy authentication.
         /// </summary>
         private void HandleNewExecutionItemError(bool gotTaskFromServer, Exception exception, bool isMaintenance = false)
         {
-            if (gotTaskFromServer)
+            if (exception is CryptographicException)
+            {
+                Trace.TraceInformation("Host was not registered with server: {0}", exception.Message);
+            }
+            else if (gotTaskFromServer)
             {
                 Trace.TraceError("Error processing new task {0}", exception);
                 NotifyOnHostFailure(exception, isMaintenance);
-            }
-            else if (exception is CryptographicException)
-            {
-                Trace.TraceInformation("Host was not registered with server: {0}", exception.Message);
             }
             else
             {
@@ -297,9 +298,9 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
                     if (task != null)
                     {
                         task.FinalizeTask();
-                        IsMaintenanceTask = (task.ExecutionItem.Type == ExecutionItemType.RunHostCheck ||
-                            task.ExecutionItem.Type == ExecutionItemType.RunHostCheckSilentInstall ||
-                            task.ExecutionItem.Type == ExecutionItemType.RunInstallOrUpgradeLab);
+                        IsMaintenanceTask = (task.ExecutionItem.Type == ExecutionItemType.hpalmcheckhost ||
+                            task.ExecutionItem.Type == ExecutionItemType.hpalmrecoverhost ||
+                            task.ExecutionItem.Type == ExecutionItemType.hpalmreboot);
                     }
                     HandleNewExecutionItemError(true, new ExecutionItemException(ex, executionItemId), IsMaintenanceTask);
                 }

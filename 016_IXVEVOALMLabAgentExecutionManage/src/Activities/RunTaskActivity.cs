@@ -80,11 +80,11 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
             // Nothing is done when cancellation comes before DoExecute has picked up the executor.
             if (_testingToolExecuter != null)
             {
-                if (_task.RequestedOperation == StateOperation.Abort)
+                if (_task.RequestedOperation == StateOperation.AbortRequested)
                 {
                     AbortTask();
                 }
-                else if (_task.RequestedOperation == StateOperation.Stop)
+                else if (_task.RequestedOperation == StateOperation.StopRequested)
                 {
                     _testingToolExecuter.StopTask();
                 }

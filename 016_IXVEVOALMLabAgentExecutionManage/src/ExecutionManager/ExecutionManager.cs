@@ -6,6 +6,7 @@ using System.Timers;
 using IXVEVO.PC.Activation.Activities;
 using IXVEVO.PC.Rest;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 using IXVEVO.ALM.Lab.Agent.CommunicatorFactory.ServiceRegistry;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
 using IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities;
@@ -172,9 +173,9 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.ExecutionManager
       {
          foreach (ITask task in _taskManager.Tasks)
          {
-            // Only TestRunOnSingleHost tasks are tied to a session. The first task whose session
+            // Only test execution tasks are tied to a session. The first task whose session
             // id matches is returned.
-            if (task.ExecutionItem.Type == ExecutionItemType.TestRunOnSingleHost
+            if (task.ExecutionItem.Type == ExecutionItemType.hpalmtestexecution
                && task.ExecutionSessionId == sessionId)
             {
                executedTask = task;

@@ -12,6 +12,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Messaging
     using IXVEVO.PC.BL.RemoteExceptions;
     using IXVEVO.PC.Common.Exceptions;
     using IXVEVO.PC.Security.SSO;
+    using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 
     /// <summary>
     /// Queues status messages and sends them in order; a message that fails with a communication

@@ -29,7 +29,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
         public Task(ExecutionItem executionItem)
         {           
             ExecutionItem = executionItem;
-            ExecutionState = TaskExecutionState.Idle;
+            ExecutionState = TaskExecutionState.Undefined;
             FailureException = null;
             // Both helpers are resolved once from the item given here; replacing ExecutionItem
             // later does not refresh them.
@@ -66,9 +66,9 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
         {
             get
             {
-                // An AgentUpgrade task that has not reached Finished or Aborted never sends an end
+                // A reboot task that has not reached Finished or Aborted never sends an end
                 // message, whatever the failure state.
-                bool byState = ExecutionItem.Type == ExecutionItemType.AgentUpgrade && (ExecutionState != TaskExecutionState.Finished && ExecutionState != TaskExecutionState.Aborted);
+                bool byState = ExecutionItem.Type == ExecutionItemType.hpalmreboot && (ExecutionState != TaskExecutionState.Finished && ExecutionState != TaskExecutionState.Aborted);
                 // With no failure the end message is always sent (unless blocked by state); with a
                 // failure the handler decides.
                 bool byException = FailureException == null;
@@ -233,7 +233,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
             try
             {
                 System.Diagnostics.Trace.WriteLine(string.Format("Going to Abort task {0}", this.TaskId));
-                _requestedOperation = StateOperation.Abort;
+                _requestedOperation = StateOperation.AbortRequested;
                 this.FireOperationRequested(this._requestedOperation);
             }
             catch (Exception ex)

@@ -16,18 +16,18 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
     public static class TaskInformationProvidor
     {
         /// <summary>
-        /// Test items become TestTaskInformation; the three update kinds become
+        /// Test items become TestTaskInformation; check, recover and reboot host become
         /// MaintenanceTaskInformation. Any other type throws InvalidEnumArgumentException.
         /// </summary>
         public static ITaskInformation GetTaskInformation(ExecutionItem executionItem)
         {
             switch (executionItem.Type)
             {
-                case ExecutionItemType.Test:
+                case ExecutionItemType.hpalmtestexecution:
                     return GetTestTaskInfromation(executionItem);
-                case ExecutionItemType.UpdateJobState:
-                case ExecutionItemType.UpdateToolState:
-                case ExecutionItemType.UpdateToolStateByVersionId:
+                case ExecutionItemType.hpalmcheckhost:
+                case ExecutionItemType.hpalmrecoverhost:
+                case ExecutionItemType.hpalmreboot:
                     return GetMaintenanceTaskInformation(executionItem);
                 default:
                     throw new InvalidEnumArgumentException(string.Format("The execution item type is ivnavlid {0}", executionItem.Type));

@@ -2,6 +2,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
 {
     using ExecutionAgentAPI;
     using ExecutionAgentAPI.Task;
+    using ExecutionAgentAPI.Exceptions;
     using Activities;
     using Messaging;
 

@@ -1,5 +1,4 @@
 using System;
-using IXVEVO.ALM.Lab.Agent.ExecutionManager.SSETasks.XmlTasks;
 
 namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.XmlTasks
 {

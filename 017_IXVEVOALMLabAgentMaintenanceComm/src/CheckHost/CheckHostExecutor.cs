@@ -42,27 +42,27 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.CheckHost
             {
                
                     // If the failure came after the status map was built, only purposes still
-                    // marked CheckIsRunning become NotReady; purposes already judged keep their
+                    // marked NotStarted become Failed; purposes already judged keep their
                     // result.
                     if (_hostPurposesInfo != null)
                     {
                         var pendingHostPurposesResult =
-                            _hostPurposesInfo.Where(hps => hps.Value.PurposeStatus == HostPurposeStatus.CheckIsRunning);
+                            _hostPurposesInfo.Where(hps => hps.Value.PurposeStatus == HostPurposeStatus.NotStarted);
                         foreach (var pendingHostPurposesResult1 in pendingHostPurposesResult)
                         {
-                            _hostPurposesInfo[pendingHostPurposesResult1.Key].PurposeStatus = HostPurposeStatus.NotReady;
+                            _hostPurposesInfo[pendingHostPurposesResult1.Key].PurposeStatus = HostPurposeStatus.Failed;
                         }     
                     }
                     else
                     {
                         // If the failure came before the map was built, every configured purpose
-                        // is reported NotReady, including the "Unified Functional Testing" one
+                        // is reported Failed, including the "Unified Functional Testing" one
                         // that a normal run filters out.
                         _hostPurposesInfo = _maintenanceTaskInformation.HostsPurposeGuid
                                            .ToDictionary(p => p.HostPurpose,
                                                          p => new CheckAndRecoverHostResult
                                                               {
-                                                                  PurposeStatus = HostPurposeStatus.NotReady
+                                                                  PurposeStatus = HostPurposeStatus.Failed
                                                               });
                     }
 
@@ -98,13 +98,13 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.CheckHost
 
             var progress = 25; // First precentage in the progress bar
 
-            // Every purpose starts as CheckIsRunning so the failure path can tell which checks
+            // Every purpose starts as NotStarted so the failure path can tell which checks
             // never finished. Duplicate purpose names make ToDictionary throw here.
             _hostPurposesInfo = _hostPurposes
                                 .ToDictionary(p => p.HostPurpose,
                                               p => new CheckAndRecoverHostResult
                                                     {
-                                                        PurposeStatus = HostPurposeStatus.CheckIsRunning
+                                                        PurposeStatus = HostPurposeStatus.NotStarted
                                                     });
 
             var resultErrors = new Dictionary<string, string>();
@@ -135,7 +135,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.CheckHost
                 {
                     _hostPurposesInfo[purpose] = new CheckAndRecoverHostResult 
                                                      {
-                                                         PurposeStatus = HostPurposeStatus.NotReady,
+                                                         PurposeStatus = HostPurposeStatus.Failed,
                                                          HostCheckList = hostCheckList
                                                      };
 
@@ -150,7 +150,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.CheckHost
                 {
                     _hostPurposesInfo[purpose] = new CheckAndRecoverHostResult
                                                     {
-                                                        PurposeStatus = HostPurposeStatus.Ready,
+                                                        PurposeStatus = HostPurposeStatus.Succeeded,
                                                         HostCheckList = hostCheckList
                                                     };
                     // On success checkError is passed as the description as returned, even if it

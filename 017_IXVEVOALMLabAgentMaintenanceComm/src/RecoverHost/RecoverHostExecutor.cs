@@ -54,11 +54,11 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
             }
             catch (Exception e)
             {
-                // If initialization already ran, only purposes still Running are marked Failed,
-                // keeping OK and Failed results that were already reached.
+                // If initialization already ran, only purposes still NotStarted are marked Failed,
+                // keeping Succeeded and Failed results that were already reached.
                 if (_hostPurposesInfo != null)
                 {
-                    var runningStatuses = _hostPurposesInfo.Where(hps => hps.Value.PurposeStatus == HostPurposeStatus.Running);
+                    var runningStatuses = _hostPurposesInfo.Where(hps => hps.Value.PurposeStatus == HostPurposeStatus.NotStarted);
 
                     foreach (var runningStatus in runningStatuses)
                     {
@@ -102,7 +102,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
             // requested purpose Failed.
             _hostPurposesInfo = _hostPurposes.ToDictionary(p => p.HostPurpose, p => new CheckAndRecoverHostResult
             {
-                PurposeStatus = HostPurposeStatus.Running
+                PurposeStatus = HostPurposeStatus.NotStarted
             });
         }
 
@@ -123,7 +123,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
 
                 var checkStartMessage = string.Format(MaintenanaceMessages.RecoverHostCheckPurpose, hostPurpose);
                 Trace.TraceInformation(checkStartMessage);
-                RaiseProgress(recoveryProgress, checkStartMessage, MessageType.Information);
+                RaiseProgress(recoveryProgress, checkStartMessage, MessageType.Info);
 
                 // Incremented before the check, so the mid-purpose step uses counter/2.0 and the
                 // end step uses the full counter.
@@ -137,18 +137,18 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
                     var recoveryStartMessage = string.Format(MaintenanaceMessages.RecoverHostPurpose, hostPurpose);
                     Trace.TraceInformation(recoveryStartMessage);
                     recoveryProgress = MaintenanceHelper.CalculateProgress(hostPurposeCounter/2.0, count);
-                    RaiseProgress(recoveryProgress, recoveryStartMessage, MessageType.Information);
+                    RaiseProgress(recoveryProgress, recoveryStartMessage, MessageType.Info);
 
                     if (Recover(hostPurposeGuid, out errorMessage))
                     {
-                        _hostPurposesInfo[hostPurpose].PurposeStatus = HostPurposeStatus.OK;
+                        _hostPurposesInfo[hostPurpose].PurposeStatus = HostPurposeStatus.Succeeded;
                         resultMessage = MaintenanaceMessages.RecoverHostPurposeSuceeded;
-                        resultMessageType = MessageType.Information;
+                        resultMessageType = MessageType.Info;
                     }
                     else
                     {
                         // Add throws if the same purpose name appears twice; the outer catch then
-                        // fails the remaining Running purposes.
+                        // fails the remaining NotStarted purposes.
                         failedPurposes.Add(hostPurpose, errorMessage);
                         _hostPurposesInfo[hostPurpose].PurposeStatus = HostPurposeStatus.Failed;
                         resultMessage = MaintenanaceMessages.RecoverHostPurposeFailed;
@@ -236,13 +236,13 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
         {
             var taskManager = ServicesRegistry.Resolve<ITaskManager>();
 
-            // Only the first task whose execution item type is ExecutionItem is aborted; other
+            // Only the first task whose execution item type is a test execution is aborted; other
             // tasks keep running.
-            var ei = taskManager.Tasks.Where(t => t.ExecutionItem.Type == ExecutionItemType.ExecutionItem).FirstOrDefault();
+            var ei = taskManager.Tasks.Where(t => t.ExecutionItem.Type == ExecutionItemType.hpalmtestexecution).FirstOrDefault();
             if (ei != null)
             {
                 // Reported before Abort so the server sees why the run stopped.
-                RaiseProgress(25, string.Format(MaintenanaceMessages.AbortingEI, ei.TaskId), MessageType.Information);
+                RaiseProgress(25, string.Format(MaintenanaceMessages.AbortingEI, ei.TaskId), MessageType.Info);
                 ei.Abort();
             }
         }
@@ -290,7 +290,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
 
         private void RecoverBPT(HostPuroseToTestingToolGuid hostPurposeGuid)
         {
-            var testingToolExePath = Utilities.GetTestingToolExePath(hostPurposeGuid.TestingToolGuid, _maintenanceTaskInformation.ALMServerURL);
+            var testingToolExePath = Utilities.GetTestingToolExePath(hostPurposeGuid.TestingToolGuid, _maintenanceTaskInformation.ALMServerURL, null);
             var testingToolExeName = Utilities.GetTestingToolExeName(testingToolExePath);
             // The process is matched by both name and path, so a same-named process from another
             // location is left running.

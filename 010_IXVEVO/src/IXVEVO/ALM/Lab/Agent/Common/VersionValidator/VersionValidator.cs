@@ -7,6 +7,7 @@ using System.Reflection;
 
 using IXVEVO.PC.Rest;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
 using IXVEVO.ALM.Lab.Agent.Common.Util;

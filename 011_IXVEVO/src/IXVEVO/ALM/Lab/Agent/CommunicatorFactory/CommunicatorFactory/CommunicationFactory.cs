@@ -116,8 +116,8 @@ namespace IXVEVO.ALM.Lab.Agent.CommunicatorFactory.CommunicatorFactory
             // The type key is chosen from the task alone, and this overload leaves TaskPurpose
             // unchanged.
             string typeId = GetCommunicatorType(taskInformation);
-            // The remote agent guid is passed as the constructor argument named guid.
-            TCommunicatorInterface communicator = ServicesRegistry.Resolve<TCommunicatorInterface>(typeId, new { guid = taskInformation.RemoteAgentGuid });
+            // The remote agent guid is passed as the constructor argument named testingToolGuid.
+            TCommunicatorInterface communicator = ServicesRegistry.Resolve<TCommunicatorInterface>(typeId, new { testingToolGuid = taskInformation.RemoteAgentGuid });
             Trace.TraceInformation("The CommunicationFactory created a client for testing tool with Guid - {0} ", taskInformation.RemoteAgentGuid);
             Logger.Exit("GetCommunicator");
             return communicator;
@@ -146,7 +146,7 @@ namespace IXVEVO.ALM.Lab.Agent.CommunicatorFactory.CommunicatorFactory
             Logger.Entry("GetCommunicator");
             string typeId = GetCommunicatorType(taskInformation);
             // The purpose is set from the original type key, before any remapping, so a COM task
-            // is marked Nothing.
+            // is marked Com.
             SetTaskType(typeId, taskInformation);
             Guid agentId = taskInformation.RemoteAgentGuid;
             
@@ -158,7 +158,7 @@ namespace IXVEVO.ALM.Lab.Agent.CommunicatorFactory.CommunicatorFactory
                 typeId = "WcftestingToolExecuter";
             }
 
-            ITestingToolExecutor communicator = ServicesRegistry.Resolve<ITestingToolExecutor>(typeId, new { guid = agentId });
+            ITestingToolExecutor communicator = ServicesRegistry.Resolve<ITestingToolExecutor>(typeId, new { testingToolGuid = agentId });
             
             Trace.TraceInformation("The CommunicationFactory created a client of type - {0} ", typeId);
             Logger.Exit("GetCommunicator");
@@ -197,21 +197,21 @@ namespace IXVEVO.ALM.Lab.Agent.CommunicatorFactory.CommunicatorFactory
         }
 
         /// <summary>
-        /// Keys not listed here, including the COM executor, fall through to TaskType.Nothing.
+        /// Keys not listed here, including the COM executor, fall through to TaskType.Com.
         /// </summary>
         private static void SetTaskType(string typeId, ITaskInformation taskInformation)
         {
             if (typeId.Equals("MaintenanceExecutor"))
             {
-                taskInformation.TaskPurpose = TaskType.Heartbeat;
+                taskInformation.TaskPurpose = TaskType.Maintenance;
             }
             else if (typeId.Equals("WcftestingToolExecuter"))
             {
-                taskInformation.TaskPurpose = TaskType.TaskStateUpdating;
+                taskInformation.TaskPurpose = TaskType.Wcf;
             }
             else
             {
-                taskInformation.TaskPurpose = TaskType.Nothing;
+                taskInformation.TaskPurpose = TaskType.Com;
             }
         }
     
