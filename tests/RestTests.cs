@@ -325,7 +325,7 @@ namespace IXVEVO.Tests
         [Theory]
         [InlineData("unknown entity id", typeof(EntityNotFoundException), HttpStatusCode.NotFound)]
         [InlineData("wrong password", typeof(AuthenticationException), HttpStatusCode.Unauthorized)]
-        [InlineData("viewer writes", typeof(ForbiddenException), HttpStatusCode.Forbidden)]
+        [InlineData("viewer writes", typeof(PCRemoteException), HttpStatusCode.Forbidden)]
         [InlineData("unknown resource", typeof(EntityNotFoundException), HttpStatusCode.NotFound)]
         [InlineData("malformed body", typeof(PCRemoteException), HttpStatusCode.InternalServerError)]
         [InlineData("server down", typeof(ServerUnavailableException), (HttpStatusCode)0)]

@@ -145,14 +145,14 @@ namespace IXVEVO.Tests
                 Assert.True(new ServiceProcessCreator("test").CreateServiceProcess("/bin/sleep", "30", out processId, out sessionId));
 
                 Assert.Equal(Process.GetCurrentProcess().SessionId, sessionId);
+                // until the child has run exec, it still bears this process's name (which Mono's
+                // Process keeps once read)
+                for (int i = 0; i < 50 && Process.GetProcessById(processId).ProcessName != "sleep"; i++)
+                {
+                    Thread.Sleep(100);
+                }
                 using (Process process = Process.GetProcessById(processId))
                 {
-                    // until the child has run exec, it still bears this process's name
-                    for (int i = 0; i < 50 && Path.GetFileName(process.ProcessName) != "sleep"; i++)
-                    {
-                        Thread.Sleep(100);
-                        process.Refresh();
-                    }
                     Assert.Equal("sleep", Path.GetFileName(process.ProcessName));
                     process.Kill();
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
+using IXVEVO.PC.Platform.Common;
 
 namespace IXVEVO.PC.QC.Common.ReasonsManagement
 {
@@ -560,7 +561,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             {
                 try
                 {
-                    startTime = ToClientTimeZone(DateUtils.StringToDateTime(node.Attributes["startTime"].Value));
+                    startTime = ToClientTimeZone(DateUtils.FromJavaDate(node.Attributes["startTime"].Value));
                 }
                 catch
                 {
@@ -573,7 +574,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             {
                 try
                 {
-                    endTime = ToClientTimeZone(DateUtils.StringToDateTime(node.Attributes["endTime"].Value));
+                    endTime = ToClientTimeZone(DateUtils.FromJavaDate(node.Attributes["endTime"].Value));
                 }
                 catch
                 {
