@@ -390,8 +390,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 
         private void RegisterHost()
         {
-            // The original arguments are parsed again with case-sensitive keys, unlike
-            // ParseArguments.
+            // The original arguments are parsed again, keys in any case as in ParseArguments.
             SilentExecuter silentExecuter = new SilentExecuter(_originalArgs);
             silentExecuter.Run();
         }
@@ -417,15 +416,17 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
         {
             using (ServiceController controller = new ServiceController(HostUtilities.ServiceName))
             {
-                // Start on a running service would throw, so this returns early.
-                if (controller.Status == ServiceControllerStatus.Running)
-                {
-                    Trace.TraceInformation("Service already running.");
-                    return;
-                }
-
                 try
                 {
+                    // Start on a running service would throw, so this returns early. Reading the
+                    // status throws too where the service is missing (or there is no service
+                    // control, as under Mono), so it is read inside the try.
+                    if (controller.Status == ServiceControllerStatus.Running)
+                    {
+                        Trace.TraceInformation("Service already running.");
+                        return;
+                    }
+
                     controller.Start();
 
                     // wait for the service to change into RUNNING status.
@@ -444,14 +445,14 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
         {
             using (ServiceController controller = new ServiceController(HostUtilities.ServiceName))
             {
-                if (controller.Status == ServiceControllerStatus.Stopped)
-                {
-                    Trace.TraceInformation("Service already stopped.");
-                    return;
-                }
-
                 try
                 {
+                    if (controller.Status == ServiceControllerStatus.Stopped)
+                    {
+                        Trace.TraceInformation("Service already stopped.");
+                        return;
+                    }
+
                     controller.Stop();
 
                     //Service timeout set to 35 seconds

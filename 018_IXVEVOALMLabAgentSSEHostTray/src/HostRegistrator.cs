@@ -9,6 +9,7 @@ using IXVEVO.ALM.Lab.Agent.Common.VersionValidator;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Util;
 using IXVEVO.PC.Rest;
 using IXVEVO.PC.Security.SSO;
+using AppContext = IXVEVO.PC.Security.SSO.AppContext;
 
 // Ignore Spelling: Lab
 

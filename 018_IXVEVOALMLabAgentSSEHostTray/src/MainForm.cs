@@ -167,7 +167,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 			if (string.IsNullOrEmpty(HostUtilities.HostConfiguration.HostName))
 			{
 				HostUtilities.HostConfiguration.HostName = HostUtilities.HostName;
-				HostUtilities.HostConfiguration.CurrentConfiguration.Save();
+				HostUtilities.AgentConfiguration.Save();
 			}
 
 			bool configurableHostName = HostUtilities.HostConfiguration.ConfigurableHostName;
@@ -540,7 +540,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 				SaveProxySettings();
 
 				// Save configurations
-				HostUtilities.HostConfiguration.CurrentConfiguration.Save();
+				HostUtilities.AgentConfiguration.Save();
 
 				_almServerUrl.AutoCompleteCustomSource.Add(_almServerUrl.Text);
 			}

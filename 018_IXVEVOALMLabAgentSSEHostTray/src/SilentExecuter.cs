@@ -80,8 +80,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
             Dictionary<string, string> argumentsDictionary = ParseCommandLine(args);
             var hostConfig = new HostConfiguration();
 
-            // Keys are looked up in exact case, so "hostname=x" is ignored here though
-            // CommandLineTasks accepts it.
+            // Keys match in any case, as CommandLineTasks parses them.
             if (argumentsDictionary.ContainsKey("HostName"))
             {
                 hostConfig.RegistrationConfiguration.HostName = argumentsDictionary["HostName"];
@@ -108,7 +107,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 
         private static Dictionary<string, string> ParseCommandLine(string[] args)
         {
-            Dictionary<string, string> argsDictionary = new Dictionary<string, string>();
+            Dictionary<string, string> argsDictionary = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
             foreach (string argument in args)
             {
