@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Threading.Tasks;
 using IXVEVO.PC.Activation;
 using IXVEVO.PC.Activation.Activities;
 using IXVEVO.PC.Activation.Exceptions;
@@ -122,7 +121,12 @@ namespace IXVEVO.Tests
                 context.StatusMap.ActivityUpdate += (s, e) => updates.Add(e.ActivityName + ":" + e.State);
                 new Step("s", () => { }).Execute();
                 Assert.Equal(new[] { "s:Created", "s:Initializing", "s:Executing", "s:Finished" }, updates);
-                Assert.Equal("EmptyContext", Task.Run(() => ActivationEnvironment.CurrentContext.UID).Result);
+                // A thread of its own: a task waited on may run inline on this thread.
+                string other = null;
+                var thread = new Thread(() => other = ActivationEnvironment.CurrentContext.UID);
+                thread.Start();
+                thread.Join();
+                Assert.Equal("EmptyContext", other);
             }
             Assert.Equal("EmptyContext", ActivationEnvironment.CurrentContext.UID);
         }

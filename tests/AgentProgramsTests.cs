@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using IXVEVO.ALM.Agent.WCF.Installer;
 using Constants = IXVEVO.ALM.Lab.Agent.DesktopChecker.Constants;
@@ -31,17 +32,21 @@ namespace IXVEVO.Tests
             }
         }
 
+        // The installation file manager keeps the user folder it saw first (an earlier test of the
+        // agent may have fixed it already): the installer is given that folder.
+        internal static string DataHome()
+        {
+            if (Environment.GetEnvironmentVariable("XDG_DATA_HOME") == null)
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            string file = (string)typeof(InstalledTestingToolFileManager).GetProperty("CurrentUserRepositryPath", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(InstalledTestingToolFileManager.Instance);
+            return Path.GetDirectoryName(Path.GetDirectoryName(Path.GetDirectoryName(file)));
+        }
+
         [Fact]
         public void InstallerRegistersAndRemovesATestingTool()
         {
-            // The installation file manager keeps the user folder it saw first, so the folder is set
-            // only when no other test has set it.
-            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            if (dataHome == null)
-            {
-                dataHome = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-            }
+            string dataHome = DataHome();
             string tool = Path.GetTempFileName();
             string workingDirectory = "WorkingDirectory=" + OutputFolder;
 

@@ -40,7 +40,8 @@ namespace IXVEVO.Tests
     /// (stubs/AlmServer): items are queued and reports read back over HTTP. The agent caches its
     /// server address and configuration per process, so one stand-in serves the whole class; each
     /// test gets a fresh container from the shipped ExecutionManager.xml (with the mock shutdown
-    /// helper and a fake WCF testing tool).
+    /// helper and a fake WCF testing tool). The stand-in keeps every report, so no two tests use
+    /// the same item id.
     /// </summary>
     public class AgentServiceTests : IDisposable
     {
@@ -315,12 +316,12 @@ namespace IXVEVO.Tests
         public void MaintenanceItemReportsEachHostPurpose(string type, int id)
         {
             StartAgent();
-            Queue(TestRun(id + 10));
+            Queue(TestRun(id + 5));
             Assert.True(FakeTool.Running.WaitOne(Wait));
             Queue(Maintenance(type, id, "Quick Test Professional", "No Such Purpose"));
             var reports = WaitFor(id, r => Has(r, "executionItemFinished"));
-            if (type == "check-host") Queue(Operation(id + 10, "StopRequested"));
-            WaitFor(id + 10, r => Has(r, type == "check-host" ? "executionItemStopped" : "executionItemAborted"));
+            if (type == "check-host") Queue(Operation(id + 5, "StopRequested"));
+            WaitFor(id + 5, r => Has(r, type == "check-host" ? "executionItemStopped" : "executionItemAborted"));
 
             Assert.Equal("executionItemStarted", reports[0].Command);
             XElement final = reports.Last(r => r.Progress != null).Progress;

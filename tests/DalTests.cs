@@ -155,12 +155,14 @@ namespace IXVEVO.Tests
         }
 
         // A context on an in-memory SQLite connection (Mono's ADO.NET provider), which runs the DAL's
-        // own SQL handling where no SQL Server or Oracle server is available.
+        // own SQL handling where no SQL Server or Oracle server is available. It does not enlist:
+        // Mono's WCF leaves an ambient transaction on a thread that opened a net.tcp channel, and an
+        // enlisted connection would run the whole test inside it.
         private static DbContextImpl OnSqlite()
         {
             var ctx = new DbContextImpl();
             DbConnection connection = DbProviderFactories.GetFactory("Mono.Data.Sqlite").CreateConnection();
-            connection.ConnectionString = "Data Source=:memory:";
+            connection.ConnectionString = "Data Source=:memory:;Enlist=N";
             connection.Open();
             typeof(DbContextImpl).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctx, connection);
             return ctx;

@@ -60,10 +60,11 @@ namespace IXVEVO.Tests
                 new[] { new Uri("http://localhost/b"), new Uri("net.pipe://localhost/a/") }));
         }
 
-        static int RunInstaller(params string[] args)
+        static int RunInstaller(string dataHome, params string[] args)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(OutputFolder, "IXVEVO.ALM.Agent.WCF.Installer.exe") + "\" " +
                 string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false };
+            start.EnvironmentVariables["XDG_DATA_HOME"] = dataHome;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process installer = Process.Start(start))
             {
@@ -75,15 +76,12 @@ namespace IXVEVO.Tests
         [Fact]
         public void FindsATestingToolTheInstallerRegistered()
         {
-            // The installation file manager keeps the user folder it saw first, so the folder is
-            // set only when no other test has set it.
-            if (Environment.GetEnvironmentVariable("XDG_DATA_HOME") == null)
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            string dataHome = AgentProgramsTests.DataHome();
             var toolGuid = Guid.NewGuid();
             string tool = Path.GetTempFileName();
             string workingDirectory = "WorkingDirectory=" + OutputFolder;
 
-            Assert.Equal(0, RunInstaller("U", toolGuid.ToString().ToUpper(), tool, "UserOnly", "-ALMServer:http://alm", workingDirectory));
+            Assert.Equal(0, RunInstaller(dataHome, "U", toolGuid.ToString().ToUpper(), tool, "UserOnly", "-ALMServer:http://alm", workingDirectory));
             try
             {
                 Assert.Equal(tool, Utilities.GetTestingToolExePath(toolGuid, "http://alm", OutputFolder));
@@ -92,7 +90,7 @@ namespace IXVEVO.Tests
             }
             finally
             {
-                RunInstaller("-U", toolGuid.ToString().ToUpper(), tool, "UserOnly", "-ALMServer:http://alm", workingDirectory);
+                RunInstaller(dataHome, "-U", toolGuid.ToString().ToUpper(), tool, "UserOnly", "-ALMServer:http://alm", workingDirectory);
                 File.Delete(tool);
             }
             Assert.False(Utilities.IsTestingToolInstalled(toolGuid, "http://alm"));

@@ -298,7 +298,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 
                 try
                 {
-                    var asyncExecuter = new AsyncExecuter(actionId, invocation.Proceed, invocation, synchronizationContext,
+                    // The proceed point is captured here: with Castle.Core 5 a Proceed called after
+                    // Intercept has returned enters this interceptor again instead of the target.
+                    var asyncExecuter = new AsyncExecuter(actionId, invocation.CaptureProceedInfo().Invoke, invocation, synchronizationContext,
                                                           invocation.Method.Name);
                     _asyncExecuterList.Add(asyncExecuter);
                     // The handler is attached before ExecuteAsynch so that a completion raised
