@@ -228,14 +228,12 @@ namespace IXVEVO.Tests
                         {
                             continue;
                         }
-                        // Xvfb is ended by a watcher once this test run is gone.
-                        string script = "Xvfb :" + number + " -nolisten tcp & x=$!; while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null && kill -0 $x 2>/dev/null; do sleep 1; done; kill $x";
-                        Process.Start(new ProcessStartInfo("sh", "-c \"" + script + "\"") { UseShellExecute = false });
-                        for (int i = 0; i < 50 && _display == null; i++)
-                        {
-                            Thread.Sleep(100);
-                            _display = File.Exists("/tmp/.X11-unix/X" + number) ? ":" + number : null;
-                        }
+                        // Xvfb prints its display number (-displayfd) once it takes connections, and is
+                        // ended by a watcher once this test run is gone.
+                        string script = "Xvfb :" + number + " -displayfd 1 -nolisten tcp & x=$!; while kill -0 " + Process.GetCurrentProcess().Id + " 2>/dev/null && kill -0 $x 2>/dev/null; do sleep 1; done; kill $x";
+                        Process xvfb = Process.Start(new ProcessStartInfo("sh", "-c \"" + script + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                        string ready = xvfb.StandardOutput.ReadLine();
+                        _display = string.IsNullOrEmpty(ready) ? null : ":" + ready.Trim();
                     }
                 }
                 return _display;
