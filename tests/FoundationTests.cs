@@ -44,26 +44,37 @@ namespace IXVEVO.Tests
         [Fact]
         public void LTLoggerWritesThroughTheConfiguredAppender()
         {
-            string marker = Guid.NewGuid().ToString();
-            LTLogger.GetLogger(typeof(FoundationTests)).Error(marker);
-
-            string logFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "orchidtmp");
-            Assert.Contains(Directory.GetFiles(logFolder, "*.log", SearchOption.AllDirectories),
-                file => ReadShared(file).Contains("ERROR IXVEVO.Tests.FoundationTests") && ReadShared(file).Contains(marker));
+            Assert.True(LoggedLine(marker => LTLogger.GetLogger(typeof(FoundationTests)).Error(marker),
+                marker => "ERROR IXVEVO.Tests.FoundationTests [", marker => marker));
         }
 
         [Fact]
         public void LTLoggerShowsTheUseCaseInTheLine()
         {
-            string marker = Guid.NewGuid().ToString();
             ILTLogger logger = LTLogger.GetLogger(typeof(FoundationTests));
-            logger.SetUseCase("use-case-" + marker);
-            try { logger.Error(marker); }
-            finally { logger.ClearUseCase(); }
+            Assert.True(LoggedLine(marker =>
+            {
+                logger.SetUseCase("use-case-" + marker);
+                try { logger.Error(marker); }
+                finally { logger.ClearUseCase(); }
+            }, marker => "[use-case-" + marker + "] - " + marker, marker => marker));
+        }
 
+        // Logs a new marker until its line is in a log file: the other tests' AppDomains share this
+        // process's log file, and log4net reconfigures itself when they touch its configuration, so
+        // a line written while it does is lost.
+        private static bool LoggedLine(Action<string> log, params Func<string, string>[] expected)
+        {
             string logFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "orchidtmp");
-            Assert.Contains(Directory.GetFiles(logFolder, "*.log", SearchOption.AllDirectories),
-                file => ReadShared(file).Contains("[use-case-" + marker + "] - " + marker));
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                string marker = Guid.NewGuid().ToString();
+                log(marker);
+                if (Directory.GetFiles(logFolder, "*.log", SearchOption.AllDirectories).Any(file => expected.All(e => ReadShared(file).Contains(e(marker)))))
+                    return true;
+                System.Threading.Thread.Sleep(250);
+            }
+            return false;
         }
 
         private static string ReadShared(string file)
