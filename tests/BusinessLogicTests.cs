@@ -411,7 +411,7 @@ namespace IXVEVO.Tests
             PostRunActionEnum postRun;
             InvalidReservationException invalid = Assert.Throws<InvalidReservationException>(() => facade.GetReservationData(second, out ctl, out hosts, out postRun));
             // lg1 is held by the first reservation, and so is the only controller
-            Assert.Equal(new[] { "Host is in use by another process/timeslot", "Machines reason exceeds pool total:<br><br>1 - Requested<br>0 - Maximum<br>" },
+            Assert.Equal(new[] { "Host is in use by another process/timeslot: lg1", "Machines reason exceeds pool total:<br><br>1 - Requested<br>0 - Maximum<br>" },
                 invalid.Message.Trim().Split(new[] { Environment.NewLine }, StringSplitOptions.None));
 
             RuntimeOperationFailedException failure = new RuntimeOperationFailedException("start failed");

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using IXVEVO.PC.QC.Common.QCListNames;
 using IXVEVO.PC.QC.Common.ReasonsManagement;
 using Xunit;
@@ -27,10 +29,10 @@ namespace IXVEVO.Tests
 
         static readonly DateTime Ten = new DateTime(2026, 1, 5, 10, 0, 0);
 
-        static ReasonDataManager Load()
+        static ReasonDataManager Load(string xml = Xml)
         {
             ReasonDataManager manager = new ReasonDataManager();
-            manager.LoadReasonsFromXML(Xml, new Dictionary<string, string> { { "7", "LG" } }, Ten, Ten.AddHours(1), TimeSpan.FromHours(1), Ten.AddHours(1), ReasonDataManager.DummyTime);
+            manager.LoadReasonsFromXML(xml, new Dictionary<string, string> { { "7", "LG" } }, Ten, Ten.AddHours(1), TimeSpan.FromHours(1), Ten.AddHours(1), ReasonDataManager.DummyTime);
             return manager;
         }
 
@@ -46,7 +48,7 @@ namespace IXVEVO.Tests
             Assert.Equal("Reservation can no long be allocated: \n", at1010.GetHeader(true));
             string machines = typeof(MachinesReasonExceedPoolTotal).FullName;
             Assert.Equal("MachinesReasonExceedPoolTotal", Names(manager.GetReasons(Ten.AddHours(1), machines, false)));
-            Assert.Equal(new[] { "Host is in use by another process/timeslot", "Test instance test demands not satisfied:" },
+            Assert.Equal(new[] { "Host is in use by another process/timeslot: h1 (controller), h2 (controller)", "Test instance test demands not satisfied:" },
                 manager.GetReasonsSummaryByType(Ten, TimeSpan.FromHours(1), ReasonType.Resource));
             Assert.Equal(new[] { "Machines reason exceeds pool total:<br><br>5 - Requested<br>3 - Maximum<br>" },
                 manager.GetReasonsSummaryByType(Ten, TimeSpan.FromHours(1), ReasonType.License));
@@ -61,6 +63,41 @@ namespace IXVEVO.Tests
             Assert.Equal(ErrorLevel.Error, tests.GetErrorLevel());
             Assert.Equal("Failed Collating Results", ListNames.RN_STATE_FAILED_COLLATING_RESULTS);
             Assert.Equal("Idle", ListNames.ResourceManager.GetString(ListNamesConstants.HOST_STATE_IDLE, ListNames.Culture));
+        }
+
+        [Fact]
+        public void SummariesShowEachValueUnderItsOwnWords()
+        {
+            const string xml = @"<Reasons>
+  <Reason reasonClass='AllocationReasonAutomatch' startTime='2026-01-05 10:00:00' endTime='2026-01-05 10:00:00'>
+    <Property name='DemandID' value='7'/><Property name='Purpose' value='C'/><Property name='Filter' value='OS=Linux'/>
+    <Property name='Requested' value='5'/><Property name='FeasibleAmount' value='2'/><Property name='TotalRequestedForDemandTypeAndFilter' value='5'/>
+    <Property name='NonOperational' value='3'/><Property name='NotAvailable' value='0'/><Property name='InUseByThisProject' value='1'/>
+    <Property name='InUseByOtherProjects' value='3'/><Property name='InUseByThisTimeslot' value='0'/>
+  </Reason>
+  <Reason reasonClass='MachinesReason'>
+    <Property name='SubclassIndicator' value='ExceedProjectTotal'/><Property name='Requested' value='3'/><Property name='Max' value='6'/><Property name='InUseByOtherTimeslots' value='5'/>
+  </Reason>
+  <Reason reasonClass='TestSetInvalidReason'><Property name='TestSetId' value='9'/><Property name='TestSetName' value='nightly'/></Reason>
+  <Reason reasonClass='TestSetInvalidReason'><Property name='TestSetId' value='12'/><Property name='TestSetName' value='smoke'/></Reason>
+</Reasons>";
+            List<SummaryReason> all = Load(xml).GetAllSummaryReasons(Ten, TimeSpan.FromHours(1), ReasonDataManager.DummyTime);
+            SummaryReason automatch = all.OfType<AllocationAutomatchSummaryReasonCouldNotBeAllocated>().Single();
+            Assert.Equal("Automatch reason could not be allocated: <BR><br> 5 - Total requested for purpose C \nwith the properties:\n OS=Linux.<br> 2 - Total feasible amount.<br>",
+                automatch.MainMessage.GetMessageFromSummaryReason(automatch));
+            Assert.Equal("Automatch reason could not be allocated: <br> <br> <br>Details:<br><br> 7 - Total in pool for demand type and filter.<br><br>",
+                automatch.SubMessage.GetMessageFromSummaryReason(automatch));
+            // The zeros (not available, in use by this timeslot) hide their own lines only.
+            Assert.Equal("Automatch reason could not be allocated: <br> <br> <br>Details:<br><br>\n3 - Not operational (in composition).<br>\n1 - In use by this project.<br>\n3 - In use by other projects.<br>\n",
+                automatch.BulletMessages.GetMessageFromSummaryReason(automatch));
+            SummaryReason machines = all.OfType<MachinesSummaryReasonExceedProjectTotal>().Single();
+            Assert.Equal("Machines reason exceeds project total: <br> <br> <br>Details:<br><br> 8 - Total requested.<br> 6 - Maximum.<br>",
+                machines.MainMessage.GetMessageFromSummaryReason(machines));
+            Assert.Equal("Machines reason exceeds project total.<br> <br>Details:<br><br>\n3 - Requested.<br>\n5 - In-use by other timeslots in the project.<br>\n",
+                machines.BulletMessages.GetMessageFromSummaryReason(machines));
+            SummaryReason testSets = all.OfType<TestSetInvalidSummaryReason>().Single();
+            Assert.Equal("Test instance contains invalid Test sets: <a href=\"ITestSet:12\">smoke</a> (ID 12), <a href=\"ITestSet:9\">nightly</a> (ID 9)",
+                testSets.MainMessage.GetMessageFromSummaryReason(testSets));
         }
 
         [Theory]
@@ -94,16 +131,36 @@ namespace IXVEVO.Tests
         }
 
         [Fact]
-        public void EveryTemplateAsksOnlyForTheValuesItsReasonNames()
+        public void EveryTemplateShowsEachValueItsReasonNamesAndAZeroHidesOnlyItsOwnLine()
         {
+            var parts = new Func<SummaryReason, ReasonMessage>[] { r => r.MainMessage, r => r.SubMessage, r => r.BulletMessages };
             foreach (var type in typeof(SummaryReason).Assembly.GetTypes().Where(t => typeof(SummaryReason).IsAssignableFrom(t) && !t.IsAbstract))
             {
                 var ctor = type.GetConstructors().OrderBy(c => c.GetParameters().Length).First();
-                var reason = (SummaryReason)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
-                foreach (var message in new[] { reason.MainMessage, reason.SubMessage, reason.BulletMessages }.Where(m => m != null && m.PropertiesLabelsForBlanks != null))
+                Func<SummaryReason> create = () => (SummaryReason)ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+                foreach (var message in parts.Select(part => part(create())).Where(m => m != null))
                 {
-                    var used = System.Text.RegularExpressions.Regex.Matches(message.Text ?? "", @"\{(\d+)\}").Cast<System.Text.RegularExpressions.Match>().Select(m => int.Parse(m.Groups[1].Value));
-                    Assert.True(used.All(index => index < message.PropertiesLabelsForBlanks.Count), type.Name + ": " + message.Text);
+                    // {n} takes the n-th label: every label has its placeholder and no other placeholder is left.
+                    var labels = message.PropertiesLabelsForBlanks ?? new List<string>();
+                    var used = Regex.Matches(message.Text, @"\{(\d+)\}").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).Distinct().OrderBy(i => i);
+                    Assert.True(used.SequenceEqual(Enumerable.Range(0, labels.Count)), type.Name + ": " + message.Text);
+                }
+                foreach (var part in parts.Where(part => part(create())?.HideLinesIfValueIsZero == true))
+                {
+                    var labels = part(create()).PropertiesLabelsForBlanks;
+                    for (int zero = 0; zero < labels.Count; zero++)
+                    {
+                        SummaryReason reason = create();
+                        string[] values = labels.Select((label, i) => i == zero ? "0" : (11 * (i + 1)).ToString()).ToArray();
+                        for (int i = 0; i < labels.Count; i++)
+                            type.GetProperties().First(p => p.GetCustomAttributes<PropertyLabelAttribute>(true).Any(a => a.GetPropertyLabel() == labels[i])).SetValue(reason, values[i]);
+                        // The zero's line, from its line start to its line end, is one "<br>" line and the only text that goes.
+                        string template = part(reason).Text;
+                        int at = template.IndexOf("{" + zero + "}"), start = template.LastIndexOf('\n', at) + 1, end = template.IndexOf('\n', at) + 1;
+                        string line = end > 0 ? template.Substring(start, end - start) : template.Substring(start);
+                        Assert.True(line.EndsWith("<br>\n") && Regex.Matches(line, "<br>").Count == 1, type.Name + ": " + line);
+                        Assert.Equal(string.Format(template.Remove(start, end - start), values), part(reason).GetMessageFromSummaryReason(reason));
+                    }
                 }
             }
         }
