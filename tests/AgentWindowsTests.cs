@@ -11,7 +11,9 @@ using AlmServer;
 using IXVEVO.ALM.Lab.Agent.Common.Util;
 using IXVEVO.ALM.Lab.Agent.Common.VersionValidator;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Exceptions;
+using IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
+using IXVEVO.ALM.Lab.Agent.ExecutionConsoleView;
 using IXVEVO.ALM.Lab.Agent.SSEHostTray;
 using Xunit;
 
@@ -20,7 +22,8 @@ namespace IXVEVO.Tests
     /// <summary>
     /// The lab service's tray (018) against the ALM stand-in (stubs/AlmServer): the installer's
     /// switches written into the agent's configuration file and the silent registration, the
-    /// registration's version gate, and the settings dialog's server URL rule. The tray keeps its
+    /// registration's version gate, and the settings dialog's server URL rule; and the execution
+    /// console's (015) automatic start. The tray and the console keep their
     /// configuration, REST context and logger in per-process statics (010 HostUtilities), so each
     /// test runs the tray's code in a fresh AppDomain with its own copy of the service's
     /// configuration; the settings dialog gets a virtual display (Xvfb) when there is none.
@@ -32,8 +35,11 @@ namespace IXVEVO.Tests
 
         public void Dispose() => _folders.ForEach(folder => Directory.Delete(folder, true));
 
-        /// <summary>A tray in its own AppDomain, on a copy of the service's configuration pointed at the stand-in.</summary>
-        Tray NewTray(out string configFile)
+        /// <summary>
+        /// A tray in its own AppDomain (on the program's own .config when given), on a copy of the
+        /// service's configuration pointed at the stand-in.
+        /// </summary>
+        Tray NewTray(out string configFile, string programConfig = null)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             string folder = Path.Combine(Path.GetTempPath(), "tray-" + Guid.NewGuid().ToString("N"));
@@ -45,7 +51,7 @@ namespace IXVEVO.Tests
             var domain = AppDomain.CreateDomain(folder, null, new AppDomainSetup
             {
                 ApplicationBase = bin,
-                ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
+                ConfigurationFile = programConfig ?? AppDomain.CurrentDomain.SetupInformation.ConfigurationFile
             });
             var tray = (Tray)domain.CreateInstanceAndUnwrap(typeof(Tray).Assembly.FullName, typeof(Tray).FullName);
             tray.Use(folder, bin);
@@ -61,7 +67,7 @@ namespace IXVEVO.Tests
             return alm;
         }
 
-        /// <summary>Runs the tray's code in its own AppDomain, on its own configuration file.</summary>
+        /// <summary>Runs the tray's (and the console's) code in its own AppDomain, on its own configuration file.</summary>
         public class Tray : MarshalByRefObject
         {
             public void Use(string configFolder, string bin)
@@ -110,6 +116,32 @@ namespace IXVEVO.Tests
                         object[] parameters = { null };
                         return (bool)verify.Invoke(form, parameters) ? "ok" : (string)parameters[0];
                     }).ToArray();
+                }
+            }
+
+            // The execution console started with "start" (its Main's argument), shown on the server
+            // URL given: the host name it polls as, its host name box, and its log box.
+            public string[] StartConsole(string display, string url, string bin)
+            {
+                Environment.SetEnvironmentVariable("DISPLAY", display ?? Environment.GetEnvironmentVariable("DISPLAY"));
+                string previous = Environment.CurrentDirectory;
+                Environment.CurrentDirectory = bin;     // the agent's registry reads ./ExecutionManager.xml
+                try
+                {
+                    using (var form = new ExecutionConsoleForm(true))
+                    {
+                        Func<string, Control> control = name => (Control)typeof(ExecutionConsoleForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                        control("_textBoxURL").Text = url;
+                        form.Show();
+                        var hostConfig = (SSEHostConfiguration)HostUtilities.AgentConfiguration.GetSection("HostConfig");
+                        string[] seen = { hostConfig.HostName, control("_hostName").Text, control("_richTextBoxLog").Text };
+                        ((Button)control("_buttonStart")).PerformClick();      // Stop Polling
+                        return seen;
+                    }
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = previous;
                 }
             }
         }
@@ -175,6 +207,29 @@ namespace IXVEVO.Tests
 
             string expected = attribute == "LogLevel" ? LoggerConfiguration.DefaultLogLevel : LoggerConfiguration.DefaultLogFilesLocation;
             Assert.Equal(expected, (string)Section(configFile, "LogConfig").Attribute(attribute));
+        }
+
+        // The tray started at logon (no switches) leaves the agent's configuration as it is.
+        [Fact]
+        public void StartWithoutSwitchesLeavesTheConfigurationAsItIs()
+        {
+            string configFile;
+            Tray tray = NewTray(out configFile);
+            string shipped = File.ReadAllText(configFile);
+            tray.DoCommandLineTasks(new string[0]);
+            Assert.Equal(shipped, File.ReadAllText(configFile));
+        }
+
+        // The console's automatic start polls as this host, and its own start lines show in the window.
+        [Fact]
+        public void ConsoleStartedWithStartPollsAsThisHostAndShowsItsStart()
+        {
+            string configFile, bin = AppDomain.CurrentDomain.BaseDirectory;
+            string[] seen = NewTray(out configFile, Path.Combine(bin, "IXVEVO.ALM.Lab.Agent.ExecutionConsoleView.exe.config")).StartConsole(Display.Get(), Alm.UriPrefix, bin);
+
+            Assert.NotEqual("", seen[1]);
+            Assert.Equal(seen[1], seen[0]);
+            Assert.Contains("Starting polling on " + Alm.UriPrefix, seen[2]);
         }
 
         // A server older than the host's lowest supported version refuses it before registration.

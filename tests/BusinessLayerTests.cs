@@ -119,6 +119,10 @@ namespace IXVEVO.Tests
             Assert.True(read.SSLEnabled && read.IsLoadGenerator && !read.IsController);
             Assert.Equal(HostState.Operational, read.State);
             Assert.Equal("10.0.0.5", read.IPAddress);
+            // A field that no host was sent with is answered too (empty), so setting it later saves it.
+            read.Description = "rack 3";
+            hosts.Update(id, read);
+            Assert.Equal("rack 3", hosts.Get(id).Description);
 
             // PC hosts only: the QTP host has no PC purpose
             Assert.Equal(new[] { "ctl", "lg1" }, hosts.GetByNames(new[] { "lg1", "ctl", "qtp" }).Select(h => h.Name).OrderBy(n => n));

@@ -588,8 +588,8 @@ namespace IXVEVO.Tests
         }
 
         /// <summary>
-        /// R holds item y and folders A (item x, folder C with item z) and B (empty): the tree is
-        /// read breadth first, one expanded folder per depth step, items before folders.
+        /// R holds item y and folders A (item x, folder C with item z), B (empty) and D (item w): the
+        /// tree is read breadth first, one level per depth step, items before folders.
         /// </summary>
         [Theory]
         [MemberData(nameof(Trees))]
@@ -600,7 +600,8 @@ namespace IXVEVO.Tests
             int a = Put(folders, "name=A", "parent-id=" + root);
             Put(folders, "name=B", "parent-id=" + root);
             int c = Put(folders, "name=C", "parent-id=" + a);
-            foreach (string[] item in new[] { new[] { "y", root.ToString() }, new[] { "x", a.ToString() }, new[] { "z", c.ToString() } })
+            int d = Put(folders, "name=D", "parent-id=" + root);
+            foreach (string[] item in new[] { new[] { "y", root.ToString() }, new[] { "x", a.ToString() }, new[] { "z", c.ToString() }, new[] { "w", d.ToString() } })
             {
                 Put(items, "name=" + item[0], "parent-id=" + item[1], "subtype-id=" + subtype);
             }
@@ -608,11 +609,11 @@ namespace IXVEVO.Tests
             string b = onlyHolding ? string.Empty : ",B";
 
             ITreeBL tree = (ITreeBL)BLRegistry.Resolve(treeType);
-            Assert.Equal(rootName + "(y,A(x,C(z))" + b + ")", Shape(tree.GetRoot(root, TreeDepth.AllLevels)));
-            Assert.Equal(rootName + "(y,A(x,C)" + b + ")", Shape(tree.GetRoot(root, TreeDepth.Two_Levels)));
-            Assert.Equal(rootName + "(y,A" + b + ")", Shape(tree.GetRoot(root, TreeDepth.One_Level)));
+            Assert.Equal(rootName + "(y,A(x,C(z))" + b + ",D(w))", Shape(tree.GetRoot(root, TreeDepth.AllLevels)));
+            Assert.Equal(rootName + "(y,A(x,C)" + b + ",D(w))", Shape(tree.GetRoot(root, TreeDepth.Two_Levels)));
+            Assert.Equal(rootName + "(y,A" + b + ",D)", Shape(tree.GetRoot(root, TreeDepth.One_Level)));
             tree.FoldersOnly = true;
-            Assert.Equal(rootName + "(A(C)" + b + ")", Shape(tree.GetRoot(root, TreeDepth.AllLevels)));
+            Assert.Equal(rootName + "(A(C)" + b + ",D)", Shape(tree.GetRoot(root, TreeDepth.AllLevels)));
         }
 
         /// <summary>A test plan tree as a caller that prunes empty folders sees it.</summary>

@@ -60,6 +60,23 @@ namespace IXVEVO.Tests
             }, marker => "[use-case-" + marker + "] - " + marker, marker => marker));
         }
 
+        // The context providers that dat/LTLogger.config names (047) put the SSO context on each line.
+        [Fact]
+        public void LTLoggerShowsTheSsoContextInTheLine()
+        {
+            var context = new IXVEVO.PC.Security.SSO.AppContext("http://alm", "D", "P", "alice");
+            IXVEVO.PC.Security.SSO.AppContext.Current = context;
+            try
+            {
+                Assert.True(LoggedLine(marker => LTLogger.GetLogger(typeof(FoundationTests)).Error(marker),
+                    marker => marker + " [Context: " + context.ContextId + "] [FullContext: QCServer:http://alm UserName:alice Domain:D Project:P]"));
+            }
+            finally
+            {
+                IXVEVO.PC.Security.SSO.AppContext.Current = null;
+            }
+        }
+
         // Logs a new marker until its line is in a log file: the other tests' AppDomains share this
         // process's log file, and log4net reconfigures itself when they touch its configuration, so
         // a line written while it does is lost.

@@ -183,6 +183,20 @@ namespace IXVEVO.Tests
             });
         }
 
+        // A service with an extension file hosted again, in another mode: the second host shapes
+        // faults by its own mode, not by the handlers the first host left in the file's cached list.
+        [Fact]
+        public void EachHostOfAServiceShapesFaultsByItsOwnMode()
+        {
+            Uri first = FreeAddress("first"), second = FreeAddress("second");
+            Extended(typeof(SvcIntercepted), "", () =>
+            {
+                Hosted(typeof(SvcIntercepted), first, ErrorsInterop.Complete, () => { });
+                Hosted(typeof(SvcIntercepted), second, ErrorsInterop.NETOnly, () =>
+                    Assert.IsType<SubstitutionException>(RawCall(second, "ISvcCalc", "Fail", "<kind>other</kind>", ErrorsInterop.NETOnly)));
+            });
+        }
+
         [Fact]
         public void InterceptorsFromTheExtensionFileRunAroundAnOperation()
         {

@@ -14,19 +14,15 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionConsoleView
 
     public partial class ExecutionConsoleForm : Form
     {
+        private readonly bool _startAutomatically;
+
         public ExecutionConsoleForm(bool startAutomatically)
         {
             LoggerProvider.StartListener();
             InitializeComponent();
-            // InitializeComponent must come first because starting reads the text boxes. Load has
-            // not run yet, so the host name box is still empty on this path.
-            if (startAutomatically)
-            {
-                StartExecutionManager();
-            }
-            // The handler is attached after an automatic start, so messages logged during that
-            // start never reach the log box.
+            // The handler is attached before any start, so the start's own messages reach the log box.
             LoggerProvider.Logger.LogEvent += this.LogEvent;
+            _startAutomatically = startAutomatically;
         }
 
         private void LogEvent(object sender, LogEventArgs e)
@@ -133,6 +129,11 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionConsoleView
         private void ExecutionConsoleForm_Load(object sender, EventArgs e)
         {
             _hostName.Text = ActivityExtensionsMethods.HostName;
+            // An automatic start waits for Load, which fills the host name box that starting reads.
+            if (_startAutomatically)
+            {
+                StartExecutionManager();
+            }
         }
     }
 }

@@ -61,8 +61,12 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
         public void DoCommandLineTasks()
         {
             // Configuration is written first, so StopService, registration and the UI all see the
-            // values passed on the command line.
-            InitializeConfigurationFile();
+            // values passed on the command line; a start with no switches (the tray at logon)
+            // leaves it as it is.
+            if (_originalArgs.Length > 0)
+            {
+                InitializeConfigurationFile();
+            }
 
             if (_isModifyInstallation)
             {

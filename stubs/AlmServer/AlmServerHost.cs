@@ -8,10 +8,13 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using IXVEVO.PC.Rest;
+using IXVEVO.PC.Rest.SerializationAttributes;
 using IXVEVO.PC.Security.SSO;
 
 namespace AlmServer
@@ -1170,8 +1173,21 @@ namespace AlmServer
         }
 
         /// <summary>
-        /// An entity with its fields (only the asked ones, when given); a field of the collection
-        /// that the entity lacks is answered empty.
+        /// The fields of each entity type, as the client's resource classes (032) declare them
+        /// ([FieldName] on the properties of the class whose type name it is).
+        /// </summary>
+        private static readonly Lazy<ILookup<string, string>> TypeFields = new Lazy<ILookup<string, string>>(() =>
+            typeof(IXVEVO.PC.BL.QC.Hosts.Host).Assembly.GetTypes()
+                .Where(t => typeof(Resource).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && t.GetConstructor(Type.EmptyTypes) != null)
+                .Select(t => (Resource)Activator.CreateInstance(t))
+                .Where(r => r.ResType != null)
+                .SelectMany(r => r.GetType().GetProperties().Select(p => p.GetCustomAttribute<FieldNameAttribute>()).Where(a => a != null)
+                    .Select(a => new { r.ResType, a.FieldName }))
+                .ToLookup(f => f.ResType, f => f.FieldName, StringComparer.OrdinalIgnoreCase));
+
+        /// <summary>
+        /// An entity with its fields (only the asked ones, when given); as the server does, a field
+        /// of its type, or of its collection, that the entity lacks is answered empty.
         /// </summary>
         private static XElement ToXml(EntityRecord entity, string[] onlyFields = null)
         {
@@ -1179,7 +1195,8 @@ namespace AlmServer
             {
                 entity.Collection.Learn(entity.Fields.Keys);
             }
-            IEnumerable<string> names = entity.Fields.Keys.Concat(entity.Collection != null ? entity.Collection.FieldNames : new List<string>()).Distinct();
+            IEnumerable<string> names = entity.Fields.Keys.Concat(entity.Collection != null ? entity.Collection.FieldNames : new List<string>())
+                .Concat(TypeFields.Value[entity.Type ?? string.Empty]).Distinct();
             return new XElement("Entity", new XAttribute("Type", entity.Type ?? string.Empty),
                 new XElement("Fields", names
                     .Where(name => onlyFields == null || name == "id" || onlyFields.Contains(name))

@@ -77,7 +77,8 @@ namespace IXVEVO.PC.ServiceModel.Behaviors
             {
                 if (ExternalConfigurator.ServiceExtentionsFileExists(ServiceType))
                 {
-                    handlers = ExternalErrorHandlers.GetHandlers(ExternalConfigurator.GetServiceExtentionsFileName(ServiceType));
+                    // A copy: the list GetHandlers returns is cached for every host of the service.
+                    handlers = new List<IErrorHandler>(ExternalErrorHandlers.GetHandlers(ExternalConfigurator.GetServiceExtentionsFileName(ServiceType)));
                 }
                 else
                 {

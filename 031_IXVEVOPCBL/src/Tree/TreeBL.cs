@@ -90,10 +90,9 @@ namespace IXVEVO.PC.BL.Tree
         }
 
         /// <summary>
-        /// Breadth-first expansion where each loop pass expands exactly one dequeued folder, so the
-        /// depth value caps the number of folders expanded, not the number of tree levels. For
-        /// example, a depth of 2 expands the root and then only the first child folder in the
-        /// queue.
+        /// Breadth-first expansion where each loop pass expands every folder of one tree level, so
+        /// the depth value caps the number of levels expanded. For example, a depth of 2 expands
+        /// the root and then each of its child folders.
         /// </summary>
         protected virtual Node GetFullTree(TFolder rootFolderResource, TreeDepth depth)
         {
@@ -110,22 +109,26 @@ namespace IXVEVO.PC.BL.Tree
             // root alone.
             while (queue.Count > 0 && (numOfLevels--) > 0)
             {
-                nextRoot = queue.Dequeue();
-                childrenFolders = this.LoadChildren<TFolder>(nextRoot);
-                childrenEntities = this.LoadChildren<TEntity>(nextRoot);
-
-                // Items are attached before subfolders, so each folder lists its items first.
-                foreach (Node child in childrenEntities)
+                // The folders queued now are this level's; those they queue belong to the next one.
+                for (int levelCount = queue.Count; levelCount > 0; levelCount--)
                 {
-                    nextRoot.AddChildren(child);
-                }
+                    nextRoot = queue.Dequeue();
+                    childrenFolders = this.LoadChildren<TFolder>(nextRoot);
+                    childrenEntities = this.LoadChildren<TEntity>(nextRoot);
 
-                foreach (Node child in childrenFolders)
-                {
-                    // Folders are queued as well as attached so they are expanded on a later pass
-                    // while the level budget lasts.
-                    queue.Enqueue(child);
-                    nextRoot.AddChildren(child);
+                    // Items are attached before subfolders, so each folder lists its items first.
+                    foreach (Node child in childrenEntities)
+                    {
+                        nextRoot.AddChildren(child);
+                    }
+
+                    foreach (Node child in childrenFolders)
+                    {
+                        // Folders are queued as well as attached so they are expanded on a later pass
+                        // while the level budget lasts.
+                        queue.Enqueue(child);
+                        nextRoot.AddChildren(child);
+                    }
                 }
             }
             return root;
