@@ -123,7 +123,10 @@ namespace IXVEVO.Tests
             // URL given: the host name it polls as, its host name box, and its log box.
             public string[] StartConsole(string display, string url, string bin)
             {
-                Environment.SetEnvironmentVariable("DISPLAY", display ?? Environment.GetEnvironmentVariable("DISPLAY"));
+                if (display != null)
+                {
+                    Environment.SetEnvironmentVariable("DISPLAY", display);
+                }
                 string previous = Environment.CurrentDirectory;
                 Environment.CurrentDirectory = bin;     // the agent's registry reads ./ExecutionManager.xml
                 try

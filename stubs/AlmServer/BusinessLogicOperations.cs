@@ -337,19 +337,9 @@ namespace AlmServer
 
         #region Reservations
 
-        /// <summary>The fields of a reservation, answered (empty when unset) with each one.</summary>
-        private static readonly string[] ReservationFields =
-        {
-            "name", "description", "type", "start-time", "end-time", "duration-in-minutes", "creation-date", "created-by", "modified-by",
-            "vusers", "total-vusers", "vuds", "vuds-mode", "loadgenerators", "is-allocated", "is-auto-prolong", "is-ad-hoc", "open-status",
-            "fail-reason", "project-id", "project-uid", "current-run-id", "current-run-state", "linked-lt-id", "linked-lt-name",
-            "linked-lt-vusers", "linked-lt-post-run", "linked-lt-autostart", "linked-lt-testinstance-id"
-        };
-
         private Response ReservationRoute(Request request, ProjectStore project, List<string> s)
         {
             CollectionStore reservations = project.Collection("reservations");
-            reservations.Learn(ReservationFields);
             if (s.Count == 2 && s[1] == "newfordp" && request.Method == "POST")
             {
                 return NewForDataProcessing(request, project, reservations);
