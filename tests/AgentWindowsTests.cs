@@ -42,6 +42,9 @@ namespace IXVEVO.Tests
         Tray NewTray(out string configFile, string programConfig = null)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
+            // A tray's AppDomain logs to this process's LTLogger file, and the first domain to open
+            // it keeps it: this domain opens it first, so the logging tests' lines still reach it.
+            IXVEVO.LT.Logger.LTLogger.GetLogger(typeof(AgentWindowsTests));
             string folder = Path.Combine(Path.GetTempPath(), "tray-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             _folders.Add(folder);

@@ -138,6 +138,9 @@ namespace IXVEVO.PC.Activation.Runtime
         private void OnFlowEnded()
         {
             _logger.Entry("OnFlowEnded");
+            // Stops listening first: a new run under the same flow id may start once the waiter
+            // is released, and its updates must not end this flow again.
+            this._statusMap.ActivityUpdate -= this.OnActivityUpdate;
             // Unregistered before _ended is set, so a waiter that returns on _ended finds the
             // flow id free for a new run.
             ActivationEnvironment.UnRegisterFlow(this._flowId);
@@ -160,7 +163,6 @@ namespace IXVEVO.PC.Activation.Runtime
             this.FlowError = null;
             this.ActivitEnd = null;
             this.FlowProgress = null;
-            this._statusMap.ActivityUpdate -= this.OnActivityUpdate;
             _logger.Exit("OnFlowEnded");
         }
 
