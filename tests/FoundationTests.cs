@@ -78,8 +78,7 @@ namespace IXVEVO.Tests
         }
 
         // Logs a new marker until its line is in a log file: the other tests' AppDomains share this
-        // process's log file, and log4net reconfigures itself when they touch its configuration, so
-        // a line written while it does is lost.
+        // process's log file, and while one of them holds it open this domain's lines are lost.
         private static bool LoggedLine(Action<string> log, params Func<string, string>[] expected)
         {
             string logFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "orchidtmp");
