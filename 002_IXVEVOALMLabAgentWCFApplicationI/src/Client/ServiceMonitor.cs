@@ -81,9 +81,25 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Client
 
             lock (_communicationLock)
             {
-                // Short-circuits. If the service is not alive, TryBegin fails and nothing is sent.
-                // TryEnd restarts the timer only when the pending count returns to zero.
-                success = TryBegin() && TrySendIsAlive() && TryEnd();
+                // If the service is not alive, TryBegin fails and nothing is sent. A failed send
+                // takes back its pending request. TryEnd restarts the timer only when the pending
+                // count returns to zero.
+                if (TryBegin())
+                {
+                    success = TrySendIsAlive();
+                    if (success)
+                    {
+                        success = TryEnd();
+                    }
+                    else
+                    {
+                        PendingRequestCount--;
+                    }
+                }
+                else
+                {
+                    success = false;
+                }
             }
 
             if (success)
@@ -272,13 +288,13 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Client
             catch (Exception exception)
             {
                 _poolingRetryNumber++;
-                // Equality is checked, not greater-or-equal. The count is not reset on the fatal
-                // failure, so any further failures pass the threshold without reporting false
-                // again.
+                // Equality is checked, not greater-or-equal. The count is reset on the fatal
+                // failure, so a restarted monitor counts its failures again from zero.
                 if (_poolingRetryNumber == NumberOfPollingRetries)
                 {
                     Trace.TraceError("Polling failed after {0} retries Failed to send is service alive polling request - {1} ",
                     _poolingRetryNumber, exception);
+                    _poolingRetryNumber = 0;
                     return false;
                 }
                 else
