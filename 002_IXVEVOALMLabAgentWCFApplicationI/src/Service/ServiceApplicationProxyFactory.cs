@@ -29,11 +29,12 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 
 		public object CreateProxy(string ownerName, IClientConnectivityTrackerListener listener, object[] proxyCtorArgument, string responeServiceAddress, Type wcfServiceInterafce, Type wcfServiceImplementation, SynchronizationContext synchronizationContext = null)
 		{
+			WCFCommandReceiver createdReceiver = null;
 			try
 			{
 				Binding binding = ConfigurationUtilities.TestingToolBinding;
 				var endpointAddress = new EndpointAddress(responeServiceAddress);
-				_wcfCommandReceiver = new WCFCommandReceiver(ownerName, binding, endpointAddress, synchronizationContext);
+				_wcfCommandReceiver = createdReceiver = new WCFCommandReceiver(ownerName, binding, endpointAddress, synchronizationContext);
 				var invocationHandler = new IInterceptor[] {_wcfCommandReceiver};
 				var additionalInterfacesToProxy = new[] {typeof(IBaseWCFService)};
 
@@ -52,7 +53,10 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 			{
 				Trace.TraceError("Failed to create ServiceApplicationProxy Exception - {0}", e);
 				// This disposes the receiver built in this call before wrapping the error.
-				DisposeCommandReciever();
+				if (createdReceiver != null)
+				{
+					DisposeCommandReciever();
+				}
 				throw new ProxyCreationException("Failed to create ServiceApplicationProxy", e);
 			}
 		}
@@ -68,11 +72,12 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 
 		public object CreateProxy(string ownerName, IClientConnectivityTrackerListener listener, string responeServiceAddress, object target, Type wcfServiceInterafce, SynchronizationContext synchronizationContext = null)
 		{
+			WCFCommandReceiver createdReceiver = null;
 			try
 			{
 				Binding binding = ConfigurationUtilities.TestingToolBinding;
 				var endpointAddress = new EndpointAddress(responeServiceAddress);
-				_wcfCommandReceiver = new WCFCommandReceiver(ownerName, binding, endpointAddress, synchronizationContext);
+				_wcfCommandReceiver = createdReceiver = new WCFCommandReceiver(ownerName, binding, endpointAddress, synchronizationContext);
 				var invocationHandler = new IInterceptor[] {_wcfCommandReceiver};
 				var additionalInterfacesToProxy = new[] {typeof(IBaseWCFService)};
 
@@ -92,7 +97,10 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 			catch (Exception e)
 			{
 				Trace.TraceError("Failed to create ServiceApplicationProxy Exception - {0}", e);
-				DisposeCommandReciever();
+				if (createdReceiver != null)
+				{
+					DisposeCommandReciever();
+				}
 				throw new ProxyCreationException("Failed to create ServiceApplicationProxy", e);
 			}
 		}
@@ -120,7 +128,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 		{
 			if (!_disposed)
 			{
-				if (disposing)
+				if (disposing && _wcfCommandReceiver != null)
 				{
 					_wcfCommandReceiver.Dispose();
 				}
