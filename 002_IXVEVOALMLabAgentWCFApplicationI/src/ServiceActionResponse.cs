@@ -45,9 +45,12 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure
 
                 asyncExecuter.ActionEnded -= AsynchExecuterActionEnded;
 
-                if (_asyncExecuterList.Contains(asyncExecuter))
+                lock (_asyncExecuterList)
                 {
-                    _asyncExecuterList.Remove(asyncExecuter);
+                    if (_asyncExecuterList.Contains(asyncExecuter))
+                    {
+                        _asyncExecuterList.Remove(asyncExecuter);
+                    }
                 }
 
                 asyncExecuter.Dispose();
@@ -68,8 +71,11 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure
                 // it runs are the ones called.
                 var asyncExecuter = new AsyncExecuter(args.ActionId, () => { _onActionEnded(this, args); }, "ActionEnded");
 
-                // The list is changed here and in AsynchExecuterActionEnded without a lock.
-                _asyncExecuterList.Add(asyncExecuter);
+                // The list is changed here and in AsynchExecuterActionEnded under a lock on the list.
+                lock (_asyncExecuterList)
+                {
+                    _asyncExecuterList.Add(asyncExecuter);
+                }
                 asyncExecuter.ActionEnded += AsynchExecuterActionEnded;
                 asyncExecuter.ExecuteAsynch();
             }
@@ -87,12 +93,15 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure
 			{
                 if (disposing)
 				{
-                    foreach (var asyncExecuter in _asyncExecuterList)
+                    lock (_asyncExecuterList)
                     {
-                        asyncExecuter.Dispose();
-                    }
+                        foreach (var asyncExecuter in _asyncExecuterList)
+                        {
+                            asyncExecuter.Dispose();
+                        }
 
-                    _asyncExecuterList.Clear();
+                        _asyncExecuterList.Clear();
+                    }
 				}
 			}
 			_disposed = true;
