@@ -119,7 +119,7 @@ namespace IXVEVO.Tests
             Assert.Equal(Validity.Unknown, manager.GetReasons(Ten.AddMinutes(45), "LG", false).Validity());
             Assert.Equal("NullReason", Names(manager.GetReasons(Ten.AddHours(2), "LG", false)));
             // Resource problems can be left out; a reason with no usable time spans the whole range.
-            Assert.Equal("NullReason", Names(manager.GetReasons(Ten, "LG", true)));
+            Assert.Equal("", Names(manager.GetReasons(Ten, "LG", true)));
             Assert.Equal("FailReason", Names(manager.GetReasons(Ten.AddHours(1), typeof(FailReason).FullName, false)));
             Assert.Equal(Ten.AddHours(1), manager.GetDateList().Last());
 

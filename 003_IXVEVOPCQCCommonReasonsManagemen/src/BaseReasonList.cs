@@ -94,7 +94,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             var copy = new BaseReasonList();
             // The new list's starting NullReason is replaced by the first copied entry only if
             // that entry meets the replace rule in Add.
-            copy.AddRange(this);
+            foreach (var reason in this) copy.Add(reason);
             return copy;
         }
     }
