@@ -235,8 +235,10 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             var filteredReasonList = new BaseReasonList();
             foreach (var demandKey in GetDemandKeyList())
             {
-                var currentReasonTime = RoundDownToQuarterHour(startTime);
-                while (currentReasonTime < startTime + duration)
+                var keyStartTime = startTime;
+                var keyDuration = duration;
+                var currentReasonTime = RoundDownToQuarterHour(keyStartTime);
+                while (currentReasonTime < keyStartTime + keyDuration)
                 {
                     var currentReasons = GetReasons(currentReasonTime, demandKey, excludeResourceProblems);
                     reasonList.AddRange(currentReasons);
@@ -246,12 +248,17 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
                     // real slots follow.
                     if (currentReasonTime.Year == DummyTime.Year)
                     {
-                        GetAbsoluteStartTimeAndDurationSkipDummyIfPossible(out duration, out currentReasonTime);
-                        startTime = currentReasonTime;
+                        DateTime absoluteStartTime;
+                        GetAbsoluteStartTimeAndDurationSkipDummyIfPossible(out keyDuration, out absoluteStartTime);
+                        keyStartTime = absoluteStartTime;
                         // The extra second makes the strict "<" test include the last stored slot,
                         // since the span is measured from the first to the last slot start.
-                        duration = duration.Add(TimeSpan.FromSeconds(1));
-                        continue;
+                        keyDuration = keyDuration.Add(TimeSpan.FromSeconds(1));
+                        if (absoluteStartTime > currentReasonTime)
+                        {
+                            currentReasonTime = absoluteStartTime;
+                            continue;
+                        }
                     }
                     currentReasonTime = currentReasonTime.AddMinutes(TS_MINS);
                 }
