@@ -117,10 +117,10 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             {
                 foreach (int index in indexesOfValuesToHide)
                 {
-                    // Cuts from the placeholder through the next newline, so the text before the
-                    // placeholder on the same line stays. Example: "A\nB: {1}\nC" with value 0
-                    // becomes "A\nB: C".
+                    // Cuts the whole line holding the placeholder, through the next newline.
+                    // Example: "A\nB: {1}\nC" with value 0 becomes "A\nC".
                     int startIndexOfCommonProperty = Text.IndexOf("{" + index + "}");
+                    int lineStartOfCommonProperty = Text.LastIndexOf('\n', startIndexOfCommonProperty) + 1;
 
                     string secondPart = Text.Substring(startIndexOfCommonProperty);
 
@@ -140,7 +140,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 
                     // Removed placeholders no longer appear in Text, and their values in the array
                     // are simply not used.
-                    Text = Text.Substring(0, startIndexOfCommonProperty) + relevantSecondPart;
+                    Text = Text.Substring(0, lineStartOfCommonProperty) + relevantSecondPart;
                 }
             }
 
