@@ -287,7 +287,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                     _activationContext = ActivationEnvironment.CurrentContext;
                 }
 
-                // Flags are cleared only after the chain is built successfully. RegisterEvents
+                // Flags are cleared again after the chain is built. RegisterEvents
                 // throws if the chain is null.
                 ClearFlags();
                 RegisterEvents();
@@ -814,12 +814,14 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
             {
                 // _isRunEnded counts as busy too. A run that has ended but is not yet finalized
                 // also blocks a new task until the flags are reset.
-                if (_isTaskExecuting || _isRunEnded)
+                if (_isTaskExecuting || (_isRunEnded && !_isRunFinalized))
                 {
                     string message = AgentMessages.CantExecuteTaskWhileExecutingADifferentTask;
                     Trace.TraceError(message);
                     throw new ExecutionAgentException("Failed to execute task", new WrongFlowException(message));
                 }
+
+                ClearFlags();
 
                 try
                 {
