@@ -71,7 +71,15 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
             {
                 // Waits up to 30 seconds; a false result means another session held the mutex for
                 // the whole timeout.
-                acquired = _globalMutex.WaitOne(Timeout);
+                try
+                {
+                    acquired = _globalMutex.WaitOne(Timeout);
+                }
+                catch (AbandonedMutexException)
+                {
+                    acquired = true;
+                    throw;
+                }
                 // Lock the event only if this session has been able to acquire the mutex.
                 if (acquired)
                 {
@@ -130,11 +138,21 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                 bool acquired = false;
                 try
                 {
-                    acquired = _globalMutex.WaitOne(Timeout);
+                    try
+                    {
+                        acquired = _globalMutex.WaitOne(Timeout);
+                    }
+                    catch (AbandonedMutexException)
+                    {
+                        // This thread owns the mutex even though its last owner ended without
+                        // releasing it, so the release goes on.
+                        acquired = true;
+                    }
                     if (acquired)
                     {
                         // Release from the smaphore and know whether all session where released.
                         int lastCount = _multiSessionSemaphore.Release();
+                        _isLocked = false;
 
                         // all sessions were released
                         if (lastCount + 1 == Int32.MaxValue)
