@@ -12,9 +12,12 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Messaging
         {
             get
             {
-                // Copied without the lock, so it can race with Enqueue or Dequeue on another
+                // Copied under the lock so it cannot race with Enqueue or Dequeue on another
                 // thread.
-                return new Queue<Message>(_queue);
+                lock (_lockObject)
+                {
+                    return new Queue<Message>(_queue);
+                }
             }
         }
 
