@@ -63,7 +63,10 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Messaging
 
         public void Clear()
         {
-            _messageQueue.Clear();
+            lock (_sendMessagesLock)
+            {
+                _messageQueue.Clear();
+            }
         }
 
         private void SendMessagesAsync()
