@@ -59,8 +59,9 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.CheckHost
                         // is reported Failed, including the "Unified Functional Testing" one
                         // that a normal run filters out.
                         _hostPurposesInfo = _maintenanceTaskInformation.HostsPurposeGuid
-                                           .ToDictionary(p => p.HostPurpose,
-                                                         p => new CheckAndRecoverHostResult
+                                           .GroupBy(p => p.HostPurpose)
+                                           .ToDictionary(g => g.Key,
+                                                         g => new CheckAndRecoverHostResult
                                                               {
                                                                   PurposeStatus = HostPurposeStatus.Failed
                                                               });

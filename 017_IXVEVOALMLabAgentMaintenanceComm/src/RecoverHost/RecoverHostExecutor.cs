@@ -69,7 +69,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
                 {
                     // Initialization itself failed, so every requested purpose, Unified Functional
                     // Testing included, is reported as Failed.
-                    _hostPurposesInfo = _maintenanceTaskInformation.HostsPurposeGuid.ToDictionary(p => p.HostPurpose, p => new CheckAndRecoverHostResult
+                    _hostPurposesInfo = _maintenanceTaskInformation.HostsPurposeGuid.GroupBy(p => p.HostPurpose).ToDictionary(g => g.Key, g => new CheckAndRecoverHostResult
                     {
                         PurposeStatus = HostPurposeStatus.Failed
                     });
