@@ -175,8 +175,13 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
             foreach (string arg in args)
             {
                 // A value containing '=' splits into more than two parts and is rejected, so
-                // base64 padding or URLs with queries can't be passed.
+                // base64 padding or URLs with queries can't be passed. A password may itself
+                // contain '=', so only its first '=' ends the key.
                 string[] splited = arg.Split('=');
+                if (splited.Length > 2 && splited[0].ToLower() == "hostuserpassword")
+                {
+                    splited = arg.Split(new[] { '=' }, 2);
+                }
                 string key, value;
                 if (splited.Length == 2)
                 {
