@@ -38,7 +38,10 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.Dictionary
             // The copy gets its own inner Dictionary and its own lock, so later changes to either
             // instance never show in the other. The copy uses the default key comparer, as the
             // source does.
-            _innerDictionary = new Dictionary<TKey, TValue>(safeDictionary._innerDictionary);
+            lock (safeDictionary._lock)
+            {
+                _innerDictionary = new Dictionary<TKey, TValue>(safeDictionary._innerDictionary);
+            }
         }
 
         #region IDictionary<TKey,TValue) Members
@@ -81,10 +84,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.Dictionary
             {
                 lock (_lock)
                 {
-                    // This returns the inner dictionary's live KeyCollection. The lock covers only
-                    // getting the view; reading it later runs outside the lock and reflects later
-                    // changes.
-                    return _innerDictionary.Keys;
+                    // This returns a snapshot of the keys taken under the lock; later changes are
+                    // not reflected in it.
+                    return _innerDictionary.Keys.ToList();
                 }
             }
         }
@@ -126,9 +128,8 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.Dictionary
             {
                 lock (_lock)
                 {
-                    // This is the same kind of live view as Keys. The lock is held only while the
-                    // view is fetched.
-                    return _innerDictionary.Values;
+                    // This is the same kind of snapshot as Keys, taken while the lock is held.
+                    return _innerDictionary.Values.ToList();
                 }
             }
         }
@@ -268,10 +269,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.Dictionary
         {
             lock (_lock)
             {
-                // The lock is released once the enumerator is returned. Iterating happens
-                // unlocked, and a change made meanwhile makes the enumerator throw
-                // InvalidOperationException.
-                return ((IEnumerable<KeyValuePair<TKey, TValue>>)_innerDictionary).GetEnumerator();
+                // The enumerator walks a snapshot taken under the lock, so changes made
+                // meanwhile do not affect the iteration.
+                return _innerDictionary.ToList().GetEnumerator();
             }
         }
 
@@ -283,9 +283,8 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.Dictionary
         {
             lock (_lock)
             {
-                // This follows the same rule as the generic GetEnumerator: only obtaining the
-                // enumerator is locked.
-                return _innerDictionary.GetEnumerator();
+                // This follows the same rule as the generic GetEnumerator.
+                return GetEnumerator();
             }
         }
 
