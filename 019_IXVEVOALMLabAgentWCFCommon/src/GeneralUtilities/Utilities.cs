@@ -28,12 +28,19 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.GeneralUtilities
                 if (lockedFile)
                 {
                     // The file is unlocked right after reading so that other callers in the agent
-                    // can get at it again. If FetchDataFromFile throws, the catch below returns
-                    // null without calling UnLockFileManager.
-                    InstalledTestingTools installedTestingTools = InstalledTestingToolFileManager.Instance.FetchDataFromFile(
-                        searchInUserScope, wcfInstallerXsdPath);
+                    // can get at it again. If FetchDataFromFile throws, the file is still unlocked
+                    // before the catch below returns null.
+                    InstalledTestingTools installedTestingTools;
+                    try
+                    {
+                        installedTestingTools = InstalledTestingToolFileManager.Instance.FetchDataFromFile(
+                            searchInUserScope, wcfInstallerXsdPath);
+                    }
+                    finally
+                    {
                   //--Unlock the file for the next reference access in the agent
-                    InstalledTestingToolFileManager.Instance.UnLockFileManager(searchInUserScope);
+                        InstalledTestingToolFileManager.Instance.UnLockFileManager(searchInUserScope);
+                    }
                     if (installedTestingTools != null)
                     {
                         string testingToolPath = InstalledTestingToolManager.GetInstallationPath(testingToolGuid.ToString(), almServer, installedTestingTools);
