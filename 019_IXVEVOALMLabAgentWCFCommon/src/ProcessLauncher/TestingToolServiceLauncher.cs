@@ -70,10 +70,10 @@ namespace  IXVEVO.ALM.Lab.Agent.WCF.Common.ProcessLauncher
         private static readonly object _lockObject = new object();
         private static readonly string _ownerName = "WCF Client";
         /// <summary>
-        /// The session id is static and shared by all instances. Each launch overwrites it, so a
-        /// later launch changes the session that earlier instances use for KillTestingServiceHost.
+        /// The session id belongs to each instance and is set by its own launch, so
+        /// KillTestingServiceHost searches the session of the host this instance started.
         /// </summary>
-        private static int _wcfServiceSessionId;
+        private int _wcfServiceSessionId;
         private int _testingToolProcessId;
         private bool _isProcessCreator = true;
 
