@@ -85,7 +85,14 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
         protected override void DoExecute()
         {
             _logger.EnterFunction(_ownerName);
-            ((IExtendedWCFTestingToolService)Proxy).SetContextInformation(_contextInfo);
+            try
+            {
+                ((IExtendedWCFTestingToolService)Proxy).SetContextInformation(_contextInfo);
+            }
+            finally
+            {
+                ((AutoResetEvent)_waitForEndOfExecution).Set();
+            }
             _logger.ExitFunction(_ownerName);
         }
 
