@@ -149,6 +149,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
         {
             // A new chain is built for each task.
             _testingToolChain = CreateChain(newTask, _proxy, _responseService);
+            _runResultArgs = null;
             // Handlers are attached before Execute so no progress or error from the first steps is
             // missed.
             RegisterEvents();
