@@ -338,7 +338,7 @@ namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
                 }
 
                 //Older version - return the first entry with no Alm server or the same Alm server
-                possibleParam = installationParams.FirstOrDefault(t => t.AlmServer == null || t.AlmServer.Equals(almServer));
+                possibleParam = installationParams.FirstOrDefault(t => string.IsNullOrEmpty(t.AlmServer) || t.AlmServer.Equals(almServer));
                 if (possibleParam != null)
                 {
                     return possibleParam;
