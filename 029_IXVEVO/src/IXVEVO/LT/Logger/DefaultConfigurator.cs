@@ -452,7 +452,7 @@ namespace IXVEVO.LT.Logger
                     // If we have just now configured the logger make
                     // sure if the configuration file changes we update
                     // our logger with the latest values.
-                    if (_configurationChangeWatcher == null)
+                    if (_configurationChangeWatcher == null && Directory.Exists(GetConfigLocation()))
                     {
                         // The handler is bound to this instance, so only the first configurator
                         // raises OnReconfigurationOccured.
