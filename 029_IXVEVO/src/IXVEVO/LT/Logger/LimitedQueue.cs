@@ -53,7 +53,7 @@ namespace IXVEVO.LT.Logger
                }
 
                // A limit of 0 or less removes one item per call and lets the queue hold one entry.
-               if (Count >= Limit)
+               if (Count >= Limit && Count > 0)
                {
                    Dequeue();
                }
