@@ -321,6 +321,7 @@ namespace IXVEVO.PC.Activation.Activities
         /// </summary>
         protected int _timeOut = -1;
         private int _beginTimeOut = -1;
+        private bool _unboundedFullDependency;
 
         private ActivityState _state = ActivityState.Created;
         protected string _name;
@@ -874,6 +875,9 @@ namespace IXVEVO.PC.Activation.Activities
 
             if (_lockCancelWaiter != null)
             {
+                // A Cancel still waiting for the end of execution is released before the
+                // waiter is closed.
+                _lockCancelWaiter.Set();
                 _lockCancelWaiter.Close();
                 _lockCancelWaiter = null;
             }
@@ -928,6 +932,12 @@ namespace IXVEVO.PC.Activation.Activities
             {
                 Helper.SafeRaiseEvent(() => ActivityCanceledEvent(this, new EventArgs()));
             }
+            AutoResetEvent cancelWaiter = null;
+            if (WaitForEndExecuteInCancel)
+            {
+                cancelWaiter = new AutoResetEvent(false);
+                _lockCancelWaiter = cancelWaiter;
+            }
             _canceled = true;
             _logger.Debug(() => string.Format("Cancel activity {0}", Name));
 
@@ -942,15 +952,22 @@ namespace IXVEVO.PC.Activation.Activities
                 // Error then skips DoCancel and Aborted.
                 if (WaitForEndExecuteInCancel)
                 {
-                    _lockCancelWaiter = new AutoResetEvent(false);
                     bool retval;
-                    if (CancelWaitTimeOut)
+                    try
                     {
-                        retval = _lockCancelWaiter.WaitOne(CANCEL_WAIT_TIMEOUT);
+                        if (CancelWaitTimeOut)
+                        {
+                            retval = cancelWaiter.WaitOne(CANCEL_WAIT_TIMEOUT);
+                        }
+                        else
+                        {
+                            retval = cancelWaiter.WaitOne();
+                        }
                     }
-                    else
+                    catch (ObjectDisposedException)
                     {
-                        retval = _lockCancelWaiter.WaitOne();
+                        // Shutdown closes the waiter only after execution has ended.
+                        retval = true;
                     }
                     _logger.Info(string.Format("Exit from wait with exit code {0}",(retval? "success" : "timeout")));
                     if (State == ActivityState.Error)
@@ -1094,7 +1111,7 @@ namespace IXVEVO.PC.Activation.Activities
                     // Count is checked before DependsOn adds, so the reset to 0 happens only for
                     // the first precondition of any kind. BeginTimeOut becomes the largest
                     // dependency TimeOut, for example 5000 and then 3000 gives 5000. A dependency
-                    // with TimeOut -1 sets it to -1.
+                    // with TimeOut -1 sets it to -1, and later ones leave it there.
                     if (_precondtionActivities.Count == 0)
                     {
                         BeginTimeOut = 0; // will wait only for the first activity
@@ -1105,8 +1122,9 @@ namespace IXVEVO.PC.Activation.Activities
                     {
                         // no need to calc
                         BeginTimeOut = -1;
+                        _unboundedFullDependency = true;
                     }
-                    else
+                    else if (!_unboundedFullDependency)
                     {
                         BeginTimeOut = Math.Max(activity.TimeOut,BeginTimeOut);
                     }
@@ -1449,9 +1467,12 @@ namespace IXVEVO.PC.Activation.Activities
                 Thread _thread = new Thread(InvokeAsSTA);
                 _thread.SetApartmentState(ApartmentState.STA);
                 _thread.Start();
-                // If the wait times out, Invoke returns normally while the STA thread keeps
-                // running.
-                _waiter.WaitOne(_timeOut, false);
+                // If the wait times out, Invoke throws a TimeoutException while the STA thread
+                // keeps running.
+                if (!_waiter.WaitOne(_timeOut, false))
+                {
+                    throw new TimeoutException(ResourceManager.ExceptionMessages[StringKey.CL_ExecutionTimeoutExpired]);
+                }
             }
             finally
             {
@@ -1481,7 +1502,14 @@ namespace IXVEVO.PC.Activation.Activities
                 // Set is skipped when Invoke has already closed the handle after a timeout.
                 if (!_waiter.SafeWaitHandle.IsClosed)
                 {
-                    _waiter.Set();
+                    try
+                    {
+                        _waiter.Set();
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        // Invoke closed the handle after the check.
+                    }
                 }
             }
         }
