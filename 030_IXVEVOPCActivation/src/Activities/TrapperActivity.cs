@@ -147,6 +147,11 @@ namespace IXVEVO.PC.Activation.Activities
             if (_needToWait)
             {
                 WaitForTrappedActivity(true);
+
+                if (!_allowedStates.Contains(_trappedActivity.State))
+                {
+                    throw new InvalidTrappedActivityStateException(_trappedActivity.State, _trappedActivity.Name);
+                }
             }
             else
             {
