@@ -27,7 +27,7 @@ namespace IXVEVO.PC.Activation.Runtime
         private static IContext _currentContext;
 
         /// <summary>
-        /// Shared by all threads but not guarded by the lock, unlike the running flows map.
+        /// Shared by all threads and guarded by the lock, like the running flows map.
         /// </summary>
         private static readonly Dictionary<string, Context> _activeContexts = new Dictionary<string, Context>();
 
@@ -68,15 +68,18 @@ namespace IXVEVO.PC.Activation.Runtime
         {
             //if there is not context yet for this thread create new one and add it to the 
             //current context
-            if (!_activeContexts.ContainsKey(contextId))
+            lock (_lockObject)
             {
-                Context ctx = new Context(contextId);
-                _activeContexts.Add(contextId, ctx);
-                _currentContext = ctx;
-            }
-            else
-            {
-                _currentContext = _activeContexts[contextId];
+                if (!_activeContexts.ContainsKey(contextId))
+                {
+                    Context ctx = new Context(contextId);
+                    _activeContexts.Add(contextId, ctx);
+                    _currentContext = ctx;
+                }
+                else
+                {
+                    _currentContext = _activeContexts[contextId];
+                }
             }
         }
 
@@ -86,7 +89,7 @@ namespace IXVEVO.PC.Activation.Runtime
         /// <param name="contextId"></param>
         internal static void RemoveContext(String contextId)
         {
-            if (_activeContexts.ContainsKey(contextId))
+            lock (_lockObject)
             {
                 _activeContexts.Remove(contextId);
             }
