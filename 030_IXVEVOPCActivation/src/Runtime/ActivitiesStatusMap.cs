@@ -186,14 +186,17 @@ namespace IXVEVO.PC.Activation.Runtime
 
         /// <summary>
         /// For an unknown name the returned status is not stored, so changes made to it are lost.
-        /// Reads are not taken under the lock.
+        /// Reads are taken under the lock.
         /// </summary>
         public ExecutionStatus GetActivityStatus(string name)
         {
             ExecutionStatus executionStatus;
-            if(_activitiesStatus.TryGetValue(name, out executionStatus))
+            lock (_lockObject)
             {
-                return executionStatus;
+                if(_activitiesStatus.TryGetValue(name, out executionStatus))
+                {
+                    return executionStatus;
+                }
             }
             return new ExecutionStatus(name);
         }
@@ -231,15 +234,18 @@ namespace IXVEVO.PC.Activation.Runtime
         /// <param name="activityName"></param>
         internal void AllowFailurOrAbortForEnding(string activityName)
         {
-            // Not taken under the lock; an activity must already have reported a status or the
+            // Taken under the lock; an activity must already have reported a status or the
             // flag is not set.
-            if (_activitiesStatus.ContainsKey(activityName))
+            lock (_lockObject)
             {
-                _activitiesStatus[activityName].AcceptFailurOrAbortOnEnding = true;
-            }
-            else
-            {
-                _logger.Error(string.Format("Activity {0} not found for update", activityName));
+                if (_activitiesStatus.ContainsKey(activityName))
+                {
+                    _activitiesStatus[activityName].AcceptFailurOrAbortOnEnding = true;
+                }
+                else
+                {
+                    _logger.Error(string.Format("Activity {0} not found for update", activityName));
+                }
             }
         }
         #endregion
