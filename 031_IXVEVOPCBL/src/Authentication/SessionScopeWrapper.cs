@@ -45,9 +45,17 @@ namespace IXVEVO.PC.BL.Authentication
             }
             else
             {
-                // Incremented outside the lock, so it can race with CloseSession reaching zero at
-                // the same moment.
-                Interlocked.Increment(ref _referenceCount);
+                // Incremented under the lock, so it cannot race with CloseSession reaching zero at
+                // the same moment; the scope is recreated if that close already disposed it.
+                lock (_locker)
+                {
+                    if (_sessionScope == null)
+                    {
+                        _sessionScope = new SessionScope();
+                        _referenceCount = 0;
+                    }
+                    Interlocked.Increment(ref _referenceCount);
+                }
                 _logger.Debug(() =>
                     string.Format("Open session 2, session already opened, reference count = {0}, Thread Id = {1}", _referenceCount,
                         Thread.CurrentThread.ManagedThreadId));
