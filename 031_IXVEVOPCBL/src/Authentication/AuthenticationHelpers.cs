@@ -100,7 +100,15 @@ namespace IXVEVO.PC.BL.Authentication
 
                 SSOImpersonationHelper.ImpersonateAs(_prevContext, userName, domain, project);
                 AppContext.Current.ShouldImpersonateAsSystem = false;
-                AuthenticationUtil.OpenSession();
+                try
+                {
+                    AuthenticationUtil.OpenSession();
+                }
+                catch
+                {
+                    AppContext.Current = _prevContext;
+                    throw;
+                }
 
                 _wasImpersonated = true;
             }

@@ -17,7 +17,15 @@ namespace IXVEVO.PC.BL.Authentication
         public UserImpersonationScope(string userName, string domain, string project)
             : base(userName, domain, project)
         {
-            _sessionScope = new SessionScope();
+            try
+            {
+                _sessionScope = new SessionScope();
+            }
+            catch
+            {
+                base.Dispose();
+                throw;
+            }
         }
 
         public UserImpersonationScope(string userName)
