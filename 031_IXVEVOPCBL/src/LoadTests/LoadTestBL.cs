@@ -802,7 +802,7 @@ namespace IXVEVO.PC.BL.LoadTests {
 				foreach (Group group in loadTest.Groups) {
  					// A group whose script has no relation gets SCRIPT_DEFAULT_UNIQUE_ID, which is
  					// 0. When the list is null, the groups are left unchanged.
- 					IAssetRelation relation = relations.FirstOrDefault(currRelation => currRelation.RelatedID == group.Script.ID);
+ 					IAssetRelation relation = group.Script == null ? null : relations.FirstOrDefault(currRelation => currRelation.RelatedID == group.Script.ID);
 					group.ScriptUniqueID = relation != null ? relation.Order : SCRIPT_DEFAULT_UNIQUE_ID;
 				}
 			}

@@ -85,12 +85,13 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
 
 
         /// <summary>
-        /// Keeps only the script name on each group; every group must have a Script or this throws.
+        /// Keeps only the script name on each group; a group without a Script is left as it is.
         /// </summary>
         public static void ClearScripts(this IList<Group> groups)
         {
             foreach (Group group in groups)
             {
+                if (group.Script == null) continue;
                 group.ScriptName = group.Script.Name;
                 group.Script = null;
             }
@@ -212,7 +213,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
 
         /// <summary>
         /// Builds a map keyed by unique ID and name; the first group seen for each key gives the
-        /// script.
+        /// script. A group without a Script adds nothing.
         /// </summary>
         public static Dictionary<KeyValuePair<int, string>, Script> GetScripts(this IEnumerable<Group> groups)
         {
@@ -220,6 +221,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             KeyValuePair<int, string> scriptKey;
             foreach (Group group in groups)
             {
+                if (group.Script == null) continue;
                 //script didn't exit in LALM 
                 if (group.Script.ID == -1 && group.ScriptName == null)
                 {
