@@ -285,8 +285,8 @@ namespace IXVEVO.Tests
         {
             // by number: 10 + 5 of login, 5 of search, out of 20
             yield return new object[] { false, 20, new double[] { 0, 0, 0 }, new[] { 10, 5, 5 }, new[] { "login:15:75", "search:5:25" } };
-            // by percentage: 55% and 45% of 10 truncate to 5 and 4; the whole sum is not short, so nothing is added
-            yield return new object[] { true, 10, new double[] { 30, 25, 45 }, new[] { 0, 0, 0 }, new[] { "login:5:55", "search:4:45" } };
+            // by percentage: 55% and 45% of 10 truncate to 5 and 4; the missing vuser goes round-robin to the first script
+            yield return new object[] { true, 10, new double[] { 30, 25, 45 }, new[] { 0, 0, 0 }, new[] { "login:6:55", "search:4:45" } };
             // by percentage: the fractions sum a hair under 7, so the missing vuser goes round-robin to the first script
             yield return new object[] { true, 7, new double[] { 1.1, 11.2, 87.7 }, new[] { 0, 0, 0 }, new[] { "login:1:12.3", "search:6:87.7" } };
         }

@@ -75,7 +75,6 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
         public static ICollection<ScriptData> GetAggregatedScripts(this LoadTest loadtest)
         {
             var aggregatedScriptsDict = new Dictionary<string, ScriptData>();
-            double vusersSum = 0;
             double percentageSum = 0;
             ScriptData aggregatedScriptTmp;
             double vusersOfCurIteration;
@@ -87,12 +86,9 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
                 }
                 else
                 {
-                    // This stays a double so vusersSum keeps the fractions that the int cast drops
-                    // per script.
                     vusersOfCurIteration = (_group.VUserPercentage * loadtest.RequestedNumOfVusers) / 100;
                 }
 
-                vusersSum += vusersOfCurIteration;
                 if (aggregatedScriptsDict.ContainsKey(_group.Script.Name))
                 {
                     aggregatedScriptTmp = aggregatedScriptsDict[_group.Script.Name];
@@ -137,13 +133,14 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
 
 
             // Tops up users lost to truncation. For example, with 10 requested and two scripts at
-            // 55% and 45%, each truncates to 5 and 4. The sum 5.5+4.5 is not below 10, so no
-            // top-up is done.
-            if (loadtest.IsPercentageMode && vusersSum < loadtest.RequestedNumOfVusers * percentageSum / 100)
+            // 55% and 45%, each truncates to 5 and 4. The truncated sum 9 is below 10, so one
+            // user is added.
+            var truncatedVusersSum = aggregatedScriptsDict.Values.Sum(s => s.Vusers);
+            if (loadtest.IsPercentageMode && truncatedVusersSum < loadtest.RequestedNumOfVusers * percentageSum / 100)
             {
                 // The gap is computed against the truncated sum and spread round-robin in
                 // dictionary order.
-                var remainders = getVusersRemaindersArr((loadtest.RequestedNumOfVusers - (int)vusersSum), aggregatedScriptsDict.Count);
+                var remainders = getVusersRemaindersArr(((int)Math.Round(loadtest.RequestedNumOfVusers * percentageSum / 100) - truncatedVusersSum), aggregatedScriptsDict.Count);
                 var i = 0;
                 foreach (ScriptData scriptData in aggregatedScriptsDict.Values)
                 {
