@@ -91,13 +91,17 @@ namespace IXVEVO.PC.BL.QC.AnalysisTemplates
 		                    string.Format("UploadAnalysisTemplate - Folder Path not found: {0}", localFilePathToUpload));
 		            }
 		            sFullSrcPath = Path.Combine(sFolderSrc, "AT.zip");
+		            // The source is copied aside first: where names ignore letter case, a source
+		            // such as "at.zip" is the AT.zip deleted below.
+		            string sTempPath = sFullSrcPath + ".tmp";
+		            File.Copy(localFilePathToUpload, sTempPath, true);
 		            if (File.Exists(sFullSrcPath))
 		            {
-		                // Any earlier AT.zip next to the source is overwritten, because File.Copy
-		                // without overwrite would throw.
+		                // Any earlier AT.zip next to the source is overwritten, because File.Move
+		                // would throw.
 		                File.Delete(sFullSrcPath);
 		            }
-		            File.Copy(localFilePathToUpload, sFullSrcPath);
+		            File.Move(sTempPath, sFullSrcPath);
 		            // Checks that the copy really exists before uploading it.
 		            if (!File.Exists(sFullSrcPath))
 		            {
