@@ -73,7 +73,7 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 		public CollaborationBL() : base("collaborations") { }
 
 		/// <summary>
-		/// Fills a system notification but does not call Create, so nothing is stored.
+		/// Fills a system notification and stores it through Create.
 		/// </summary>
 		public void CreateNotification(string entityId, string notification, CollaborationType collaborationType)
 		{
@@ -84,6 +84,8 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 			collaboration.Name = entityId;
 			collaboration.Description = notification;
 			collaboration.Type = collaborationType.ToString();
+
+			Create(collaboration);
 		}
 		 
 		/// <summary>
