@@ -27,8 +27,8 @@ namespace IXVEVO.PC.BL.QC.DBConnections
         }
 
         /// <summary>
-        /// Parses "key=value;key=value". Entries without '=' are skipped, and only the first two
-        /// parts are kept, so "a=b=c" gives a=b. Repeated keys are added together as more values.
+        /// Parses "key=value;key=value". Entries without '=' are skipped, and each entry is split
+        /// at its first '=' only, so "a=b=c" gives a with value b=c. Repeated keys are added together as more values.
         /// </summary>
         private static System.Collections.Specialized.NameValueCollection ToNameValueCollection(string s)
         {
@@ -37,7 +37,7 @@ namespace IXVEVO.PC.BL.QC.DBConnections
             string[] pair;
             foreach (string val in vals)
             {
-                pair = val.Split('=');
+                pair = val.Split(new[] { '=' }, 2);
                 if (pair != null && pair.Length >= 2)
                 {
                     pairs.Add(pair[0], pair[1]);
