@@ -43,7 +43,7 @@ namespace IXVEVO.PC.BL.QC.EventLog
             var fromDateTime = dateTime - buffer;
             var toDateTime = dateTime + buffer;
             String fromTime = DateToQCString(dateTime - buffer);
-            String toTime = DateToQCString(dateTime + buffer);
+            String toTime = DateToQCString((dateTime + buffer).AddDays(1));
             // Both conditions are sent together, so a log must match the context and also fall
             // inside the date range to be returned.
             var query = new NameValueCollection(2)
