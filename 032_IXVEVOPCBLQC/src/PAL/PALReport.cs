@@ -163,6 +163,11 @@ namespace IXVEVO.PC.BL.QC.PAL
                 //swap, move up and down
                 if (isMoveUp)
                 {
+                    if (index == 0)
+                    {
+                        return;
+                    }
+
                     itemIds[index] = itemIds[index - 1];
                     itemIds[index - 1] = temp;
                 }
