@@ -48,12 +48,12 @@ namespace IXVEVO.PC.BL.QC.TestSetFolders
         }
 
         /// <summary>
-        /// Uses a filter without the prefix, so the subtype condition applies to the folders
-        /// themselves rather than to the test sets they contain.
+        /// Uses an empty filter, so all child folders are returned regardless of the test sets
+        /// they contain.
         /// </summary>
         public IList<ITestSetFolder> GetAllChildFolders(int id)
         {
-            Filter filter = GetTestSetsFilter(false);
+            Filter filter = new Filter() {Query = new NameValueCollection()};
             return GetChildrenHierarchical<ITestSetFolder, TestSetFolder>(id, filter);
         }
 
