@@ -219,7 +219,7 @@ namespace IXVEVO.PC.DAL.Impl
                 }
                 if (!IsOracle)
                 {
-                    sql += "; SELECT @@identity as lastid";
+                    sql += "; SELECT SCOPE_IDENTITY() as lastid";
                 }
                 using (DbCommand cmd = _connection.CreateCommand())
                 {
@@ -244,9 +244,8 @@ namespace IXVEVO.PC.DAL.Impl
                 if (IsOracle)
                 {
                     sql = string.Format("SELECT {0}.CURRVAL FROM dual", seqName);
-                    // Goes through GetScalar, which returns null on failure, and Convert.ToInt32
-                    // turns null into 0, so a failed key read on Oracle gives 0 instead of
-                    // throwing.
+                    // Goes through GetScalar, which throws on failure, so a failed key read on
+                    // Oracle is reported by the catch below.
                     retVal = Convert.ToInt32(GetScalar(sql));
                 }
             }
@@ -368,7 +367,7 @@ namespace IXVEVO.PC.DAL.Impl
             {
                 _logger.Error(string.Format("GetScalar({0})", sql), ex);
                 OnError(this, new ErrorEventArgs(ex));
-                retVal = null;                
+                throw new DALException(string.Format(ResourceManager.ExceptionMessages[StringKey.CID_DAL_GETDATATABLE_FAILED], sql, ex.Message), ex);
             }
             _logger.Exit("GetScalar");
             return retVal;
