@@ -195,24 +195,21 @@ namespace IXVEVO.PC.Globalization
 		#region Private Static Methods
 
 		/// <summary>
-		/// Returns one shared wrapper per catalogue name, created on first use. The lock plus the
-		/// second ContainsKey check keeps two threads from both adding the same name, which would
-		/// make Dictionary.Add throw. The first check and the read below run without the lock.
+		/// Returns one shared wrapper per catalogue name, created on first use. The check, the add
+		/// and the read all run under the lock, so two threads cannot both add the same name, which
+		/// would make Dictionary.Add throw.
 		/// </summary>
 		private static ResourceManager GetResourceManager(string resourceName)
 		{
-			if (!ResourceManager._resourceManagerss.ContainsKey(resourceName))
+			lock (ResourceManager._lockObject)
 			{
-				lock (ResourceManager._lockObject)
+				if (!ResourceManager._resourceManagerss.ContainsKey(resourceName))
 				{
-					if (!ResourceManager._resourceManagerss.ContainsKey(resourceName))
-					{
-                        ResourceManager._resourceManagerss.Add(resourceName, new ResourceManager(resourceName));
-					}
+                    ResourceManager._resourceManagerss.Add(resourceName, new ResourceManager(resourceName));
 				}
+                // The name is present here whether this call or another thread added it.
+                return ResourceManager._resourceManagerss[resourceName];
 			}
-            // The name is present here whether this call or another thread added it.
-            return ResourceManager._resourceManagerss[resourceName];
 		}
 
 		#endregion

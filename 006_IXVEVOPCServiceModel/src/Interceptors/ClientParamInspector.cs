@@ -42,19 +42,16 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
             if(_logger == null)
             {
                 var typename = serviceType.FullName;
-                if (!_servicesloggers.ContainsKey(typename))
+                lock(_lockObject)
                 {
-                    lock(_lockObject)
+                    // Checked and read under the lock, so that two threads add the key only once,
+                    // since Add throws on a duplicate key, and no read meets an Add.
+                    if (!_servicesloggers.ContainsKey(typename))
                     {
-                        // Checked again under the lock so that two threads that both missed the
-                        // first check add the key only once, since Add throws on a duplicate key.
-                        if (!_servicesloggers.ContainsKey(typename))
-                        {
-                            _servicesloggers.Add(typename, LTLogger.GetLogger(serviceType));
-                        }
+                        _servicesloggers.Add(typename, LTLogger.GetLogger(serviceType));
                     }
+                    _logger = _servicesloggers[typename];
                 }
-                _logger = _servicesloggers[typename];
             }
         }
     }
