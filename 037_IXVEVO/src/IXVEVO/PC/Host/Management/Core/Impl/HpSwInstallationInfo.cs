@@ -219,6 +219,7 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
 			while (MsiEnumPatchesEx(productCode, null, 4u, 7u, iPatchIndex++, sbPatchCode, sbTargetProductCode, out pdwContext, sbTargetUserSid, ref cchTargetSid) == 0u)
 			{
 				patches.Add(sbPatchCode.ToString());
+				cchTargetSid = 300;
 			}
 			return patches;
 		}
