@@ -618,14 +618,15 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
 
                 double amount = 0;
                 double average = 0;
-                // A sleep follows every sample, including the last. sampleCount 2 means about 200
-                // ms spent.
+                // A sleep precedes every sample, after an initial reading that is not counted.
+                // sampleCount 2 means about 200 ms spent.
+                perfCounter.NextValue();
                 for (int i = 0; i < sampleCount; i++)
                 {
+                    Thread.Sleep(SAMPLE_INTERVAL);
                     float NVal = perfCounter.NextValue();
                     _logger.Debug($"GetPerformanceCounter current sample is  : {NVal} , iteration is  {i + 1} of {sampleCount}");
                     amount = amount + NVal;
-                    Thread.Sleep(SAMPLE_INTERVAL);
                 }
                 // A sampleCount of zero or less returns 0 and never sleeps, although the counter
                 // is still constructed.
