@@ -297,9 +297,10 @@ namespace IXVEVO.PC.LT.Model.Configuration
             get
             {
                 // Read the value of the key if it is exeists, if not go for the default value which is the computer name.
-                if (this[LTOP_NAME] != null)
+                if (!string.IsNullOrEmpty(this[LTOP_NAME] as string))
                 {
-                    // Any non-null configured value is returned as is, including an empty string.
+                    // A missing key reads as an empty string, so only a non-empty value is
+                    // returned as is.
                     return this[LTOP_NAME].ToString();
                 }
                 else
@@ -311,7 +312,7 @@ namespace IXVEVO.PC.LT.Model.Configuration
             }
             set
             {
-                // Once a value is stored, the getter no longer falls back to the machine name.
+                // Once a non-empty value is stored, the getter no longer falls back to the machine name.
                 this[LTOP_NAME] = value;
             }
             
