@@ -843,7 +843,7 @@ namespace IXVEVO.PC.LT.Model
         {
             get
             {
-                if (_properties.ContainsKey(name))
+                if (_properties != null && _properties.ContainsKey(name))
                 {
                     return _properties[name];
                 }
@@ -854,6 +854,8 @@ namespace IXVEVO.PC.LT.Model
             {
                 // Assigning null removes the entry, and reading a missing name returns null, so a
                 // stored null and an absent key cannot be told apart.
+                if (_properties == null)
+                    _properties = new Dictionary<string, object>();
                 if (_properties.ContainsKey(name))
                 {
                     _properties.Remove(name);
