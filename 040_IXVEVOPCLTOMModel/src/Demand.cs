@@ -102,19 +102,20 @@ namespace IXVEVO.PC.LTOM.Model
             return ID;
         }
         /// <summary>
-        /// Returns false only when the other object is a Demand whose Purposes and Filter both
-        /// differ; any non-Demand, including null, compares equal.
+        /// Returns true only when the other object is a Demand with the same Purposes, compared as
+        /// text, and Filter; any non-Demand, including null, compares unequal.
         /// </summary>
         public override bool Equals(object obj)
         {
             Demand d = obj as Demand;
-            if (d != null)
+            if (d == null)
             {
-                if (Purposes != d.Purposes &&
-                    Filter != d.Filter)
-                {
-                    return false;
-                }
+                return false;
+            }
+            if (Convert.ToString(Purposes) != Convert.ToString(d.Purposes) ||
+                Filter != d.Filter)
+            {
+                return false;
             }
             return true;
         }
