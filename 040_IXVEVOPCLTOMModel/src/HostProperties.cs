@@ -113,6 +113,11 @@ namespace IXVEVO.PC.LTOM.Model
         {
             _properties = new Dictionary<string, ArrayList>();
 
+            string idAttribute = reader.GetAttribute("ID");
+            if (idAttribute != null)
+                _id = XmlConvert.ToInt32(idAttribute);
+            _name = reader.GetAttribute("Name");
+
             XmlReader propertyTreeReader = reader.ReadSubtree();
             // Moves onto the wrapper element so the loop begins at its children.
             propertyTreeReader.Read();
@@ -136,6 +141,11 @@ namespace IXVEVO.PC.LTOM.Model
         }
         void IXmlSerializable.WriteXml(System.Xml.XmlWriter writer)
         {
+            // ID and Name are written only when set, so a bag without them keeps its old form.
+            if (_id != 0)
+                writer.WriteAttributeString("ID", XmlConvert.ToString(_id));
+            if (_name != null)
+                writer.WriteAttributeString("Name", _name);
             foreach (string prop in _properties.Keys)
             {
                 foreach (string propValue in _properties[prop])
