@@ -329,7 +329,7 @@ namespace IXVEVO.PC.PAL.Model.Data
 
             AvailableMeasurmentTypes = mesurmentsNames.GroupBy(a => a.Item1)
                                                       .ToDictionary(a => a.Key,
-                                                                    a => a.Select(b => b.Item2).ToArray());
+                                                                    a => a.Select(b => b.Item2).Distinct().ToArray());
 
             foreach (var transaction in TrafficAggregator.AggregateStatistics(transactions, Start, End))
             {
@@ -354,7 +354,7 @@ namespace IXVEVO.PC.PAL.Model.Data
 
             AvailableMeasurmentTypes = mesurmentsNames.GroupBy(a => a.Item1)
                                                       .ToDictionary(a => a.Key,
-                                                                    a => a.Select(b => b.Item2).ToArray());
+                                                                    a => a.Select(b => b.Item2).Distinct().ToArray());
 
             var measurementsTimeBasedData = GetTimeBasedData(actions);
 

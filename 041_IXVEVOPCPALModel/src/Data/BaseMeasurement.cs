@@ -155,8 +155,8 @@ namespace IXVEVO.PC.PAL.Model.Data
 
         /// <summary>
         /// Maps result column names to the (measurement name, value type) pairs they provide.
-        /// Unknown columns yield nothing, and duplicate pairs can appear, e.g. both the gross and
-        /// net average column yield ("Response Time", Average).
+        /// Unknown columns yield nothing; gross columns map to "Response Time (including think time)",
+        /// page and net columns to "Response Time".
         /// </summary>
         public static IEnumerable<Tuple<string, MeasurementValueType>> GetMeasurmentsNames(string[] columnNames)
         {
@@ -187,14 +187,26 @@ namespace IXVEVO.PC.PAL.Model.Data
                     case "AverageResponseTime":
                         yield return Tuple.Create("Response Time", MeasurementValueType.Average);
                         break;
+                    case "GrossAverageResponseTime":
+                        yield return Tuple.Create("Response Time (including think time)", MeasurementValueType.Average);
+                        break;
                     case "MaxResponseTime":
                         yield return Tuple.Create("Response Time", MeasurementValueType.Maximum);
+                        break;
+                    case "GrossMaxResponseTime":
+                        yield return Tuple.Create("Response Time (including think time)", MeasurementValueType.Maximum);
                         break;
                     case "MinResponseTime":
                         yield return Tuple.Create("Response Time", MeasurementValueType.Minimum);
                         break;
+                    case "GrossMinResponseTime":
+                        yield return Tuple.Create("Response Time (including think time)", MeasurementValueType.Minimum);
+                        break;
                     case "SumOfSquaresResponseTime":
                         yield return Tuple.Create("Response Time", MeasurementValueType.StdDeviation);
+                        break;
+                    case "GrossSumOfSquaresResponseTime":
+                        yield return Tuple.Create("Response Time (including think time)", MeasurementValueType.StdDeviation);
                         break;
                     case "NetAverageResponseTime":
                         yield return Tuple.Create("Response Time", MeasurementValueType.Average);
