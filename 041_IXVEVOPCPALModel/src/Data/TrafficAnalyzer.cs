@@ -25,10 +25,10 @@ namespace IXVEVO.PC.PAL.Model.Data
                 foreach (string line in lines)
                 {
                     // Expected columns are link, URL, sessionless count and average response time;
-                    // lines with fewer than two columns are skipped, but three-column lines fail
-                    // on the response time.
+                    // lines with fewer than three columns are skipped, and three-column lines only
+                    // update pages already known.
                     parts = line.Split('\t');
-                    if (parts.Length > 1)
+                    if (parts.Length > 2)
                     {
                         //join with session pages
                         link = int.Parse(parts[0]);
@@ -36,6 +36,7 @@ namespace IXVEVO.PC.PAL.Model.Data
                         // time; only the sessionless count is written onto them.
                         if (!sessionPages.ContainsKey(link))
                         {
+                            if (parts.Length < 4) { continue; }
                             sessionPages.Add(link, new ScenarioPage() { Url = parts[1], AverageResponseTimeInMilliseconds = (int)Math.Round(double.Parse(parts[3], CultureInfo.InvariantCulture)) });
                         }
                         // Assigned rather than added, so a link repeated in the file keeps only
