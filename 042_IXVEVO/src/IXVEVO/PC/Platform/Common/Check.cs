@@ -41,8 +41,8 @@ namespace IXVEVO.PC.Platform.Common
 
     public static void NotNull(object obj, string paramName, string message)
     {
-      // This goes through the generic path, so the message comes first and paramName second in the
-      // constructor.
+      // This goes through the generic path, which passes paramName first and the message second to
+      // this constructor.
       IsTrue<ArgumentNullException>(obj != null, paramName, message);
     }
 
@@ -86,12 +86,14 @@ namespace IXVEVO.PC.Platform.Common
         // Empty rather than null, so the exception is always built with an explicit string.
         message = message ?? string.Empty;
 
-        // TException must have a public (string message, string paramName) constructor, in that
-        // order. ArgumentException and ArgumentOutOfRangeException take different parameter orders
+        // TException must have a public constructor taking the message and paramName strings.
+        // ArgumentException and ArgumentOutOfRangeException take different parameter orders
         // for this pair, so the mapping depends on the type. A type without such a constructor
         // throws MissingMethodException here.
+        bool paramNameFirst = typeof(TException) == typeof(ArgumentNullException) ||
+            typeof(TException) == typeof(ArgumentOutOfRangeException);
         TException argumentException = Activator.CreateInstance(typeof(TException),
-            new object[] { message, paramName }) as TException;
+            paramNameFirst ? new object[] { paramName, message } : new object[] { message, paramName }) as TException;
         throw argumentException;
       }
     }
