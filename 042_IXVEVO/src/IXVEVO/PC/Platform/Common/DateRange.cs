@@ -152,7 +152,7 @@ namespace IXVEVO.PC.Platform.Common
       // An empty list or a single range counts as contiguous.
       for (int i = 0; i < args.Count - 1; i++)
       {
-        if (!args[i].IsOverlaps(args[i + 1]))
+        if (!args[i].IsOverlaps(args[i + 1]) && !args[i].IsAbuts(args[i + 1]))
           return false;
       }
       return true;
@@ -437,7 +437,7 @@ namespace IXVEVO.PC.Platform.Common
         else if (filterOperator == FilterOperator.LessThanOrEqualTo)
         {
           result.Start = DateUtils.MinValue;
-          result.End = date;
+          result.End = date.AddDays(1).AddMilliseconds(-1);
         }
         else if (filterOperator == FilterOperator.NotEqualTo)
         {
