@@ -26,47 +26,50 @@ namespace IXVEVO.PC.Registry
         {
             string configString = options.ConfigString;
 
-            if (!(_containers.ContainsKey(configString)))
+            lock (_lockObject)
             {
-                //Check bad containers cache
-                if (_badConfigStrings.Contains(configString))
-                    return null;
-
-                string configFileName = options.ConfigurationFile;
-                // if relative path then get from dat folder
-                if (options.ConfigIsInDat)
+                if (!(_containers.ContainsKey(configString)))
                 {
-                    configFileName = LocalInstallation.GetDatDirectoryPath() + options.ConfigurationFile;
+                    //Check bad containers cache
+                    if (_badConfigStrings.Contains(configString))
+                        return null;
 
-                    if (!(System.IO.File.Exists(configFileName)))
-                    {
-                        _logger.Warn(string.Format("File {0} not found, looking for {1}", configFileName,
-                                                   options.ConfigurationFile));
-                        // Falls back to the name as given, resolved against the current directory.
-                        configFileName = options.ConfigurationFile;
-                    }
-                }
-                else
-                {
-                    // Even when not marked as in the data folder, the data folder is tried if the
-                    // name does not exist as given.
-                    if (!System.IO.File.Exists(options.ConfigurationFile) &&
-                        System.IO.File.Exists(LocalInstallation.GetDatDirectoryPath() + options.ConfigurationFile))
+                    string configFileName = options.ConfigurationFile;
+                    // if relative path then get from dat folder
+                    if (options.ConfigIsInDat)
                     {
                         configFileName = LocalInstallation.GetDatDirectoryPath() + options.ConfigurationFile;
+
+                        if (!(System.IO.File.Exists(configFileName)))
+                        {
+                            _logger.Warn(string.Format("File {0} not found, looking for {1}", configFileName,
+                                                       options.ConfigurationFile));
+                            // Falls back to the name as given, resolved against the current directory.
+                            configFileName = options.ConfigurationFile;
+                        }
+                    }
+                    else
+                    {
+                        // Even when not marked as in the data folder, the data folder is tried if the
+                        // name does not exist as given.
+                        if (!System.IO.File.Exists(options.ConfigurationFile) &&
+                            System.IO.File.Exists(LocalInstallation.GetDatDirectoryPath() + options.ConfigurationFile))
+                        {
+                            configFileName = LocalInstallation.GetDatDirectoryPath() + options.ConfigurationFile;
+                        }
+                    }
+
+                    if (!(CreateContainer(configString, configFileName)))
+                    {
+                        // Failures are cached for the life of this collection; fixing the file needs a
+                        // new collection.
+                        _badConfigStrings.Add(configString);
+                        return null;
                     }
                 }
 
-                if (!(CreateContainer(configString, configFileName)))
-                {
-                    // Failures are cached for the life of this collection; fixing the file needs a
-                    // new collection.
-                    _badConfigStrings.Add(configString);
-                    return null;
-                }
+                return _containers[configString];
             }
-
-            return _containers[configString];
         }
         #endregion
 
@@ -77,7 +80,7 @@ namespace IXVEVO.PC.Registry
             {
                 lock (_lockObject)
                 {
-                    // Checked again under the lock because the outer check runs without it.
+                    // Checked again under the lock before adding.
                     if (!(_containers.ContainsKey(configString)))
                     {
                         _containers.Add(configString, new WindsorContainerWrapper(fullConfigurationFile));
