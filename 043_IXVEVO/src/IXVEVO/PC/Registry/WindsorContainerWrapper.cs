@@ -225,15 +225,15 @@ namespace IXVEVO.PC.Registry
 
         public bool IsRegistered<T>()
         {
-            // Looks up by the simple type name, so it only finds components whose key equals that
-            // name.
-            return _container.Kernel.HasComponent(typeof(T).Name);
+            // Looks up by service type.
+            return _container.Kernel.HasComponent(typeof(T));
         }
 
         public void Clear()
         {
-            // The replacement loses the no-tracking release policy and every registration.
+            // The replacement keeps the no-tracking release policy but loses every registration.
             _container = new WindsorContainer();
+            _container.Kernel.ReleasePolicy = new NoTrackingReleasePolicy();
         }
 
         public void Release(object instance)
@@ -280,7 +280,7 @@ namespace IXVEVO.PC.Registry
             _logger.Debug(string.Format("Initializing using method: {0}", initMethodName));
             try
             {
-                type.InvokeMember(initMethodName, BindingFlags.InvokeMethod, null, resolvedInstance, parameters);
+                type.InvokeMember(initMethodName, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static, null, resolvedInstance, parameters);
             }
             catch (Exception e)
             {
