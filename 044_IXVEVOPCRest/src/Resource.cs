@@ -132,7 +132,7 @@ namespace IXVEVO.PC.Rest
             foreach (KeyValuePair<string, object> pair in _fields)
             {
                 EntityField entityField = new EntityField { Name = pair.Key };
-                object value = _fields[pair.Key];
+                object value = GetValueAccordingToProperty(pair.Key);
                 // A null field is sent as one empty string, not as an empty array.
                 entityField.Value = value == null ? new[] { string.Empty } : new[] { value.ToString() };
                 entityFields.Add(entityField);
@@ -267,7 +267,7 @@ namespace IXVEVO.PC.Rest
             {
                 // Resets the baseline to the current property value, so the next HasFieldChanged
                 // returns false.
-                _fields[key] = _selfProperties[key].Property.GetValue(this, null);
+                _fields[key] = _selfProperties[key].Property.GetValue(this, null)?.ToString();
                 return;
             }
 
@@ -297,6 +297,10 @@ namespace IXVEVO.PC.Rest
             if (_fields.ContainsKey(item.Key))
             {
                 this[item.Key] = item.Value;
+            }
+            else
+            {
+                _fields[item.Key] = item.Value;
             }
 
             if (!_dirtyBits.ContainsKey(item.Key))
