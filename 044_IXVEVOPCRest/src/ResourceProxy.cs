@@ -350,7 +350,14 @@ namespace IXVEVO.PC.Rest
         private void UploadFileToStorage(string fileToUploadPath, string fileSuffix, Action<string, string> uploadFileMethod)
         {
             RestProxy.CancelRequestAvailable += OnCancelOperationAvailable;
-            uploadFileMethod.Invoke(fileToUploadPath, fileSuffix);
+            try
+            {
+                uploadFileMethod.Invoke(fileToUploadPath, fileSuffix);
+            }
+            finally
+            {
+                RestProxy.CancelRequestAvailable -= OnCancelOperationAvailable;
+            }
         }
         /// <summary>
         /// The event is raised only when someone has subscribed. With no subscribers the cancel

@@ -249,10 +249,16 @@ namespace IXVEVO.PC.BL.QC.Api
         /// <param name="fileToUploadPath">path to the local file to upload</param>
         public void UploadFileToStorage(int id, string fileToUploadPath)
         {
-            // Subscribes on every call and never unsubscribes, so repeated uploads raise
-            // CancelOperationAvailable once per earlier subscription.
+            // Subscribed for the upload only, so each upload forwards a cancel notice once.
             this._proxy.CancelOperationAvailable += OnCancelOperationAvailable;
-            this._proxy.UploadFileToStorage(id, fileToUploadPath);
+            try
+            {
+                this._proxy.UploadFileToStorage(id, fileToUploadPath);
+            }
+            finally
+            {
+                this._proxy.CancelOperationAvailable -= OnCancelOperationAvailable;
+            }
         }
 
 	    /// <summary>
@@ -267,10 +273,17 @@ namespace IXVEVO.PC.BL.QC.Api
 
         public void UploadZipFileAndExtractInStorage(int id, string fileToUploadPath, bool logicalStorage)
         {
-            // Same handler accumulation as in UploadFileToStorage; the subscription must come
-            // before the upload so cancel events during it are forwarded.
+            // As in UploadFileToStorage; the subscription must come before the upload so cancel
+            // events during it are forwarded.
             _proxy.CancelOperationAvailable += OnCancelOperationAvailable;
-            _proxy.UploadZipFileAndExtractInStorage(id, fileToUploadPath, logicalStorage);
+            try
+            {
+                _proxy.UploadZipFileAndExtractInStorage(id, fileToUploadPath, logicalStorage);
+            }
+            finally
+            {
+                _proxy.CancelOperationAvailable -= OnCancelOperationAvailable;
+            }
         }
 
         /// <summary>
