@@ -46,9 +46,10 @@ namespace IXVEVO.PC.Rest.Serializers
                     }
                     changedRecord.Add(key);
                     CreateXmlElement(fieldElement, entity, key, valueToBeUsed);
+                    continue;
                 }
 
-                // A required key that has also changed can be written a second time by this
+                // A required key already written above does not reach this
                 // branch.
                 if (includeId && key == "id")
                 {
