@@ -212,7 +212,8 @@ namespace IXVEVO.Tests
 
         [Theory]
         [InlineData("fresh", 0, "alice", false)]
-        [InlineData("older than the renewal time", 10, "alice", true)]
+        [InlineData("older than the renewal time", 10, "alice", false)]
+        [InlineData("near its deadline", 57, "alice", true)]
         [InlineData("expired", 61, null, false)]
         [InlineData("tampered", 0, null, false)]
         [InlineData("wrong init string", 0, null, false)]

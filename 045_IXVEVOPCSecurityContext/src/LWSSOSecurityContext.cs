@@ -960,9 +960,10 @@ namespace IXVEVO.PC.Security.Context
 
             int timeForTokenRenewalInSeconds = timeForTokenRenewalInMinutes * 60;
 
-            // Example: 7 minutes gives 420 seconds, so a token older than 7 minutes should be
-            // extended, whatever its total lifetime.
-            if (TimePassedFromTokenCreation.TotalSeconds > timeForTokenRenewalInSeconds)
+            // Example: 7 minutes gives 420 seconds, so a token with less than 7 minutes left
+            // before its deadline should be extended.
+            double remainingSeconds = this._expiration * 60 - TimePassedFromTokenCreation.TotalSeconds;
+            if (remainingSeconds < timeForTokenRenewalInSeconds)
             {
                 return true;
             }
