@@ -27,6 +27,10 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers
                         string id = _initalContext == null? "null" : _initalContext.ContextId.ToString();
                         _logger.Debug(string.Format("Using context {0} for activity {1}", id, activityName));
                     }
+                    if (_initalContext != null)
+                    {
+                        AppContext.Current = _initalContext;
+                    }
                     break;
             }
         }
