@@ -24,7 +24,7 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers
         public void ApplyDispatchBehavior(OperationDescription operationDescription, DispatchOperation dispatchOperation)
         {
             var inspectors = dispatchOperation.Parent.MessageInspectors;
-            var inspector = inspectors.First(x => x.GetType() == typeof(SSOMessageInspector));
+            var inspector = inspectors.FirstOrDefault(x => x.GetType() == typeof(SSOMessageInspector));
             if (inspector != null)
             {
                 var ssoInspector = inspector as SSOMessageInspector;
