@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using IXVEVO.ALM.Agent.WCF.Installer;
+using IXVEVO.ALM.Agent.WCF.TestingToolInstallationManager;
 using Constants = IXVEVO.ALM.Lab.Agent.DesktopChecker.Constants;
 using IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger;
 using IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager;
@@ -56,6 +57,11 @@ namespace IXVEVO.Tests
 
             Assert.Equal(0, RunInstaller(dataHome, workingDirectory, "-U", "tool-1", tool, "UserOnly", "-ALMServer:http://alm"));
             Assert.True(string.IsNullOrEmpty(InstalledTestingToolManager.GetInstallationPath("TOOL-1", "http://alm", InstalledTestingToolFileManager.Instance.FetchDataFromFile(true, OutputFolder))));
+
+            // An entry an older WCF version wrote with an empty server serves any server.
+            var older = new InstalledTestingTools { TestingTool = new[] { new TestingTool { TestingToolId = "tool-1",
+                TestingToolInstallationParams = new[] { new TestingToolInstallationParams { InstallationPath = tool, AlmServer = "", WCFVersion = 0 } } } } };
+            Assert.Equal(tool, InstalledTestingToolManager.GetInstallationPath("TOOL-1", "http://alm", older));
 
             Assert.Equal(-1, (sbyte)RunInstaller(dataHome, "U", "tool-1"));
             Assert.Equal(-1, (sbyte)RunInstaller(dataHome, "U", "tool-1", dataHome, "UserOnly"));

@@ -335,6 +335,24 @@ namespace IXVEVO.Tests
             Assert.Equal(type == "check-host", reports.Any(r => r.Progress != null && r.Progress.Descendants("Description").Any(d => d.Value == "disk")));
         }
 
+        // Job 3: a purpose listed twice fails the check or recovery, which still reports its own
+        // end: 100% with that purpose Failed, once.
+        [Theory]
+        [InlineData("check-host", 371)]
+        [InlineData("recover-host", 372)]
+        public void MaintenanceItemWithARepeatedPurposeReportsItFailed(string type, int id)
+        {
+            StartAgent();
+            Queue(Maintenance(type, id, "Quick Test Professional", "Quick Test Professional"));
+            var reports = WaitFor(id, r => Has(r, "executionItemFinished"));
+            Assert.Equal(new[] { "executionItemStarted", "executionItemRunProgress", "executionItemFinished" }, reports.Select(r => r.Command));
+            XElement final = reports[1].Progress;
+            Assert.Equal("100", final.Element("ProgressPercent").Value);
+            XElement purpose = final.Elements("HostPurposeInfo").Single();
+            Assert.Equal("Quick Test Professional", purpose.Element("Purpose").Value);
+            Assert.Equal("Failed", purpose.Element("HostPurposeStatus").Value);
+        }
+
         // Job 4: a test item runs on the executor CommunicationFactory picks (a tool that is not a
         // WCF tool goes to the COM adapter), reports its start and progress, and a stop or abort
         // the server sends for it reaches the executor and is reported.

@@ -168,7 +168,8 @@ namespace IXVEVO.Tests
             new System.Resources.ResourceManager("IXVEVO.ALM.Lab.Agent.SSEHostTray.Messages", typeof(MainForm).Assembly).GetString(key);
 
         // The switches go into the agent's configuration, the host registers silently with them
-        // (switch names in any case) and the service start ends in the code's own error handling.
+        // (switch names in any case; a password may hold '=') and the service start ends in the
+        // code's own error handling.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
@@ -179,7 +180,7 @@ namespace IXVEVO.Tests
             string host = lowerCaseNames ? "Win-Lower-7" : "Win-Upper-7";
             string[] switches =
             {
-                "ServerName=" + Alm.UriPrefix, "HostUserName=tester", "HostUserPassword=secret", "HostUserDomain=LAB",
+                "ServerName=" + Alm.UriPrefix, "HostUserName=tester", "HostUserPassword=se=cret", "HostUserDomain=LAB",
                 "HostName=" + host, "LogLocation=" + logs, "LogLevel=verbose", "Register=1", "UILevel=3", "Message=from the installer"
             };
             NewTray(out configFile).DoCommandLineTasks(switches.Select(a => lowerCaseNames ? a.Substring(0, a.IndexOf('=')).ToLower() + a.Substring(a.IndexOf('=')) : a).ToArray());
@@ -187,7 +188,7 @@ namespace IXVEVO.Tests
             XElement hostConfig = Section(configFile, "HostConfig"), logConfig = Section(configFile, "LogConfig");
             Assert.Equal(Alm.UriPrefix, (string)hostConfig.Attribute("AlmUri"));
             Assert.Equal(new[] { "tester", "LAB", host }, new[] { "HostUserName", "HostDomain", "HostName" }.Select(a => (string)hostConfig.Attribute(a)));
-            Assert.Equal("secret", DPAPIUtilities.UnprotectString((string)hostConfig.Attribute("HostPassword"), "Random"));
+            Assert.Equal("se=cret", DPAPIUtilities.UnprotectString((string)hostConfig.Attribute("HostPassword"), "Random"));
             Assert.Equal(new[] { logs, "verbose" }, new[] { (string)logConfig.Attribute("LogFilesLocation"), (string)logConfig.Attribute("LogLevel") });
 
             HostEventRecord registration;

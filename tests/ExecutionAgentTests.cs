@@ -111,6 +111,25 @@ namespace IXVEVO.Tests
             }
         }
 
+        // Two sessions hold the execution mode: a repeated release of one leaves it held until
+        // the other releases it.
+        [Fact]
+        public void ExecutionModeStaysLockedUntilEverySessionReleasesIt()
+        {
+            string id = NewId();
+            using (var lockEvent = new EventWaitHandle(true, EventResetMode.ManualReset, "lock" + id))
+            using (ExecutionModeEventLocker first = NewLocker(id), second = NewLocker(id))
+            {
+                first.Lock();
+                second.Lock();
+                first.Release();
+                first.Release();
+                Assert.False(lockEvent.WaitOne(0));
+                second.Release();
+                Assert.True(lockEvent.WaitOne(0));
+            }
+        }
+
         // A tool fault becomes an ExecutionAgentException; before any start it is an init fault.
         [Theory]
         [InlineData(true, ExecutionFailureCause.FailureCauses.TestingToolFaulted)]

@@ -210,6 +210,7 @@ namespace IXVEVO.Tests
                 host.Abort();
 
                 Assert.True(agentListener.PollingFailed.WaitOne(30000));
+                Assert.Equal(0, tracker.PendingRequestCount);
             }
             finally
             {
@@ -270,6 +271,7 @@ namespace IXVEVO.Tests
                 Assert.True(notInstalled.IsServiceNotInstalled);
                 Assert.False(client.IsConnected);
             }
+            new ServiceApplicationProxyFactory().Dispose();   // a failed connect disposes a factory that made no proxy
         }
 
         /// <summary>
