@@ -70,6 +70,7 @@ namespace IXVEVO.Tests
             {
                 var ex = Assert.Throws<DALException>(() => ctx.GetDataTable("SELECT * FROM missing"));
                 Assert.StartsWith("Failed to get the data table for the SQL statement SELECT * FROM missing: ", ex.Message);
+                Assert.Throws<DALException>(() => ctx.GetNextInSequence("missing", "id"));   // not 1
                 Assert.True(ctx.IsConnectionOpen);
             }
         }

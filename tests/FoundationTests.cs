@@ -105,6 +105,7 @@ namespace IXVEVO.Tests
             IContainer container = GlobalRegistry.Containers["Name=Test;File=RegistryTest.xml;Type=1;ConfigInDat=true"];
 
             Assert.Equal("Hello, world", container.Resolve<IGreeter>().Greet());
+            Assert.True(container.IsRegistered<IGreeter>());   // registered as "english" and "french"
             Assert.Equal("Bonjour, world", container.Resolve<IGreeter>("french").Greet());
             Assert.Equal("Bonjour, Ann", container.ResolveArguments<IGreeter>("french", new { name = "Ann" }).Greet());
             Assert.Equal("Hi, Bob", container.ResolveArguments<IGreeter>(new Dictionary<string, string> { { "greeting", "Hi" }, { "name", "Bob" } }).Greet());

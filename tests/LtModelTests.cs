@@ -57,6 +57,13 @@ namespace IXVEVO.Tests
             Assert.Equal("activity", run[RunProps.UPLOAD_ERROR_DB_ACTIVITY]);
             run[RunProps.UPLOAD_ERROR_DB_ACTIVITY] = null;
             Assert.Null(run[RunProps.UPLOAD_ERROR_DB_ACTIVITY]);
+            var formatter = new BinaryFormatter();
+            var stream = new MemoryStream();
+            formatter.Serialize(stream, run);
+            stream.Position = 0;
+            var copy = (RunConfiguration)formatter.Deserialize(stream);   // the bag is not serialized
+            copy[RunProps.UPLOAD_ERROR_DB_ACTIVITY] = "activity";
+            Assert.Equal("activity", copy[RunProps.UPLOAD_ERROR_DB_ACTIVITY]);
 
             // Empty, -1 and Unknown mean "keep"; post-run action is always taken.
             var update = new RunConfiguration(-1, 7, "") { QCDomain = "", PostRunActions = PostRunAction.CollateOnly };
@@ -171,6 +178,7 @@ namespace IXVEVO.Tests
 
             var lts = (LTSSettings)config.GetSection("LTSSettings");
             Assert.Equal("lt1", lts.Name);
+            Assert.Equal(Environment.MachineName, new LTSSettings().Name);   // no ltopName: the machine name
             Assert.Equal(45, lts.SchedulerInterval);
             Assert.Equal(300, lts.WatchDogCheckInterval);
             Assert.Equal(60, lts.CollateTimeOut);

@@ -63,5 +63,19 @@ namespace IXVEVO.Tests
             DescriptionAttribute text = (DescriptionAttribute)typeof(InvalidityLevel).GetField("Warning").GetCustomAttributes(typeof(DescriptionAttribute), false)[0];
             Assert.Equal("Invalidity Warning", text.Description);
         }
+
+        [Fact]
+        public void DemandsAreEqualOnlyWithTheSamePurposesAndFilter()
+        {
+            Demand lg = new Demand { Purposes = new HostPurposes("Load Generator") };
+            lg.HostProperties.Add("os", "Linux");
+            Demand controller = new Demand { Purposes = new HostPurposes("Controller") };
+            controller.HostProperties.Add("os", "Linux");
+            Demand sameAsLg = new Demand { Purposes = new HostPurposes("Load Generator") };
+            sameAsLg.HostProperties.Add("os", "Linux");
+            Assert.False(lg.Equals(controller));
+            Assert.False(lg.Equals(null));
+            Assert.True(lg.Equals(sameAsLg));
+        }
     }
 }

@@ -85,6 +85,11 @@ namespace IXVEVO.Tests
             Assert.Equal(60, app.GetMeasurementValue("home", "Hits Distribution", MeasurementValueType.Total), 6);
             Assert.Equal(20, app.GetMeasurementValue("cart", "Hits Distribution", MeasurementValueType.Total), 6);
             Assert.Contains("TPS", app.GetMeasurementTypes());
+            // Page and net transaction columns both give "Response Time"; gross columns their own name.
+            var aggregators = new[] { MeasurementValueType.Average, MeasurementValueType.Maximum, MeasurementValueType.Minimum, MeasurementValueType.StdDeviation };
+            Assert.Equal(aggregators, app.GetMeasurementAggregators("Response Time"));
+            Assert.Equal(aggregators, BaseMeasurement.GetMeasurmentsNames(new[] { "GrossAverageResponseTime", "GrossMaxResponseTime", "GrossMinResponseTime", "GrossSumOfSquaresResponseTime" })
+                .Where(n => n.Item1 == "Response Time (including think time)").Select(n => n.Item2).ToArray());
         }
 
         [Fact]

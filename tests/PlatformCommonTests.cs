@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using IXVEVO.PC.Platform.Common;
 using Xunit;
 using Assert = Xunit.Assert;
@@ -20,8 +21,11 @@ namespace IXVEVO.Tests
         {
             DateRange after = new DateRange(new DateTime(2020, 3, 10), DateUtils.MaxValue);
             Assert.Equal(after, DateRange.ToDateRange(after.ToFilterExpression()));
-            Assert.Equal(new DateRange(new DateTime(2020, 3, 10), new DateTime(2020, 3, 11).AddMilliseconds(-1)),
-                DateRange.ToDateRange("2020-03-10", FilterOperator.EqualTo));
+            DateRange tenth = DateRange.ToDateRange("2020-03-10", FilterOperator.EqualTo);
+            Assert.Equal(new DateRange(new DateTime(2020, 3, 10), new DateTime(2020, 3, 11).AddMilliseconds(-1)), tenth);
+            Assert.Equal(new DateRange(DateUtils.MinValue, tenth.End), DateRange.ToDateRange("2020-03-10", FilterOperator.LessThanOrEqualTo));
+            Assert.Equal(new DateRange(tenth.Start, new DateTime(2020, 3, 12).AddMilliseconds(-1)),
+                DateRange.Combine(new List<DateRange> { DateRange.ToDateRange("2020-03-11", FilterOperator.EqualTo), tenth }));
         }
 
         [Fact]

@@ -377,12 +377,14 @@ namespace IXVEVO.Tests
                 Assert.True(AppContext.Current.IsSystemUser() && AppContext.Current.UseSystemSession() && AppContext.Current.SessionToken == null);
 
                 var listeners = new ListenersCollection { Listeners = new List<IListener> { new ActivationListener() } };
+                AppContext stored = AppContext.Current;
                 listeners.Notify(ActivityState.Finished, "first");
                 AppContext.Current = null;
                 Assert.Equal("The AppContext.Current is null", new AdditionalAppContextLoggingProvider().ContextValue);
                 Assert.Equal(Guid.Empty.ToString(), new AppContextLoggingProvider().ContextValue);
                 listeners.Notify(ActivityState.Initializing, "second");
                 Assert.Contains(memory.GetEvents(), e => e.RenderedMessage == "Using context " + alice.ContextId + " for activity second");
+                Assert.Same(stored, AppContext.Current);
             }
             finally
             {
