@@ -9,6 +9,7 @@ using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.AssetRelations;
 using IXVEVO.PC.BL.Authentication;
 using IXVEVO.PC.BL.Authorization;
+using IXVEVO.PC.BL.Collaborations;
 using IXVEVO.PC.BL.Commands;
 using IXVEVO.PC.BL.EventLog;
 using IXVEVO.PC.BL.GeneralSettings;
@@ -18,6 +19,7 @@ using IXVEVO.PC.BL.Licenses;
 using IXVEVO.PC.BL.LoadTestDemands;
 using IXVEVO.PC.BL.Locking;
 using IXVEVO.PC.BL.Metadata;
+using IXVEVO.PC.BL.PAL;
 using IXVEVO.PC.BL.Patches;
 using IXVEVO.PC.BL.PCServers;
 using IXVEVO.PC.BL.Personalizations;
@@ -29,6 +31,7 @@ using IXVEVO.PC.BL.TaskLogs;
 using IXVEVO.PC.BL.Tasks;
 using IXVEVO.PC.BL.TestFolders;
 using IXVEVO.PC.BL.Tests;
+using IXVEVO.PC.BL.TestSetFolders;
 using IXVEVO.PC.BL.Versions;
 using IXVEVO.PC.LTOM.Model;
 using Xunit;
@@ -265,7 +268,12 @@ namespace IXVEVO.Tests
 
             string file = Path.Combine(_temp, "a.txt");
             File.WriteAllText(file, "alpha");
+            int cancelNotices = 0;
+            tests.CancelOperationAvailable += (sender, e) => cancelNotices++;
             tests.UploadFileToStorage(id, file);
+            tests.UploadFileToStorage(id, file);
+            // Each upload offers its request for cancelling once.
+            Assert.Equal(2, cancelNotices);
             Assert.Equal(5, tests.DownloadFile(id, "a.txt", Path.Combine(_temp, "a.out")));
             Assert.Equal("alpha", File.ReadAllText(Path.Combine(_temp, "a.out")));
             tests.DeleteFile(id, "a.txt");
@@ -294,6 +302,8 @@ namespace IXVEVO.Tests
             Assert.Equal(new[] { "third", "second" }, eventLog.Get(2, 1, "RunId: 7;", out total).Select(e => e.Name));
             Assert.Equal(3, total);
             Assert.Equal(new[] { "first" }, eventLog.Get(2, 2, "RunId: 7;", out total).Select(e => e.Name));
+            // A window within today finds today's logs.
+            Assert.Equal(new[] { "other" }, eventLog.GetAll("RunId: 8;", DateTime.Now, TimeSpan.FromMinutes(5)).Select(e => e.Name));
 
             IServerBL server = BLRegistry.Resolve<IServerBL>();
             Assert.True(Math.Abs((server.GetTime().Time - DateTime.Now).TotalMinutes) < 5);
@@ -316,6 +326,10 @@ namespace IXVEVO.Tests
             Assert.Equal("/Subject/perf", folders.GetFullPath(child).Data);
             Assert.Equal(child, folders.GetIdByFullPath(Path.Combine("Subject", "PERF")));
             Assert.Equal(new[] { "perf" }, folders.GetChildFolders(root).Select(f => f.Name));
+            ITestSetFolderBL setFolders = BLRegistry.Resolve<ITestSetFolderBL>();
+            int setRoot = setFolders.Create(Named(BLRegistry.Resolve<ITestSetFolder>(), "Root")).ID;
+            setFolders.Create(Named(BLRegistry.Resolve<ITestSetFolder>(), "nightly", f => f.Parent = setRoot));
+            Assert.Equal(new[] { "nightly" }, setFolders.GetAllChildFolders(setRoot).Select(f => f.Name));
 
             IStop stop = BLRegistry.Resolve<IStop>();
             stop.PostRunTimeSlotAction = PostRunTimeSlotActionsEnum.Split;
@@ -339,6 +353,20 @@ namespace IXVEVO.Tests
             IDiagnosticsInfo checkedInfo = BLRegistry.Resolve<IDiagnosticsInfo>();
             folders.Execute("getLoadTestLabValidity", diagnostics, checkedInfo, child);
             Assert.True(checkedInfo.NeedsServerValidation && !checkedInfo.NeedsMediatorValidation);
+        }
+
+        [Fact]
+        public void SystemNotificationsAreStoredAndReportItemsKeepTheirOrderAtTheTop()
+        {
+            LogIn();
+            BLRegistry.Resolve<ICollaborationBL>().CreateNotification("7", "run finished", CollaborationType.PAL_PUBLISH_STATE);
+            EntityRecord notification = _alm.Store.FindProject("DEFAULT", "PC").Collection("collaborations").Entities.Values.Single();
+            Assert.Equal(new[] { "7", "run finished" }, new[] { notification.Get("name"), notification.Get("description") });
+
+            IPALReport report = BLRegistry.Resolve<IPALReport>();
+            report.AddReportItems(new List<int> { 4, 5 });
+            report.MoveReportItemOrder(4, true);
+            Assert.Equal("4;5;", report.ReportItemIdsOrder);
         }
 
         [Fact]

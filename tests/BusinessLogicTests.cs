@@ -230,10 +230,13 @@ namespace IXVEVO.Tests
             layouts.Create(New<IPersonalization>(p => { p.UserName = "alice"; p.Path = "Online"; p.EntityID = a.Test; p.Data = layout; }));
 
             saved.MonitorProfiles.RemoveAt(1);
+            // A group without a script is saved along with the others.
+            saved.Groups.Add(new Group { ID = 3, Name = "g3" });
             BLRegistry.Resolve<ILoadTestBL>().Update(saved);
 
             Assert.DoesNotContain(Project.Collection("assets-relations").Entities.Values, r => r.Get("to-endpoint-id") == a.Disk.ToString() && r.Get("to-endpoint-type") == "RESOURCE");
             Assert.Equal(new[] { 3 }, saved.MonitorProfileUniqueIDs);
+            Assert.Equal(new[] { 1, 2, 0 }, saved.Groups.Select(g => g.ScriptUniqueID));
             Assert.Equal(17 + 2 + 1, saved.VerStamp);
             string pruned = HttpUtility.HtmlDecode(layouts.Get("Online", a.Test).Single().Data);
             Assert.Contains("VisibleGraphsNum=\"1\" SelectedGraphName=\"CPU (srv1)\"", pruned);

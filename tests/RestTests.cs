@@ -212,6 +212,8 @@ namespace IXVEVO.Tests
             LogIn();
             ResourceProxy<HostResource> hosts = Hosts();
             int id = NewHost(hosts, "h").ID;
+            int cancelNotices = 0;
+            hosts.CancelOperationAvailable += (sender, e) => cancelNotices++;
 
             hosts.UploadFileToStorage(id, TempFile("a.txt", "alpha"));
             Assert.Equal(5, hosts.DownloadFileFromStorage(id, "a.txt", Path.Combine(_temp, "a.out")));
@@ -226,6 +228,8 @@ namespace IXVEVO.Tests
                 }
             }
             hosts.UploadZipFileAndExtractInStorage(id, zip, true);
+            // Each upload offers its request for cancelling once.
+            Assert.Equal(2, cancelNotices);
             MemoryStream b = new MemoryStream();
             hosts.DownloadFileFromStorage(id, "dir/b.txt", b);
             Assert.Equal("beta", Encoding.UTF8.GetString(b.ToArray()));
@@ -398,11 +402,16 @@ namespace IXVEVO.Tests
             LogIn();
             ResourceProxy<HostResource> hosts = Hosts();
             HostResource host = NewHost(hosts, "h", 1);
-            _alm.Store.FindProject("DEFAULT", "PC").Collection("hosts").Entities[host.ID].Set("name", "changed on the server");
+            EntityRecord stored = _alm.Store.FindProject("DEFAULT", "PC").Collection("hosts").Entities[host.ID];
+            stored.Set("name", "changed on the server");
             host.Priority = 2;
             hosts.Update(host.ID, host);
             HostResource read = hosts.GetResource(host.ID);
             Assert.Equal(new object[] { "changed on the server", 2 }, new object[] { read.Name, read.Priority });
+            // Once sent, the priority is no longer a change, so a later update keeps the server's.
+            stored.Set("priority", "5");
+            hosts.Update(host.ID, host);
+            Assert.Equal(5, hosts.GetResource(host.ID).Priority);
         }
 
         public class TaskResource : Resource
