@@ -281,7 +281,7 @@ namespace IXVEVO.Tests
 
         #endregion
 
-        // Jobs 1 and 3: the service starts the agent, which polls, decrypts and runs a reboot item:
+        // The service starts the agent, which polls, decrypts and runs a reboot item:
         // saved, shut down through the helper, reported started and in progress but not ended;
         // the next start reports it finished.
         [Fact]
@@ -306,7 +306,7 @@ namespace IXVEVO.Tests
             Assert.Equal("Reboot is completed", reports.Last(r => r.Progress != null).Text("ProgressDescription"));
         }
 
-        // Job 3: check and recover report each host purpose's status (the tool's own check, asked
+        // Check and recover report each host purpose's status (the tool's own check, asked
         // through the COM adapter with the tool's GUID in the context; check host also sends the
         // tool's checks) and a final message; a purpose the host does not know is skipped.
         // Recover first aborts the running test.
@@ -335,7 +335,7 @@ namespace IXVEVO.Tests
             Assert.Equal(type == "check-host", reports.Any(r => r.Progress != null && r.Progress.Descendants("Description").Any(d => d.Value == "disk")));
         }
 
-        // Job 3: a purpose listed twice fails the check or recovery, which still reports its own
+        // A purpose listed twice fails the check or recovery, which still reports its own
         // end: 100% with that purpose Failed, once.
         [Theory]
         [InlineData("check-host", 371)]
@@ -353,7 +353,7 @@ namespace IXVEVO.Tests
             Assert.Equal("Failed", purpose.Element("HostPurposeStatus").Value);
         }
 
-        // Job 4: a test item runs on the executor CommunicationFactory picks (a tool that is not a
+        // A test item runs on the executor CommunicationFactory picks (a tool that is not a
         // WCF tool goes to the COM adapter), reports its start and progress, and a stop or abort
         // the server sends for it reaches the executor and is reported.
         [Theory]
@@ -374,7 +374,7 @@ namespace IXVEVO.Tests
             Assert.False(Has(reports, "executionItemFinished"));
         }
 
-        // Job 7: a session change of the session a test runs in is reported on that test.
+        // A session change of the session a test runs in is reported on that test.
         [Theory]
         [InlineData(SessionChangeReason.ConsoleDisconnect, 331, "The execution session was disconnected.")]
         [InlineData(SessionChangeReason.RemoteConnect, 332, "Connected to the execution session.")]
@@ -428,7 +428,7 @@ namespace IXVEVO.Tests
             Assert.False(Has(Reports(345), "executionItemFinished"));
         }
 
-        // Job 2: a version the server forbids stops polling for 15 minutes; an item the host cannot
+        // A version the server forbids stops polling for 15 minutes; an item the host cannot
         // decrypt (the server used another key) is taken as "host not registered": nothing is
         // reported and polling waits 30 seconds.
         [Theory]
@@ -475,7 +475,7 @@ namespace IXVEVO.Tests
             }
         }
 
-        // Job 5: a report that fails on 503, 504 or an unreachable server stays queued and goes
+        // A report that fails on 503, 504 or an unreachable server stays queued and goes
         // out, in order, with the next one; one that fails otherwise is dropped.
         [Theory]
         [InlineData(HttpStatusCode.ServiceUnavailable, true)]

@@ -110,7 +110,7 @@ namespace IXVEVO.Tests
         [Fact]
         public void FlowFinderFindsRepeatedBlocksWithFullIntPageIds()
         {
-            // Page ids 256 apart once collided in the suffix tree's edge keys.
+            // Page ids 256 apart must not share an edge key in the suffix tree.
             Func<int[], ScenarioFlow> flow = pages => new ScenarioFlow { Pages = pages.Select(p => p * 256).ToArray() };
             var flows = new Dictionary<int, ScenarioFlow>
             {

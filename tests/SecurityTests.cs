@@ -79,7 +79,7 @@ namespace IXVEVO.Tests
 
     /// <summary>
     /// Runs a web folder in Mono's own ASP.NET runtime (System.Web), the runtime xsp4 serves;
-    /// Debian's xsp4 4.2 does not start on Mono 6.8 (mono/mono#18500). Each request goes through
+    /// Debian's xsp4 4.2 does not start on Mono 6.8. Each request goes through
     /// the whole pipeline with its modules, as from an HTTP server.
     /// </summary>
     public class AspNetHost : MarshalByRefObject
