@@ -201,9 +201,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             {            
                 // A separate release activity reuses the step's task information, proxy and
                 // reserve key.
-                using (var releaseTestingToolActivity1 = new ReleaseTestingToolActivity("ReleaseTestingToolActivity", releaseActivity.CurrentTaskInformation, releaseActivity.Proxy, releaseActivity.ReserveKey, _ownerName))
+                using (var separateReleaseActivity = new ReleaseTestingToolActivity("ReleaseTestingToolActivity", releaseActivity.CurrentTaskInformation, releaseActivity.Proxy, releaseActivity.ReserveKey, _ownerName))
                 {
-                    releaseTestingToolActivity1.Execute();
+                    separateReleaseActivity.Execute();
                 }
             }
             _logger.ExitFunction(_ownerName);

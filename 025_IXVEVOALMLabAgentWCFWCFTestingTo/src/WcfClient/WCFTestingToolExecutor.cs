@@ -214,11 +214,11 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
         /// Failures while disconnecting are only traced so the caller can still rethrow the
         /// original reservation error.
         /// </summary>
-        void HandleReserveServiceException(bool openServiceHostProcess)
+        void HandleReserveServiceException(bool closeServiceHostProcess)
         {
             try
             {
-                _wcfClient.Disconnect(openServiceHostProcess);
+                _wcfClient.Disconnect(closeServiceHostProcess);
             }
             catch (Exception ex)
             {
@@ -269,16 +269,16 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
             {
                 // Checked in order: service host failures (not-installed first), then
                 // communication setup failures, then anything else as a generic init failure.
-                var cex = exception as ServiceHostInitException;
-                if (cex != null)
+                var serviceHostInitException = exception as ServiceHostInitException;
+                if (serviceHostInitException != null)
                 {
-                    if (cex.IsServiceNotInstalled)
+                    if (serviceHostInitException.IsServiceNotInstalled)
                     {
                         Trace.TraceError(string.Format("The testing tool - {0} is not installed", _currentTask.TestType));
-                        throw new TestingToolNotInstalledException(string.Format(Messages.TestingToolNotInstalledError, _currentTask.TestType), cex);
+                        throw new TestingToolNotInstalledException(string.Format(Messages.TestingToolNotInstalledError, _currentTask.TestType), serviceHostInitException);
                     }
                     Trace.TraceError("Unable to launch the testing tool");
-                    throw new InitTestingToolException(Messages.UnableToLaunchTestingToolError, cex);
+                    throw new InitTestingToolException(Messages.UnableToLaunchTestingToolError, serviceHostInitException);
                 }
                 if ((exception) is CommunicationInitException)
                 {
