@@ -74,12 +74,12 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.Common.Configuration
             {
                 // Each get builds a new binding, so a caller can change the one it receives
                 // without affecting other callers.
-                var tcpBinding = new NetNamedPipeBinding();
+                var pipeBinding = new NetNamedPipeBinding();
                 // Only the string-content quota is raised, so long string arguments are not
                 // rejected. All other reader quotas keep their defaults.
-                tcpBinding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
+                pipeBinding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
 
-                return tcpBinding;
+                return pipeBinding;
             }
         }
 

@@ -133,15 +133,14 @@ namespace  IXVEVO.ALM.Lab.Agent.WCF.Common.ProcessLauncher
                     }
 
                     //launcher creates the process under her session
-                    bool isVisible = serviceProcessCreator.
+                    bool processStarted = serviceProcessCreator.
                         CreateServiceProcess(_serviceHostProcessPath, string.Empty,
                                                                 out _testingToolProcessId, out _wcfServiceSessionId);
 
                     var testingToolExeName = Utilities.GetTestingToolExeName(_serviceHostProcessPath);
 
-                    // The creator reports whether the process was started. False means failure,
-                    // and the catch below kills whatever was recorded.
-                    if (!isVisible)
+                    // If it was not started, the catch below kills whatever was recorded.
+                    if (!processStarted)
                     {
                         Trace.TraceError("Failed to start process {0}", _serviceHostProcessPath);
                         throw new CommunicationFaultedException(string.Format("Failed to start process {0}", _serviceHostProcessPath));
