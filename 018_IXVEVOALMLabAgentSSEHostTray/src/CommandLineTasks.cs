@@ -358,10 +358,10 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
             }
         }
 
-        private bool VerifyLogLevel(string LogLevel)
+        private bool VerifyLogLevel(string logLevel)
         {
-            TraceLevel TraceLevel;
-            return (LogLevel != string.Empty && Enum.TryParse(LogLevel, true, out TraceLevel));
+            TraceLevel traceLevel;
+            return (logLevel != string.Empty && Enum.TryParse(logLevel, true, out traceLevel));
         }
 
         /// <summary>

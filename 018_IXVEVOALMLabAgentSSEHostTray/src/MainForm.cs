@@ -72,9 +72,9 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 			{
 				if (_runAsAdmin == null)
 				{
-					var wi = System.Security.Principal.WindowsIdentity.GetCurrent();
-					var wp = new System.Security.Principal.WindowsPrincipal(wi);
-					var runAsAdmin = wp.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
+					var identity = System.Security.Principal.WindowsIdentity.GetCurrent();
+					var principal = new System.Security.Principal.WindowsPrincipal(identity);
+					var runAsAdmin = principal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
 					_runAsAdmin = runAsAdmin;
 				}
 				return (bool)_runAsAdmin;
@@ -825,9 +825,9 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 
 		private bool VerifyHostName(out string error)
 		{
-			string userName = _hostName.Text;
+			string hostName = _hostName.Text;
 
-			if (string.IsNullOrEmpty(userName))
+			if (string.IsNullOrEmpty(hostName))
 			{
 				error = Messages.EmptyHostName;
 				return false;
@@ -835,14 +835,14 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 
 			// Rejects spaces and these punctuation characters in the host name; an empty name is
 			// rejected before this check.
-			if (userName.Contains(" ") || userName.Contains("\\") || userName.Contains("/") ||
-				userName.Contains(":") || userName.Contains("\"") || userName.Contains("?") ||
-				userName.Contains("'") || userName.Contains("<") || userName.Contains(">") ||
-				userName.Contains("|") || userName.Contains("*") || userName.Contains("%") ||
-				userName.Contains("^") || userName.Contains(",") || userName.Contains("!") ||
-				userName.Contains("{") || userName.Contains("}") || userName.Contains("(") ||
-				userName.Contains(")") || userName.Contains(";") || userName.Contains("=") ||
-				userName.Contains("#"))
+			if (hostName.Contains(" ") || hostName.Contains("\\") || hostName.Contains("/") ||
+				hostName.Contains(":") || hostName.Contains("\"") || hostName.Contains("?") ||
+				hostName.Contains("'") || hostName.Contains("<") || hostName.Contains(">") ||
+				hostName.Contains("|") || hostName.Contains("*") || hostName.Contains("%") ||
+				hostName.Contains("^") || hostName.Contains(",") || hostName.Contains("!") ||
+				hostName.Contains("{") || hostName.Contains("}") || hostName.Contains("(") ||
+				hostName.Contains(")") || hostName.Contains(";") || hostName.Contains("=") ||
+				hostName.Contains("#"))
 			{
 				error = Messages.HostNameInvalidCharacters;
 				return false;
@@ -908,8 +908,8 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 
 		private bool VerifyServerUrl(out string error)
 		{
-			Regex r = new Regex(@"^(http|https)\://[a-zA-Z0-9\-\.][a-zA-Z0-9\-\.]*(:[0-9][0-9]*)?/qcbin$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-			if (!r.IsMatch(_almServerUrl.Text))
+			Regex serverUrlRegex = new Regex(@"^(http|https)\://[a-zA-Z0-9\-\.][a-zA-Z0-9\-\.]*(:[0-9][0-9]*)?/qcbin$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+			if (!serverUrlRegex.IsMatch(_almServerUrl.Text))
 			{
 				error = Messages.ServerUrlNotValid;
 				return false;

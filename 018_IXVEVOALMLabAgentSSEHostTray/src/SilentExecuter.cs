@@ -46,7 +46,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
             }
             catch (Exception ex)
             {
-                string displayeistakeMsg = ex.Message;
+                string displayMsg = ex.Message;
                 string trcMsg = ex.Message;
                 string exName = ex.GetType().Name;
                 var hostConfig = (SSEHostConfiguration)HostUtilities.AgentConfiguration.GetSection("HostConfig");
@@ -54,7 +54,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
                 // proxy hint, whatever its namespace.
                 if (exName == "ServerUnavailableException")
                 {
-                    displayeistakeMsg = string.Format(_serverUnavilableMsg + string.Format(Messages.ProxySettingsNotSet, Environment.NewLine), hostConfig.AlmUri);
+                    displayMsg = string.Format(_serverUnavilableMsg + string.Format(Messages.ProxySettingsNotSet, Environment.NewLine), hostConfig.AlmUri);
                     trcMsg = string.Format(_serverUnavilableMsg + string.Format(_proxyErroMsg, Environment.NewLine), hostConfig.AlmUri);
                 }
                 Trace.TraceError(Messages.RegistrationFailed, trcMsg);
@@ -63,7 +63,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
                 {
                     try
                     {
-                        MessageBox.Show(string.Format(Messages.RegistrationFailed, displayeistakeMsg));
+                        MessageBox.Show(string.Format(Messages.RegistrationFailed, displayMsg));
                     }
                     catch (Exception exMsgBox)
                     {
