@@ -259,18 +259,18 @@ namespace IXVEVO.LT.Logger
 
                 // Only the first informationQueue element is used; the loop returns on its first
                 // pass.
-                XmlNodeList contextProviders = xmlDocument.SelectNodes("IXVEVO.LT.Logger/informationQueue");
-                if (contextProviders == null || contextProviders.Count == 0)
+                XmlNodeList informationQueues = xmlDocument.SelectNodes("IXVEVO.LT.Logger/informationQueue");
+                if (informationQueues == null || informationQueues.Count == 0)
                     return null;
 
                 bool enabled = false;
                 int capacity = 0;
 
-                foreach (XmlNode contextProvider in contextProviders)
+                foreach (XmlNode informationQueue in informationQueues)
                 {
                     //get attributes
                     //test each attribute for boolean and int
-                    if (!Boolean.TryParse(contextProvider.Attributes["enabled"].Value, out enabled))
+                    if (!Boolean.TryParse(informationQueue.Attributes["enabled"].Value, out enabled))
                     {
                         // A missing attribute throws NullReferenceException before this line; only
                         // text that is not a boolean gets here.
@@ -284,7 +284,7 @@ namespace IXVEVO.LT.Logger
 
                     // if at this point then if capacity should be missing or improperly specified exit
 
-                    if (!Int32.TryParse(contextProvider.Attributes["capacity"].Value, out capacity))
+                    if (!Int32.TryParse(informationQueue.Attributes["capacity"].Value, out capacity))
                     {
                         // Capacity is read only when enabled is true, so a disabled queue may
                         // leave it out.

@@ -83,7 +83,7 @@ namespace IXVEVO.LT.Logger
                 // The size is only an initial guess of about 100 characters per entry; the builder
                 // grows if needed.
                 StringBuilder sbFinal = new StringBuilder(Limit * 100); // the main message (1), command buffer output (Limit) and footer (1)
-                StringWriter ww = new StringWriter(sbFinal);
+                StringWriter writer = new StringWriter(sbFinal);
                 Queue<T>.Enumerator enummerator = GetEnumerator();
 
                 PatternLayout layout = new PatternLayout("%date [%thread] %-5level %logger - %message [Context: %X{CONTEXT_ID}] [FullContext: %X{FULL_CONTEXT_TEXT}]%newline");
@@ -97,14 +97,14 @@ namespace IXVEVO.LT.Logger
                 while (enummerator.MoveNext())
                 {
                     // An item that is not a LoggingEvent is passed as null.
-                    layout.Format(ww, enummerator.Current as LoggingEvent);
+                    layout.Format(writer, enummerator.Current as LoggingEvent);
                     sbFinal.Append(Environment.NewLine);
                 }
 
-                ww.Flush();
+                writer.Flush();
                 // Closing the StringWriter leaves sbFinal usable, so the footer can still be
                 // appended.
-                ww.Close();
+                writer.Close();
 
                 sbFinal.Append("Additional information output ended.");
 
