@@ -22,20 +22,20 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServerInfrastructure
         private readonly bool _isServiceInstanceImplBaseServiceInterface;
 
         /// <summary>
-        /// The instance must implement the contract named by serviceContractImpl and the address
+        /// The instance must implement the contract named by serviceContract and the address
         /// must be non-empty, otherwise a CommunicationException is thrown before any setup.
         /// </summary>
-        public ManagedServiceHost(object serviceContractImplInstance, Type serviceContractImpl, string serviceAddress, string ownerName)
+        public ManagedServiceHost(object serviceContractImplInstance, Type serviceContract, string serviceAddress, string ownerName)
             : base(serviceContractImplInstance, new Uri[0])
         {
             _isServiceInstanceImplBaseServiceInterface = IsServiceInstanceImplBaseService(serviceContractImplInstance);
 
             // The lookup is by simple interface name only, so an interface with the same name from
             // another namespace also passes.
-            var interfaceType = serviceContractImplInstance.GetType().GetInterface(serviceContractImpl.Name);
+            var interfaceType = serviceContractImplInstance.GetType().GetInterface(serviceContract.Name);
             if (interfaceType == null)
             {
-                var errorMessage = string.Format("The instance you have provided doesn't implement the WCF interface {0}", serviceContractImpl.Name);
+                var errorMessage = string.Format("The instance you have provided doesn't implement the WCF interface {0}", serviceContract.Name);
                 System.Diagnostics.Trace.TraceError(errorMessage);
                 throw new CommunicationException(errorMessage);
             }
@@ -51,7 +51,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServerInfrastructure
             
             // Endpoints are not added here; they are added later in InitializeRuntime using the
             // stored type and address.
-            InitalizeManagedHost(serviceContractImpl);
+            InitalizeManagedHost(serviceContract);
         }
 
         /// <summary>
@@ -89,9 +89,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServerInfrastructure
             return (baseInterface != null);
         }
 
-        private void InitalizeManagedHost(Type serviceContractImpl)
+        private void InitalizeManagedHost(Type serviceContract)
         {
-            _serviceType = serviceContractImpl;
+            _serviceType = serviceContract;
             Description.Behaviors.Add(new ServiceBehavior(_ownerName));
         }
 
