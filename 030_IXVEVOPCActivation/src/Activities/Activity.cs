@@ -1013,30 +1013,30 @@ namespace IXVEVO.PC.Activation.Activities
             }
 
             lock (_precondtionActivities)
-            foreach (var ac in _precondtionActivities)
+            foreach (var activityName in _precondtionActivities)
             {
-                var s = _context.GetActivityState(ac);
+                var state = _context.GetActivityState(activityName);
 
-                switch (s)
+                switch (state)
                 {
                     // Allowed failures are removed in OnDependencyChanged; one whose event has not
                     // arrived yet (the state is published first) is waited for, not failed.
                     case ActivityState.Error:
                         {
-                            if (_allowedFailedActivities.Contains(ac)) break;
+                            if (_allowedFailedActivities.Contains(activityName)) break;
                             throw new DependencyActivityFailedException(
                                 string.Format(ResourceManager.ExceptionMessages[StringKey.CL_DependencyFailed],
-                                                _name, ac,_lastError.Message), 
+                                                _name, activityName,_lastError.Message), 
                                 _lastError);
                         }
                     case ActivityState.Skipped:
                     case ActivityState.Canceled:
                         {
-                            if (_allowedAbortedActivities.Contains(ac)) break;
+                            if (_allowedAbortedActivities.Contains(activityName)) break;
                             throw new DependencyActivityFailedException(
                                 string.Format(ResourceManager.ExceptionMessages[StringKey.CL_DependencyAborted],
-                                      _name, ac, s),
-                                new ActivationException(string.Format("Activity {0} stopped with state: {1}", ac, s)));
+                                      _name, activityName, state),
+                                new ActivationException(string.Format("Activity {0} stopped with state: {1}", activityName, state)));
                         }
                 }
             }

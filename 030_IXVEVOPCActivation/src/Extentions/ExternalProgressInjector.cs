@@ -67,10 +67,10 @@ namespace IXVEVO.PC.Activation.Extentions
                     }
                     else
                     {
-                        var realtivities = container.GetRealActivites();
-                        if (realtivities.ContainsKey(activityName))
+                        var realActivities = container.GetRealActivites();
+                        if (realActivities.ContainsKey(activityName))
                         {
-                            activity = realtivities[activityName];
+                            activity = realActivities[activityName];
                         }
                         // A missing activity is cached as null too, so later calls for that name
                         // skip the container lookup and return false.

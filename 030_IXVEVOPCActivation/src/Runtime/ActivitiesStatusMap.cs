@@ -75,31 +75,31 @@ namespace IXVEVO.PC.Activation.Runtime
             
             _logger.Debug(()=>{return string.Format("Name: {0} State: {1} progress: {2}", name, state, progress);});
 
-            ExecutionStatus existingTask;
+            ExecutionStatus existingStatus;
             lock (_lockObject)
             {
                 //try to find existing state 
-                if(!_activitiesStatus.TryGetValue(name, out existingTask))
+                if(!_activitiesStatus.TryGetValue(name, out existingStatus))
                 {
-                    existingTask = new ExecutionStatus(name);
-                    _activitiesStatus.Add(name, existingTask);
+                    existingStatus = new ExecutionStatus(name);
+                    _activitiesStatus.Add(name, existingStatus);
                 }
 
                 if(_stateValidationEnbaled)
                 {
-                    if (!ValidateStateTransition(existingTask.State, state))
+                    if (!ValidateStateTransition(existingStatus.State, state))
                     {
-                        _logger.Error(string.Format("Invalid state: {0} reported when activity: {1} is in state: {2}", state, name, existingTask.State));
+                        _logger.Error(string.Format("Invalid state: {0} reported when activity: {1} is in state: {2}", state, name, existingStatus.State));
                     }
                 }
 
-                existingTask.State = state;
-                existingTask.Data = data;
+                existingStatus.State = state;
+                existingStatus.Data = data;
                 // IGNORED_PROGRESS keeps the previous progress value while state and data still
                 // change; the event still carries the ignored value.
                 if(progress!=ExecutionStatus.IGNORED_PROGRESS)
                 {
-                    existingTask.Progress = progress;
+                    existingStatus.Progress = progress;
                 }
             }
             // Raised outside the lock so handlers can call back into the map without deadlocking
