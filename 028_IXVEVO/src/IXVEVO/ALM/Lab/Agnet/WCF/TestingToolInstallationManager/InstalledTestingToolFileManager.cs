@@ -119,8 +119,8 @@ namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
                 System.Threading.Mutex mut = new System.Threading.Mutex(false, mutexName);
                 // Waits up to 60000 ms (one minute). On timeout the caller gets false and must not
                 // touch the file or call UnLockFileManager.
-                bool mutRec = mut.WaitOne(60000);
-                if (mutRec == false)
+                bool acquired = mut.WaitOne(60000);
+                if (acquired == false)
                 {
                     System.Diagnostics.Trace.TraceError("Reader lock has received time out can't continue working");
                 }
@@ -129,7 +129,7 @@ namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
                     System.Diagnostics.Trace.TraceInformation("Fetcher Mutex names {0} is locked", mutexName);
                 }
 
-                return mutRec;
+                return acquired;
             }
             catch (Exception ex)
             {
@@ -212,13 +212,13 @@ namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
                     using (StreamReader serReader = File.OpenText(repositoryPath))
                     {
                         // Instantiate the serializer
-                        System.Xml.Serialization.XmlSerializer szer =
+                        System.Xml.Serialization.XmlSerializer serializer =
                             new System.Xml.Serialization.XmlSerializer(typeof(InstalledTestingTools));
 
                         // Deserialize the content of the file to an object
                         System.Diagnostics.Trace.TraceInformation("InstalledTestingTools file was found in {0}", repositoryPath);
 
-                        return (InstalledTestingTools)szer.Deserialize(serReader);
+                        return (InstalledTestingTools)serializer.Deserialize(serReader);
                     }
                 }
                 return null;
@@ -258,11 +258,11 @@ namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
 
                 using (StreamWriter writer = File.CreateText(repositoryPath))
                 {
-                    System.Xml.Serialization.XmlSerializer szer =
+                    System.Xml.Serialization.XmlSerializer serializer =
                         new System.Xml.Serialization.XmlSerializer(typeof(InstalledTestingTools));
 
                     // Serialize the content of the object to the file
-                    szer.Serialize(writer, installedTestingTools);
+                    serializer.Serialize(writer, installedTestingTools);
                     writer.Flush();
                     return true;
                 }
