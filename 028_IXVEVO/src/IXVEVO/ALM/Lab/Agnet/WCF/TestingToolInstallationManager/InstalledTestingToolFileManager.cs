@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
+using IXVEVO.ALM.Agent.WCF.Installer;
 using IXVEVO.ALM.Agent.WCF.TestingToolInstallationManager;
 
 namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
@@ -117,9 +118,9 @@ namespace IXVEVO.ALM.Lab.Agnet.WCF.TestingToolInstallationManager
                 // lock. With the user name appended, each user gets a separate lock, so user-scope
                 // and machine-scope callers never block each other.
                 System.Threading.Mutex mut = new System.Threading.Mutex(false, mutexName);
-                // Waits up to 60000 ms (one minute). On timeout the caller gets false and must not
+                // Waits up to one minute. On timeout the caller gets false and must not
                 // touch the file or call UnLockFileManager.
-                bool acquired = mut.WaitOne(60000);
+                bool acquired = mut.WaitOne(Constants.LockTimeOut);
                 if (acquired == false)
                 {
                     System.Diagnostics.Trace.TraceError("Reader lock has received time out can't continue working");
