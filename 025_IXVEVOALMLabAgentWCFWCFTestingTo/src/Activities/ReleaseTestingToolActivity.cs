@@ -62,7 +62,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
         protected override void DoExecute()
         {
             _logger.EnterFunction(_ownerName);
-            ((IBaseTestingTool)Proxy).ReleaseTestingTool(true, ReserveKey);
+            Proxy.ReleaseTestingTool(true, ReserveKey);
             _logger.ExitFunction(_ownerName);
         }
 

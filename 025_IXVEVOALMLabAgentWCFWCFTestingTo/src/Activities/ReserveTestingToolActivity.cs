@@ -129,7 +129,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             {
                 // An exception from the call is not retried; it is traced and rethrown, ending all
                 // attempts at once.
-                result = ((IBaseTestingTool)Proxy).ReserveTestingTool(ReserveKey.ToString());
+                result = Proxy.ReserveTestingTool(ReserveKey.ToString());
                 if (result.IsSucess)
                 {
                     return;

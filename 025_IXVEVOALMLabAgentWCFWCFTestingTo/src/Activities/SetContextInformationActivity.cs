@@ -87,7 +87,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.Activities
             _logger.EnterFunction(_ownerName);
             try
             {
-                ((IExtendedWCFTestingToolService)Proxy).SetContextInformation(_contextInfo);
+                Proxy.SetContextInformation(_contextInfo);
             }
             finally
             {
