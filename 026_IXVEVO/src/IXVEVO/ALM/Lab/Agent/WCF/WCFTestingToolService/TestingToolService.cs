@@ -24,7 +24,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolService
         /// </summary>
         /// <param name="testingTool">Testing Tool.</param>
         /// <param name="isAppSingelton">the functionality is singelton.</param>
-        public TestingToolService(ITestingTool testingTool, bool isAppSingelton = true) : base((IWCFTestingToolService)testingTool, isAppSingelton)
+        public TestingToolService(ITestingTool testingTool, bool isAppSingelton = true) : base(testingTool, isAppSingelton)
         {
             ((ITestingTool)TestingToolAgent).RunEnded += OnRunEnded;
             ((ITestingTool)TestingToolAgent).TestProgress += OnTestProgress;
