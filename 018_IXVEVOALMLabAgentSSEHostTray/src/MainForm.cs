@@ -74,8 +74,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 				{
 					var identity = System.Security.Principal.WindowsIdentity.GetCurrent();
 					var principal = new System.Security.Principal.WindowsPrincipal(identity);
-					var runAsAdmin = principal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
-					_runAsAdmin = runAsAdmin;
+					_runAsAdmin = principal.IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator);
 				}
 				return (bool)_runAsAdmin;
 			}
@@ -1179,8 +1178,7 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 			{
 				var procStartInfo = new ProcessStartInfo(Process.GetCurrentProcess().MainModule.FileName);
 				procStartInfo.Verb = "runas";
-				string arg = String.Format("rerun={0}:{1}:{2}", MmfName, bufsize.ToString(), reRunAction.ToString());
-				procStartInfo.Arguments = arg;
+				procStartInfo.Arguments = String.Format("rerun={0}:{1}:{2}", MmfName, bufsize.ToString(), reRunAction.ToString());
 				Process.Start(procStartInfo);
 
 				// Waits up to 3 seconds for the elevated copy to signal that it has read the
