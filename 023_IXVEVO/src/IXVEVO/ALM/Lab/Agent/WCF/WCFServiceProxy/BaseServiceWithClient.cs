@@ -176,9 +176,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServiceProxy
             _isAppSingelton = isAppSingelton;
 
             _clientPollingEnabled = ConfigurationUtilities.DefaultPollingEnabled;
-            // The value is 60000 although the field is documented in seconds. It feeds the service
+            // In milliseconds although the field is documented in seconds. It feeds the service
             // tracker unchanged when the handshake begins.
-            _clientPollingInterval = 60000;
+            _clientPollingInterval = CommunicationConstants.DEFAULT_POLLING_INTERVAL;
             // Idle timeout stays off unless a subclass changes it, so the idle flag handed to the
             // client tracker is false by default.
             _clientIdleTimeoutEnabled = false;
