@@ -705,8 +705,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFServiceProxy
            _serviceApplicationProxyFactory = new ServiceApplicationProxyFactory();
             // Captures the current SynchronizationContext, which may be null when this is not
             // called on a UI thread.
-            object resultServiceProxy = _serviceApplicationProxyFactory.CreateProxy(OwnerName, this, _testingToolresponseServiceAddress, TestingToolAgent, typeof(TTestingToolInterface), System.Threading.SynchronizationContext.Current);
-            InitService(resultServiceProxy);
+            InitService(_serviceApplicationProxyFactory.CreateProxy(OwnerName, this, _testingToolresponseServiceAddress, TestingToolAgent, typeof(TTestingToolInterface), System.Threading.SynchronizationContext.Current));
         }
 
         /// <summary>
