@@ -297,10 +297,7 @@ namespace IXVEVO.LT.Logger
                         return null;
 
                     // For example, capacity="50" keeps only the latest 50 events.
-                    LimitedQueue<LoggingEvent> queue = new LimitedQueue<LoggingEvent>(capacity);
-
-
-                    return queue;
+                    return new LimitedQueue<LoggingEvent>(capacity);
 
                 }
 

@@ -117,9 +117,7 @@ namespace IXVEVO.LT.Logger
                     AddContextInformation();
                     // LoggerType is passed as the caller boundary type so log4net skips this
                     // wrapper's frames when it finds the location of the call.
-                    LoggingEvent le = new LoggingEvent(LoggerType, logger.Repository, logger.Name, level, message, e);
-
-                    return le;
+                    return new LoggingEvent(LoggerType, logger.Repository, logger.Name, level, message, e);
                 }
                 catch (Exception ex)
                 {
