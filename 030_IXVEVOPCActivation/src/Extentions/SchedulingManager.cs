@@ -79,8 +79,7 @@ namespace IXVEVO.PC.Activation.Extentions
         private void ReconfigureTimer(int activityExecutingInterval)
         {
             _logger.Entry("ReconfigureTimer");
-            var newInretval = CalculateNewInterval(activityExecutingInterval);
-            ResetTimer(newInretval);
+            ResetTimer(CalculateNewInterval(activityExecutingInterval));
             _logger.Exit("ReconfigureTimer");
         }
 
