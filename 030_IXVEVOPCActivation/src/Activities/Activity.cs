@@ -448,8 +448,8 @@ namespace IXVEVO.PC.Activation.Activities
         {
             _logger.Info(string.Format("Execution Error in activity: {0}", Name));
             _race.Retire(this);
-            // Progress -1 marks the error, and the exception travels as Data.
-            OnProgress(new ProgressEventArgs(ActivityState.Error, -1, e.Error));
+            // The exception travels as Data.
+            OnProgress(new ProgressEventArgs(ActivityState.Error, ExecutionStatus.ERROR_PROGRESS, e.Error));
             if (ExecuteErrorEvent != null)
             {
                 Helper.SafeRaiseEvent(() => ExecuteErrorEvent(this, e));
@@ -813,9 +813,8 @@ namespace IXVEVO.PC.Activation.Activities
                 lock (_lockObject)
                 {
                     _state = value;
-                    // The setter reports progress -2, which is distinct from 0–100 and from the -1
-                    // used for errors.
-                    _context.UpdateActivityStatus(_name, _state, -2);
+                    // The setter leaves the stored progress unchanged.
+                    _context.UpdateActivityStatus(_name, _state, ExecutionStatus.IGNORED_PROGRESS);
                 }
             }
         }
