@@ -623,10 +623,10 @@ namespace IXVEVO.ALM.Lab.Agent.SSEHostTray
 		{
 			this.ActiveControl = _almServerUrl;
 
-			// A nonzero value means the process was relaunched elevated to finish a pending
+			// Any action but None means the process was relaunched elevated to finish a pending
 			// action. The actions are queued with BeginInvoke so they run after the form is shown
 			// and brought to the front.
-			if (_reRunAction != 0)
+			if (_reRunAction != ElevatedReRunAction.None)
 			{
 				this.BeginInvoke(new Action(() =>
 				{					
