@@ -158,8 +158,8 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
                               (!string.IsNullOrEmpty(displayName) &&
                               serviceName.Equals(displayName, StringComparison.CurrentCultureIgnoreCase)))
                     {
-                        var serviceFullName = sysService.ServiceName;
                         var description = sysService.ServiceName;
+                        var path = sysService.ServiceName;
                         var status = sysService.Status.ToString();
                         var startupMode = string.Empty;
 
@@ -168,8 +168,8 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
                             DisplayName = displayName,
                             ServiceName = serviceShortName,
                             Status = status,
-                            Description = serviceFullName,
-                            Path = description,
+                            Description = description,
+                            Path = path,
                             StartupMode = startupMode
                         };
                         // The first match in enumeration order wins, and the rest are not
@@ -485,15 +485,15 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
         {
             {
                 _logger.Entry("PingMachine");
-                using (Ping pses = new Ping())
+                using (Ping ping = new Ping())
                 {
-                    PingReply pr = pses.Send(hostName);
+                    PingReply reply = ping.Send(hostName);
                     // Any status other than Success is turned into an exception that carries the
                     // status.
-                    if (pr != null && pr.Status != IPStatus.Success)
+                    if (reply != null && reply.Status != IPStatus.Success)
                     {
                         _logger.ErrorEx("Failed pinging {0}", hostName);
-                        throw new Exception($"pinging {hostName} resulted in: {pr.Status}");
+                        throw new Exception($"pinging {hostName} resulted in: {reply.Status}");
                     }
                 }
 
@@ -576,15 +576,13 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
                 PerfCounter memPerfCounter = new PerfCounter("Memory", "", "% Committed Bytes In Use", "");
                 PerfCounter memFreeCounter = new PerfCounter("Memory", "", "Available MBytes", "");
 
-                // Despite its variable name, this reads free space summed over all logical disks
-                // ("_Total").
-                PerfCounter driveDPerfCounter = new PerfCounter("LogicalDisk", "_Total", "% Free Space", "");
+                PerfCounter totalDrivesPerfCounter = new PerfCounter("LogicalDisk", "_Total", "% Free Space", "");
                 PerfCounter driveCPerfCounter = new PerfCounter("LogicalDisk", "C:", "% Free Space", "");
 
                 result.Add(cpuPerfCounter);
                 result.Add(memPerfCounter);
                 result.Add(memFreeCounter);
-                result.Add(driveDPerfCounter);
+                result.Add(totalDrivesPerfCounter);
                 result.Add(driveCPerfCounter);
 
                 return result;
@@ -624,9 +622,9 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
                 for (int i = 0; i < sampleCount; i++)
                 {
                     Thread.Sleep(SAMPLE_INTERVAL);
-                    float NVal = perfCounter.NextValue();
-                    _logger.Debug($"GetPerformanceCounter current sample is  : {NVal} , iteration is  {i + 1} of {sampleCount}");
-                    amount = amount + NVal;
+                    float sample = perfCounter.NextValue();
+                    _logger.Debug($"GetPerformanceCounter current sample is  : {sample} , iteration is  {i + 1} of {sampleCount}");
+                    amount = amount + sample;
                 }
                 // A sampleCount of zero or less returns 0 and never sleeps, although the counter
                 // is still constructed.
