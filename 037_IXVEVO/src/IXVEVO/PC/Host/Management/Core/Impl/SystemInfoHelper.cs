@@ -651,8 +651,7 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
 
         public static double GetPerformanceCounter(string category, string instance, string metric, int sampleAmount)
         {
-            double result = GetPerformanceCounter(Environment.MachineName, category, instance, metric, sampleAmount);
-            return result;
+            return GetPerformanceCounter(Environment.MachineName, category, instance, metric, sampleAmount);
         }
 
         public static double GetPerformanceCounter(PerfCounter perfCounter)
@@ -675,8 +674,7 @@ namespace IXVEVO.PC.Host.Management.Core.Impl
                     return Double.NaN;
                 }
                 // Always reads the local machine, with the fixed SAMPLE_COUNT.
-                double result = GetPerformanceCounter(Environment.MachineName, perfCounter.Category, perfCounter.Instance, perfCounter.Metric, SAMPLE_COUNT);
-                return result;
+                return GetPerformanceCounter(Environment.MachineName, perfCounter.Category, perfCounter.Instance, perfCounter.Metric, SAMPLE_COUNT);
             }
             catch (Exception e)
             {
