@@ -45,7 +45,7 @@ namespace IXVEVO.PC.Globalization
 	{
 		#region const
 
-        private const string PC_PC_API_EXCEPTION_MESSAGES_RESOURCE = "PcApiExceptionMessages";
+        private const string PC_API_EXCEPTION_MESSAGES_RESOURCE = "PcApiExceptionMessages";
         private const string ADMIN_API_EXCEPTION_MESSAGES_RESOURCE = "AdminApiExceptionMessage";
 
         private const string EXCEPTION_MESSAGES_RESOURCE = "ExceptionMessages";
@@ -178,7 +178,7 @@ namespace IXVEVO.PC.Globalization
         {
             get
             {
-                return ResourceManager.GetResourceManager(PC_PC_API_EXCEPTION_MESSAGES_RESOURCE);
+                return ResourceManager.GetResourceManager(PC_API_EXCEPTION_MESSAGES_RESOURCE);
             }
         }
 
