@@ -62,10 +62,10 @@ namespace IXVEVO.PC.LT.Model
         /// </summary>
         private static bool TryGetNumericValue(AppContext appContext, string key, out int value)
         {
-            if (((Dictionary<string, object>)appContext.Data).TryGetValue(key, out var temp))
+            if (((Dictionary<string, object>)appContext.Data).TryGetValue(key, out var storedValue))
             {
                 // Unboxing needs the exact type int; a boxed long or string fails here.
-                value = (int) temp;
+                value = (int) storedValue;
                 return true;
             }
             // -1 marks "not set"; callers should check the return value rather than compare

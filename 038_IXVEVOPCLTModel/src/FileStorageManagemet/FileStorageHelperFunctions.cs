@@ -22,13 +22,13 @@ namespace IXVEVO.PC.LT.Model.FileStorageManagemet
         public const string HTML_REPORT_DIRECTORY = "Reports";
         public const string HTML_REPORTS_ZIPPED_FILE = "Reports.zip";
         public const string VUSER_LOGS_ZIPPED_FILE = "VuserLog.zip";
-        public const int NUMBER_OF_BYTES_IN_MEGABYTE = 1024 * 1024 * 1024;// this is actually GB.
+        public const int NUMBER_OF_BYTES_IN_GIGABYTE = 1024 * 1024 * 1024;
         public const double MAX_UPLOAD_SIZE_LIMIT_IN_GB = 3.5;
         /// <summary>
         /// Worked value: 1024 * 1024 * 1024 = 1,073,741,824, and times 3.5 that gives 3,758,096,384
         /// bytes.
         /// </summary>
-        public const double MAX_UPLOAD_SIZE_LIMIT = NUMBER_OF_BYTES_IN_MEGABYTE * MAX_UPLOAD_SIZE_LIMIT_IN_GB;
+        public const double MAX_UPLOAD_SIZE_LIMIT = NUMBER_OF_BYTES_IN_GIGABYTE * MAX_UPLOAD_SIZE_LIMIT_IN_GB;
         public const string HIGH_LEVEL_REPORT = "HighLevelReport_{0}.xls";
         public const string ANALYZED_RESULT = "Analyzed Result";
         public const string RAW_RESULT = "Raw Results";
@@ -152,9 +152,9 @@ namespace IXVEVO.PC.LT.Model.FileStorageManagemet
             // "C:\Temp\Results". With fewer than two backslashes, LastIndexOf returns -1 and
             // Substring throws ArgumentOutOfRangeException.
             int index = resultsDirPath.LastIndexOf("\\");
-            string temp = resultsDirPath.Substring(0, index);
-            index = temp.LastIndexOf("\\");
-            return temp.Substring(0, index);
+            string parentPath = resultsDirPath.Substring(0, index);
+            index = parentPath.LastIndexOf("\\");
+            return parentPath.Substring(0, index);
         }
 
         public static string GetResultAssetsDirName(int id)
