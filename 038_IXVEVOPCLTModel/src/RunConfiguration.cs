@@ -880,10 +880,9 @@ namespace IXVEVO.PC.LT.Model
         #region miscellaneous functions
         public override string ToString()
         {
-            string output = string.Format("QCRunID={0};PcsUrl={1};PCRunId={2};LabRunId={3};PostRunAction={4};RunStatus={5};RunSubStatus={6};HasVuData={7};isRunEndingSoon={8};usingVuds={9};workerProcessID={10}",
+            return string.Format("QCRunID={0};PcsUrl={1};PCRunId={2};LabRunId={3};PostRunAction={4};RunStatus={5};RunSubStatus={6};HasVuData={7};isRunEndingSoon={8};usingVuds={9};workerProcessID={10}",
                 _qcRunId, _pcsUrl,
                 _pcRunId, _labRunId, _postRunActions, _runStatus, _runSubStatus, _runingVusersData != null, _isRunEndingSoon, _usingVuds,_workerProcessID);
-            return output;
         }
         #endregion
     }
