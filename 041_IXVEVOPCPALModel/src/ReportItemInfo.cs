@@ -24,7 +24,6 @@ namespace IXVEVO.PC.PAL.Model
          FromTimeFullDate = fromTimeFullDate;
          ToTimeFullDate = toTimeFullDate;
 
-         //from All First Time business requirement
          //if report type is FromTimeFirstToLatest, the whole time range should be used to generate report.
          if (reportDataType == DataType.FromTimeFirstToLatest)
          {

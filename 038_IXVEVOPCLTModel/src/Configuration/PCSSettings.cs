@@ -33,7 +33,6 @@ namespace IXVEVO.PC.LT.Model.Configuration
         private const string LTOP_SECURED = "ltopIsSecured";
         private const string START_RUN_RETRY_NUMBER = "StartRunMaxRetry";
 
-        // Execise 11.00 RC I - Changed the Wait Time for Start Run status to 48 hours  
         private const string DATA_PROCESSOR_PENDING_TIMEOUT_MINUTES = "DataProcessorPendingTimeoutMinutes";
         private const string INSTALL_PATCH_TIMEOUT = "InstallPatchTimeout";
         private const string INSTALL_PATCH_GENERAL_TIMEOUT = "InstallPatchGeneralTimeout";
