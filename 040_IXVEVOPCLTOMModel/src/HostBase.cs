@@ -111,8 +111,7 @@ namespace IXVEVO.PC.LTOM.Model
         /// </summary>
         public object Clone()
         {
-            HostBase hostbase = (HostBase)MemberwiseClone();
-            return hostbase;
+            return MemberwiseClone();
         }
         
         public override int GetHashCode()
