@@ -845,14 +845,14 @@ namespace IXVEVO.PC.LTOM.Model
             get
             {
                 // Any value other than 0 counts as an attached template, negative values included.
-                return (_analysisTemplateResId != 0);
+                return (_analysisTemplateResId != NO_ANALYSIS_TEMPLATE_ATTACHED);
             }
             set
             {
                 // Setting this to true does nothing. A template is attached only by setting
                 // AnalysisTemplateResourceId.
                 if (value == false)
-                    _analysisTemplateResId = 0;
+                    _analysisTemplateResId = NO_ANALYSIS_TEMPLATE_ATTACHED;
             }
         }
 
