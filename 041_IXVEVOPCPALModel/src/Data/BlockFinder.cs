@@ -32,9 +32,9 @@ namespace IXVEVO.PC.PAL.Model.Data
 
             var validBlocks = suffTree.SufixStatistics();
             // The most frequent sequence comes first, and ties go to the longer one.
-            var s = GetValidBlocks(validBlocks).OrderByDescending(a => a.Value).ThenByDescending(a => a.Key.Length)
+            var sortedBlocks = GetValidBlocks(validBlocks).OrderByDescending(a => a.Value).ThenByDescending(a => a.Key.Length)
                .ToArray();
-            var block = s.FirstOrDefault().Key;
+            var block = sortedBlocks.FirstOrDefault().Key;
             if (block == null)
             {
                // The fallback also admits blocks with masked pages and single real pages. The loop
@@ -148,21 +148,21 @@ namespace IXVEVO.PC.PAL.Model.Data
          }
       }
        /// <summary>
-       /// Returns every offset of y in x, overlapping ones included. For example, x=[1,2,1,2,1] and
-       /// y=[1,2,1] give 0 and 2.
+       /// Returns every offset of pattern in sequence, overlapping ones included. For example,
+       /// sequence=[1,2,1,2,1] and pattern=[1,2,1] give 0 and 2.
        /// </summary>
-       public static IEnumerable<int> StartingIndex(int[] x, int[] y)
+       public static IEnumerable<int> StartingIndex(int[] sequence, int[] pattern)
        {
-           if (x.Length < y.Length)
+           if (sequence.Length < pattern.Length)
            {
                return Enumerable.Empty<int>();
            }
-           var startingIndices = Enumerable.Range(0, x.Length - y.Length + 1);
-           for (int i = 0; i < y.Length; i++)
+           var startingIndices = Enumerable.Range(0, sequence.Length - pattern.Length + 1);
+           for (int i = 0; i < pattern.Length; i++)
            {
                // ToArray is needed because the lambda captures i. A deferred Where would read i
                // only after the loop ended.
-               startingIndices = startingIndices.Where(n => x[n + i] == y[i])
+               startingIndices = startingIndices.Where(n => sequence[n + i] == pattern[i])
                                                 .ToArray();
            }
            return startingIndices;

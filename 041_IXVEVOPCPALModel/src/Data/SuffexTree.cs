@@ -279,14 +279,14 @@ namespace IXVEVO.PC.PAL.Model.Data
         {
             level++;
 
-            var addEdges = Edges.Values.Where(a => a.startNode == startNode).ToArray();
+            var childEdges = Edges.Values.Where(a => a.startNode == startNode).ToArray();
 
-            foreach (var addEdge in addEdges)
+            foreach (var childEdge in childEdges)
             {
-                if (addEdge.IsLeaf)
+                if (childEdge.IsLeaf)
                     leafs++;
                 else
-                    leafs = CountLeafs(leafs, addEdge.endNode);
+                    leafs = CountLeafs(leafs, childEdge.endNode);
             }
 
             level--;

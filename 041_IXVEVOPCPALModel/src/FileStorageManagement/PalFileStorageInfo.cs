@@ -6,7 +6,7 @@ namespace IXVEVO.PC.PAL.Model.FileStorageManagement
     /// </summary>
     public class PalFileStorageInfo : IPalFileStorageInfo
     {
-        #region IFileStorageInfo Members
+        #region IPalFileStorageInfo Members
         public int Id { get; set; }
 
         public string QCDomain { get; set; }
