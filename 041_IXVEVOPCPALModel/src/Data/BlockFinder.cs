@@ -16,7 +16,7 @@ namespace IXVEVO.PC.PAL.Model.Data
       {
          var blocks = new List<int[]>();
          var allPages = new List<int>(1000);
-         var startValue = 2146483647;
+         var startValue = Edge.stringEnd;
          foreach (var flow in flows)
          {
             allPages.AddRange(flow.Value.Pages);
@@ -66,7 +66,7 @@ namespace IXVEVO.PC.PAL.Model.Data
             }
 
             // Only real pages are stored: placeholders and separators are dropped.
-            block = block.Where(a => a != placeHolder && a < 2146483647).ToArray();
+            block = block.Where(a => a != placeHolder && a < Edge.stringEnd).ToArray();
             blocks.Add(block);
          }
 
@@ -141,7 +141,7 @@ namespace IXVEVO.PC.PAL.Model.Data
             {
                yield return block;
             }
-            if (getSingleLetter && block.Key.Length == 1 && block.Key[0] < 2146483647 && block.Key[0] != placeHolder)
+            if (getSingleLetter && block.Key.Length == 1 && block.Key[0] < Edge.stringEnd && block.Key[0] != placeHolder)
             {
                yield return block;
             }
