@@ -49,8 +49,6 @@ namespace IXVEVO.PC.PAL.Model.Data
                 Double SumOfDeviations = 0d;
                 Double SampleSize = 0d;
                 Int32 RunsProcessed = 0;
-                Int32 MinimumUsers = 0;
-                Int32 MaximumUsers = 0;
                 // The group count is used as the weight divisor in the running mean and in the
                 // variance correction terms.
                 Int32 MeasurementCount = group.Count();
