@@ -40,8 +40,8 @@ namespace IXVEVO.PC.PAL.Model.Data
             // is walked in full and then dropped without output.
             foreach (var group in measurements.GroupBy(SelectFrameworkMeasurementId<T>))
             {
-                // The first measurement of the group supplies name, type, id and the period for
-                // the anchor record.
+                // The first measurement of the group supplies name, id and the period for the
+                // anchor record.
                 T @base = group.First();
 
                 // ensure to use mostly the formula: x = (Sum:(xn_i * N_i)) / (Sum:(N_i)) 
@@ -93,10 +93,10 @@ namespace IXVEVO.PC.PAL.Model.Data
                         // a zero-duration bucket is not stored.
                         if (!AggregatedBuckets.TryGetValue(bucketStartTime, out newBucket))
                         {
-                            // pre-allocate the bucket with the DateTime timestamp of the Start time of the new bucket and the derived values from meeasurement
+                            // pre-allocate the bucket with the Start time of the current bucket
                             newBucket = new TimeBasedData { Start = currentBucket.Start };
 
-                            // need to verify that the bucket wasn't already set as this entries MinimumUserLoad (we don't want duplicate entries to be added)
+                            // need to verify that the bucket wasn't already added (we don't want duplicate entries to be added)
                             if (measurement.Duration != 0 && !AggregatedBuckets.Values.Any(item => ReferenceEquals(item, newBucket)))
                             {
                                 AggregatedBuckets.Add(bucketStartTime, newBucket);
@@ -104,17 +104,15 @@ namespace IXVEVO.PC.PAL.Model.Data
                         }
                         else
                         {
-                            // A repeated start time replaces the stored bucket with one built from
-                            // the group's first measurement.
+                            // A repeated start time replaces the stored bucket with a new one that
+                            // has the current bucket's Start time.
                             Console.Error.WriteLine("Detected Duplicate bucket item (misconfiguration). Updating existing entry.");
 
-                            #region Added `NULL` check due to the fact that it was encountered in a scenario where a @base was NULL
                             // need to update existing bucket
                             if (@base != null)
                                 newBucket = new TimeBasedData { Start = currentBucket.Start };
                             else
                                 newBucket = new TimeBasedData { Start = currentBucket.Start };
-                            #endregion  // Added `NULL` check due to the fact that it was encountered in a scenario where a @base was NULL
 
                             AggregatedBuckets[bucketStartTime] = newBucket;
                         }
