@@ -26,8 +26,8 @@ namespace belvozo
                 throw new LWCryptoException("The class initialized for decryption tried to be used for encryption");
             }
             
-            byte[] _bytes = Encoding.UTF8.GetBytes(text);
-            byte[] encryptedBytes = encrypt(_bytes);
+            byte[] textBytes = Encoding.UTF8.GetBytes(text);
+            byte[] encryptedBytes = encrypt(textBytes);
             byte[] encodedBytes = _encoding.encode(encryptedBytes);
             string encodedText = Encoding.UTF8.GetString(encodedBytes);
             
@@ -91,8 +91,8 @@ namespace belvozo
                     throw new LWCryptoException("The class initialized for encryption tried to be used for decryption");
                 }
             
-                int minBytes = _cipher.GetOutputSize(encryptedBytes.Length);
-                byte[] decryptedBytes = new byte[minBytes];
+                int outputSize = _cipher.GetOutputSize(encryptedBytes.Length);
+                byte[] decryptedBytes = new byte[outputSize];
             
                 int outlen;
                 try 
@@ -113,7 +113,7 @@ namespace belvozo
                     throw new LWCryptoException("Unable to finalize encryption", e);
                 }
             
-                fail = outlen == minBytes;
+                fail = outlen == outputSize;
                 if (fail) { 
                     return decryptedBytes;
                 }

@@ -155,9 +155,9 @@ namespace belvozo
             } 
             else if (engineName.Equals(DESEDE_ENGINE))
             {
-                byte[] _bytes = Encoding.UTF8.GetBytes(initData + PBE_INIT);
+                byte[] keyMaterial = Encoding.UTF8.GetBytes(initData + PBE_INIT);
                 byte[] bytes = new byte[24];
-                Array.Copy(_bytes, 0, bytes, 0, bytes.Length);
+                Array.Copy(keyMaterial, 0, bytes, 0, bytes.Length);
                 cipherParameters = new DesEdeParameters(bytes);
             } 
             else if (engineName.Equals(NULL_ENGINE)) 
