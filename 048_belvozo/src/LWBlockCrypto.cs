@@ -29,9 +29,7 @@ namespace belvozo
             byte[] textBytes = Encoding.UTF8.GetBytes(text);
             byte[] encryptedBytes = encrypt(textBytes);
             byte[] encodedBytes = _encoding.encode(encryptedBytes);
-            string encodedText = Encoding.UTF8.GetString(encodedBytes);
-            
-            return encodedText;
+            return Encoding.UTF8.GetString(encodedBytes);
         }
 
         public byte[] encrypt(byte[] bytes) 
@@ -76,9 +74,7 @@ namespace belvozo
             byte[] encryptedBytes = Encoding.UTF8.GetBytes(encryptedString);
             byte[] decodedBytes = _encoding.decode(encryptedBytes);
             byte[] decryptedBytes = decrypt(decodedBytes);
-            string decryptedText = Encoding.UTF8.GetString(decryptedBytes);
-            
-            return decryptedText;
+            return Encoding.UTF8.GetString(decryptedBytes);
         }
 
         public byte[] decrypt(byte[] encryptedBytes) 
@@ -86,8 +82,7 @@ namespace belvozo
 
             lock(this)
             {
-                bool fail = _forEncryption;
-                if (fail) {
+                if (_forEncryption) {
                     throw new LWCryptoException("The class initialized for encryption tried to be used for decryption");
                 }
             
@@ -113,8 +108,7 @@ namespace belvozo
                     throw new LWCryptoException("Unable to finalize encryption", e);
                 }
             
-                fail = outlen == outputSize;
-                if (fail) { 
+                if (outlen == outputSize) { 
                     return decryptedBytes;
                 }
             
