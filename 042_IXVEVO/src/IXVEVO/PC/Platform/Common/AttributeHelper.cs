@@ -84,9 +84,9 @@ namespace IXVEVO.PC.Platform.Common
       Type type = value.GetType();
       // The member is looked up by the value's name. A combined flags value or an undefined
       // numeric value has no such member and yields null.
-      MemberInfo[] mInfo = type.GetMember(value.ToString());
-      if (mInfo.Length == 0) return default(TAttribute);
-      TAttribute aAttribute = GetCustomAttribute<TAttribute>(mInfo[0]);
+      MemberInfo[] members = type.GetMember(value.ToString());
+      if (members.Length == 0) return default(TAttribute);
+      TAttribute aAttribute = GetCustomAttribute<TAttribute>(members[0]);
       return aAttribute;
     }
   }

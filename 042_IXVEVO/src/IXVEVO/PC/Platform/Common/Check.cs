@@ -128,32 +128,30 @@ namespace IXVEVO.PC.Platform.Common
       IsTrue<TException>(condition, paramName, message);
     }
 
-    public static void IsLessThanOrEqualTo<TValue>(TValue value, TValue lowerBound)
+    public static void IsLessThanOrEqualTo<TValue>(TValue value, TValue upperBound)
         where TValue : IComparable<TValue>
     {
-      // The parameter is named lowerBound but acts as the inclusive upper limit: value must be at
-      // most it.
-      IsLessThanOrEqualTo<TValue>(value, lowerBound, null);
+      IsLessThanOrEqualTo<TValue>(value, upperBound, null);
     }
 
-    public static void IsLessThanOrEqualTo<TValue>(TValue value, TValue lowerBound, string paramName)
+    public static void IsLessThanOrEqualTo<TValue>(TValue value, TValue upperBound, string paramName)
         where TValue : IComparable<TValue>
     {
-      IsLessThanOrEqualTo<TValue>(value, lowerBound, paramName, null);
+      IsLessThanOrEqualTo<TValue>(value, upperBound, paramName, null);
     }
 
-    public static void IsLessThanOrEqualTo<TValue>(TValue value, TValue lowerBound, string paramName, string message)
+    public static void IsLessThanOrEqualTo<TValue>(TValue value, TValue upperBound, string paramName, string message)
         where TValue : IComparable<TValue>
     {
-      IsLessThanOrEqualTo<TValue, ArgumentOutOfRangeException>(value, lowerBound, paramName, message);
+      IsLessThanOrEqualTo<TValue, ArgumentOutOfRangeException>(value, upperBound, paramName, message);
     }
 
-    public static void IsLessThanOrEqualTo<TValue, TException>(TValue value, TValue lowerBound, string paramName,
+    public static void IsLessThanOrEqualTo<TValue, TException>(TValue value, TValue upperBound, string paramName,
         string message)
         where TValue : IComparable<TValue>
         where TException : ArgumentException
     {
-      bool condition = value.CompareTo(lowerBound) <= 0;
+      bool condition = value.CompareTo(upperBound) <= 0;
       IsTrue<TException>(condition, paramName, message);
     }
 

@@ -217,7 +217,7 @@ namespace IXVEVO.PC.Platform.Common
     public static DateRange ToDateRange(DateRangeType type, DateTime now)
     {
       // 当天的零时
-      DateTime endDateForWeekMonth = new DateTime(now.Year, now.Month, now.Day).AddDays(1);
+      DateTime end = new DateTime(now.Year, now.Month, now.Day).AddDays(1);
 
       DateTime start;
 
@@ -227,46 +227,46 @@ namespace IXVEVO.PC.Platform.Common
         default:
         case DateRangeType.LastDay:
           start = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0).AddDays(-1);
-          endDateForWeekMonth = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddDays(-1);
+          end = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddDays(-1);
           break;
 
         case DateRangeType.LastWeek:
-          start = endDateForWeekMonth.AddDays(-7);
+          start = end.AddDays(-7);
           break;
 
         case DateRangeType.LastMonth:
-          start = endDateForWeekMonth.AddMonths(-1);
+          start = end.AddMonths(-1);
           break;
 
         case DateRangeType.LastTwoMonths:
-          start = endDateForWeekMonth.AddMonths(-2);
+          start = end.AddMonths(-2);
           break;
 
         case DateRangeType.Today:
           start = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-          endDateForWeekMonth = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59);
+          end = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59);
           break;
 
         case DateRangeType.Tomorrow:
           // 明日的零点
           start = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0).AddDays(1);
-          endDateForWeekMonth = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddDays(1);
+          end = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddDays(1);
           break;
 
         case DateRangeType.NextWeek:
           // The Next ranges start at 23:59:59 today, so today is excluded. For example, on Mar 10
           // NextWeek ends at Mar 17 23:59:59.
           start = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59);
-          endDateForWeekMonth = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddDays(7);
+          end = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddDays(7);
           break;
 
         case DateRangeType.NextMonth:
           start = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59);
-          endDateForWeekMonth = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddMonths(1);
+          end = new DateTime(now.Year, now.Month, now.Day, 23, 59, 59).AddMonths(1);
           break;
       }
 
-      return new DateRange(start, endDateForWeekMonth);
+      return new DateRange(start, end);
     }
 
     #region override method
