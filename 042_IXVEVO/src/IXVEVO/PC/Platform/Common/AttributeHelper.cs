@@ -86,8 +86,7 @@ namespace IXVEVO.PC.Platform.Common
       // numeric value has no such member and yields null.
       MemberInfo[] members = type.GetMember(value.ToString());
       if (members.Length == 0) return default(TAttribute);
-      TAttribute aAttribute = GetCustomAttribute<TAttribute>(members[0]);
-      return aAttribute;
+      return GetCustomAttribute<TAttribute>(members[0]);
     }
   }
 }
