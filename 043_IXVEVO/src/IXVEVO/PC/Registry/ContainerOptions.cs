@@ -116,10 +116,8 @@ namespace IXVEVO.PC.Registry
             get
             {
                 int type = (int) ContainerType;
-                string configString = string.Format("Name={0};File={1};Type={2};ConfigInDat={3}", Name,
-                                                    ConfigurationFile, type, ConfigIsInDat);
-
-                return configString;
+                return string.Format("Name={0};File={1};Type={2};ConfigInDat={3}", Name,
+                                     ConfigurationFile, type, ConfigIsInDat);
             }
         }
 

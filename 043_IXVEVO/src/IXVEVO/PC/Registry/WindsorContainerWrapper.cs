@@ -60,8 +60,7 @@ namespace IXVEVO.PC.Registry
             {
 
                 // Rethrowing this way replaces the stack trace of the exception that is thrown.
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
 
@@ -78,8 +77,7 @@ namespace IXVEVO.PC.Registry
             catch (ComponentActivator.ComponentActivatorException exception)
             {
                 
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
         
@@ -121,8 +119,7 @@ namespace IXVEVO.PC.Registry
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
 
@@ -134,8 +131,7 @@ namespace IXVEVO.PC.Registry
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
         
@@ -147,8 +143,7 @@ namespace IXVEVO.PC.Registry
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
 
@@ -161,8 +156,7 @@ namespace IXVEVO.PC.Registry
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
 
@@ -175,8 +169,7 @@ namespace IXVEVO.PC.Registry
             }
             catch (ComponentActivator.ComponentActivatorException exception)
             {
-                Exception actualException = TryExtractException(exception);
-                throw actualException;
+                throw TryExtractException(exception);
             }
         }
         
