@@ -48,26 +48,26 @@ namespace IXVEVO.PC.Security.Context
 
             if (httpRequest != null)
             {
-                StringBuilder buf2 = new StringBuilder();
+                StringBuilder query = new StringBuilder();
 
                 // Only the query string is listed; form and cookie values are not included.
                 foreach (String key in httpRequest.QueryString.AllKeys)
                 {
-                    buf2.Append(key);
-                    buf2.Append("=");
+                    query.Append(key);
+                    query.Append("=");
 
                     // Indexing by key returns the values of a repeated key joined by commas, so
                     // "a=1&a=2" is logged as "a=1,2".
-                    buf2.Append(httpRequest.QueryString[key]);
-                    buf2.Append("&");
+                    query.Append(httpRequest.QueryString[key]);
+                    query.Append("&");
                 }
                 // Drops the trailing '&' left by the loop; with no parameters the result is an
                 // empty string, not null.
-                if (buf2.Length > 0)
+                if (query.Length > 0)
                 {
-                    buf2.Remove((buf2.Length - 1), 1);
+                    query.Remove((query.Length - 1), 1);
                 }
-                buffer = buf2.ToString();
+                buffer = query.ToString();
             }
 
             return buffer;

@@ -466,7 +466,7 @@ namespace IXVEVO.PC.Security.Context
         private String BuildToken(String userName)
         {
             String buffer = null;
-            StringBuilder buf1 = new StringBuilder();
+            StringBuilder tokenBuilder = new StringBuilder();
 
             if (!String.IsNullOrEmpty(userName))
             {
@@ -484,22 +484,22 @@ namespace IXVEVO.PC.Security.Context
                     String lwssoToken = CalculateLWSSOToken();
                     if (lwssoToken != null)
                     {
-                        buf1.Append(LWSSO_TOKEN);
-                        buf1.Append("=");
-                        buf1.Append(lwssoToken);
+                        tokenBuilder.Append(LWSSO_TOKEN);
+                        tokenBuilder.Append("=");
+                        tokenBuilder.Append(lwssoToken);
                         // '>' separates the "lwt" part from the "sdt" part; ParseToken splits on
                         // the same character.
-                        buf1.Append(DIFFERENT_TOKEN_DELIMITER);
+                        tokenBuilder.Append(DIFFERENT_TOKEN_DELIMITER);
                     }
                 }
                 // The "sdt" part is always last and holds the data token as returned by GetToken.
-                buf1.Append("sdt");
-                buf1.Append("=");
-                buf1.Append(scdToken);
+                tokenBuilder.Append("sdt");
+                tokenBuilder.Append("=");
+                tokenBuilder.Append(scdToken);
             }
-            if (buf1.Length > 0)
+            if (tokenBuilder.Length > 0)
             {
-                buffer = buf1.ToString();
+                buffer = tokenBuilder.ToString();
             }
 
             return buffer;
@@ -512,45 +512,45 @@ namespace IXVEVO.PC.Security.Context
         private String CalculateLWSSOToken()
         {
             String tokenContent = null;
-            StringBuilder buf1 = new StringBuilder();
+            StringBuilder tokenBuilder = new StringBuilder();
 
             // Parts are joined with '&' and read back by CreateLWSSOFromToken by prefix, so their
             // order does not matter on read.
-            buf1.Append(CREATION_TIME);
-            buf1.Append("=");
-            buf1.Append(_creationTime);
-            buf1.Append('&');
+            tokenBuilder.Append(CREATION_TIME);
+            tokenBuilder.Append("=");
+            tokenBuilder.Append(_creationTime);
+            tokenBuilder.Append('&');
 
-            buf1.Append(LWSSO_TOKEN_VERSION_NAME);
-            buf1.Append("=");
-            buf1.Append(_tokenVersion);
-            buf1.Append('&');
+            tokenBuilder.Append(LWSSO_TOKEN_VERSION_NAME);
+            tokenBuilder.Append("=");
+            tokenBuilder.Append(_tokenVersion);
+            tokenBuilder.Append('&');
 
-            buf1.Append(LWSSO_TOKEN_DOMAIN);
-            buf1.Append("=");
+            tokenBuilder.Append(LWSSO_TOKEN_DOMAIN);
+            tokenBuilder.Append("=");
             // A null Domain is written as an empty value, e.g. "dmn=".
-            buf1.Append(Domain);
-            buf1.Append('&');
+            tokenBuilder.Append(Domain);
+            tokenBuilder.Append('&');
 
-            buf1.Append(LWSSO_TOKEN_EXPIRATION);
-            buf1.Append("=");
+            tokenBuilder.Append(LWSSO_TOKEN_EXPIRATION);
+            tokenBuilder.Append("=");
             // Expiration is in minutes; 0 means the token never expires in CheckTokenExpiration.
-            buf1.Append(_expiration);
+            tokenBuilder.Append(_expiration);
 
             // The issuer is written only when set, so "c_i" may be missing from the token.
             if (CookieIssuer != null)
             {
-                buf1.Append('&');
-                buf1.Append(COOKIE_ISSUER);
-                buf1.Append("=");
-                buf1.Append(CookieIssuer);
+                tokenBuilder.Append('&');
+                tokenBuilder.Append(COOKIE_ISSUER);
+                tokenBuilder.Append("=");
+                tokenBuilder.Append(CookieIssuer);
             }
 
             // This is always true since the parts above are always appended; the null return is
             // never reached.
-            if (buf1.Length > 0)
+            if (tokenBuilder.Length > 0)
             {
-                tokenContent = buf1.ToString();
+                tokenContent = tokenBuilder.ToString();
             }
 
             return tokenContent;

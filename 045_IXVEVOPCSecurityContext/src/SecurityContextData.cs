@@ -133,9 +133,9 @@ namespace IXVEVO.PC.Security.Context
 		/// <summary>
 		/// Splits on ';' and keeps empty entries. For example, "a;;b" gives three items.
 		/// </summary>
-		private string[] GetArrayFromToken(string rolesString)
+		private string[] GetArrayFromToken(string listString)
 		{
-			var tokensArray = rolesString.Split(STRING_DELIMITER);
+			var tokensArray = listString.Split(STRING_DELIMITER);
 			var array = new string[tokensArray.Length];
 			for (var i = 0; i < tokensArray.Length; ++i)
 			{
@@ -175,14 +175,14 @@ namespace IXVEVO.PC.Security.Context
 		/// </summary>
 		private Dictionary<string, string> GetAttributesFromToken(string attrString)
 		{
-			var arrays = new Dictionary<string, string>();
+			var attributes = new Dictionary<string, string>();
 			foreach (var splitToken in attrString.Split(STRING_DELIMITER))
 			{
 				var attrTokensArray = splitToken.Split(ATTRIBUTE_DELIMITER);
-				arrays.Add(attrTokensArray[0], attrTokensArray[1]);
+				attributes.Add(attrTokensArray[0], attrTokensArray[1]);
 			}
 
-			return arrays;
+			return attributes;
 		}
 
 		/// <summary>
