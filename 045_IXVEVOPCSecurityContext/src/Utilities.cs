@@ -24,7 +24,7 @@ namespace IXVEVO.PC.Security.Context
 			var millisSince = -1L;
 			var baseTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc); // Midnight of Jan 1 1970 UTC
 			if (time > baseTime)
-				millisSince = (long)(time - baseTime).Ticks / TimeSpan.TicksPerMillisecond;
+				millisSince = (time - baseTime).Ticks / TimeSpan.TicksPerMillisecond;
 			return millisSince;
 		}
 	}
