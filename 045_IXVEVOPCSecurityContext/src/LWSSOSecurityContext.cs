@@ -409,8 +409,7 @@ namespace IXVEVO.PC.Security.Context
         public bool Validate(String token)
         {
             // A null request only affects log text; the expiry is always checked on this path.
-            bool isValid = Validate(null, true, token);
-            return isValid;
+            return Validate(null, true, token);
         }
 
         /// <summary>
@@ -447,14 +446,11 @@ namespace IXVEVO.PC.Security.Context
         {
             _logger.Debug("validate() - start. RequestInfo is [" + LWSSOInternalUtils.GetRequestInfo4Log(httpRequest) + "].");
 
-            bool isValid = false;
             // A missing cookie gives a null value, which Validate treats as not valid.
             HttpCookie lwssoCookie = GetLWSSOCookie(httpRequest);
 
             String tokenValue = LWSSOInternalUtils.GetCookieValue(lwssoCookie);
-            isValid = Validate(httpRequest, checkExpiration, tokenValue);
-
-            return isValid;
+            return Validate(httpRequest, checkExpiration, tokenValue);
         }
 
         /// <summary>
@@ -646,8 +642,7 @@ namespace IXVEVO.PC.Security.Context
                 if (part.StartsWith(CREATION_TIME))
                 {
                     String creaTimeString = part.Substring(CREATION_TIME.Length + "=".Length);
-                    Int64 creaTime = Int64.Parse(creaTimeString);
-                    _creationTime = creaTime;
+                    _creationTime = Int64.Parse(creaTimeString);
                 }
                 else if (part.StartsWith(LWSSO_TOKEN_VERSION_NAME))
                 {
@@ -735,8 +730,7 @@ namespace IXVEVO.PC.Security.Context
             // Creation time in UTC milliseconds; CheckTokenExpiration reads it back the same way.
             _creationTime = Utilities.ToMillis(DateTime.UtcNow);
             // The lifetime comes from config in minutes; 0 makes new tokens never expire.
-            int auxExpiration = _contextConfig.ExpirationPeriod;
-            this._expiration = auxExpiration;
+            this._expiration = _contextConfig.ExpirationPeriod;
 
             _logger.Debug(() => "initToken() - end");
         }

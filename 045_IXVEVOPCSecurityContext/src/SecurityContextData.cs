@@ -74,8 +74,7 @@ namespace IXVEVO.PC.Security.Context
 						{
 							// This skips the key and "=" without checking that the "=" is there. A
 							// segment shorter than key plus one character throws.
-							var userName = propertyToken.Substring(USER_NAME.Length + DELIMITER.Length);
-							_userName = userName;
+							_userName = propertyToken.Substring(USER_NAME.Length + DELIMITER.Length);
 						}
 						else if (propertyToken.StartsWith(ROLES))
 						{
