@@ -192,7 +192,7 @@ namespace IXVEVO.PC.Rest
                 List<string> missingKeys = _selfProperties.Keys.Except(entity.Fields.Select(f => f.Name)).ToList();
                 if (missingKeys.Count > 0)
                 {
-                    string missing = missingKeys.Aggregate((acc, iterator) => string.Format("{0}; {1}", acc, iterator));
+                    string missing = missingKeys.Aggregate((acc, key) => string.Format("{0}; {1}", acc, key));
                     _logger.Warn(string.Format("During the filling of the resource of type '{0}', the following keys were not received: '{1}'", GetType().FullName, missing));
                 }
             }

@@ -600,13 +600,13 @@ namespace IXVEVO.PC.Rest
 
         public IResourceList<TResource> GetResourcesByIds(IList<int> ids)
         {
-            NameValueCollection querisFilter = new NameValueCollection();
+            NameValueCollection query = new NameValueCollection();
 
-            BL.Api.Filter.AddIdsQuery(ids, querisFilter);
+            BL.Api.Filter.AddIdsQuery(ids, query);
 
             BL.Api.Filter filter = new BL.Api.Filter
             {
-                Query = querisFilter
+                Query = query
             };
 
             return GetResources(filter);
@@ -870,16 +870,16 @@ namespace IXVEVO.PC.Rest
         /// attributes that are present, so the array may be shorter than Value and not aligned with
         /// it.
         /// </summary>
-        private static string[] GetReferenceValue(XElement fieldsElm)
+        private static string[] GetReferenceValue(XElement fieldElement)
         {
             try
             {
-                if (!fieldsElm.Elements("Value").Any())
+                if (!fieldElement.Elements("Value").Any())
                 {
                     return null;
                 }
                 List<string> references = new List<string>();
-                foreach (XElement valueElm in fieldsElm.Elements("Value"))
+                foreach (XElement valueElm in fieldElement.Elements("Value"))
                 {
                     XAttribute refAttribute = valueElm.Attribute("ReferenceValue");
                     if (refAttribute != null)

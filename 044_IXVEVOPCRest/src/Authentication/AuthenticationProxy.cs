@@ -243,9 +243,9 @@ namespace IXVEVO.PC.Rest.Authentication
         /// </summary>
         private string CreateSessionParameters(string clientType)
         {
-            SessionParameters par = new SessionParameters();
-            par.ClientType = clientType;
-            return Serialize(par);
+            SessionParameters sessionParameters = new SessionParameters();
+            sessionParameters.ClientType = clientType;
+            return Serialize(sessionParameters);
         }
     }
 }

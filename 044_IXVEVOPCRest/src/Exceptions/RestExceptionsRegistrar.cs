@@ -73,11 +73,11 @@ namespace IXVEVO.PC.Rest.Exceptions
             {
                 // A registered type must have a public constructor that takes one string. It
                 // receives the raw title, not the shortened message that the fallback path uses.
-                var det = Activator.CreateInstance(ExceptionContainer[key], new object[] { entity.Title });
-                var exception = det as PCRemoteException;
+                var instance = Activator.CreateInstance(ExceptionContainer[key], new object[] { entity.Title });
+                var exception = instance as PCRemoteException;
                 if (exception == null)
                 {
-                    _logger.Error(string.Format("The exception: {0}, should inherit from {1}", det.GetType().Name, typeof(PCRemoteException).Name));
+                    _logger.Error(string.Format("The exception: {0}, should inherit from {1}", instance.GetType().Name, typeof(PCRemoteException).Name));
                 }
                 FillPCRemoteException(exception, entity);
                 return exception;
@@ -295,12 +295,12 @@ namespace IXVEVO.PC.Rest.Exceptions
             }
             // Only the first QCRestException element is used if there are several.
             var xmlExceptionContent = doc.GetElementsByTagName(QC_REST_EXCEPTION_NAME)[0].OuterXml;
-            var xmlEsserializer = new XmlSerializer(typeof(QCRestException));
+            var serializer = new XmlSerializer(typeof(QCRestException));
 
             using (var reader = new StringReader(xmlExceptionContent))
             {
                 // The XmlSerializer for QCRestException reads this outer XML as its root element.
-                var restException = xmlEsserializer.Deserialize(reader) as QCRestException;
+                var restException = serializer.Deserialize(reader) as QCRestException;
                 // The as-cast returns null when the deserialized object is not a QCRestException;
                 // that case gets a default exception with the raw XML.
                 if (restException == null)
@@ -338,13 +338,13 @@ namespace IXVEVO.PC.Rest.Exceptions
         /// </summary>
         private PCRemoteException TryCreateExceptionFromXml(string content)
         {
-            var xmlEsserializer = new XmlSerializer(typeof(QCRestException));
+            var serializer = new XmlSerializer(typeof(QCRestException));
 
             using (var reader = new StringReader(content))
             {
                 try
                 {
-                    var restException = xmlEsserializer.Deserialize(reader) as QCRestException;
+                    var restException = serializer.Deserialize(reader) as QCRestException;
                     if (restException == null)
                     {
                         return null;

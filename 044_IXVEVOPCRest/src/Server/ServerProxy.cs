@@ -241,20 +241,20 @@ namespace IXVEVO.PC.Rest.Server
             try
             {
                 // A null input throws here; it is logged and rethrown.
-                var externalArr = limitedProjectsStr.Split(new char[] { PC_LIMITED_PROJECTS_EXTERNAL_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
-                foreach (var pp in externalArr)
+                var pairs = limitedProjectsStr.Split(new char[] { PC_LIMITED_PROJECTS_EXTERNAL_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (var pair in pairs)
                 {
-                    if (!String.IsNullOrWhiteSpace(pp))
+                    if (!String.IsNullOrWhiteSpace(pair))
                     {
-                        var ppArr = pp.Split(new char[] { PC_LIMITED_PROJECTS_INTERNAL_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
-                        if ((ppArr.Length != 2) || (String.IsNullOrWhiteSpace(ppArr[0])) || (String.IsNullOrWhiteSpace(ppArr[1])))
+                        var parts = pair.Split(new char[] { PC_LIMITED_PROJECTS_INTERNAL_SEPARATOR }, StringSplitOptions.RemoveEmptyEntries);
+                        if ((parts.Length != 2) || (String.IsNullOrWhiteSpace(parts[0])) || (String.IsNullOrWhiteSpace(parts[1])))
                         {
-                            Logger.Warn($"Invalid domain/project pair: {pp}, ignoring this value");
+                            Logger.Warn($"Invalid domain/project pair: {pair}, ignoring this value");
                         }
                         else
                         {
                             // Only spaces are trimmed, so tabs and other whitespace are kept.
-                            ret.Add(new KeyValuePair<string, string>(ppArr[0].Trim(new char[] { ' ' }), ppArr[1].Trim(new char[] { ' ' })));
+                            ret.Add(new KeyValuePair<string, string>(parts[0].Trim(new char[] { ' ' }), parts[1].Trim(new char[] { ' ' })));
                         }
                     }
                 }
