@@ -540,23 +540,23 @@ namespace IXVEVO.PC.Rest
             StringBuilder optionalParams = new StringBuilder();
             if (query.ContainsKey("page-size"))
             {
-                pageSize = int.Parse((string)query["page-size"]);
+                pageSize = int.Parse(query["page-size"]);
             }
             if (query.ContainsKey("start-index"))
             {
-                startIndex = int.Parse((string)query["start-index"]);
+                startIndex = int.Parse(query["start-index"]);
             }
             if (query.ContainsKey("query"))
             {
-                optionalParams.Append(string.Format("&query={0}", (string)query["query"]));
+                optionalParams.Append(string.Format("&query={0}", query["query"]));
             }
             if (query.ContainsKey("fields"))
             {
-                optionalParams.Append(string.Format("&fields={0}", (string)query["fields"]));
+                optionalParams.Append(string.Format("&fields={0}", query["fields"]));
             }
             if (query.ContainsKey("order-by"))
             {
-                optionalParams.Append(string.Format("&order-by={0}", (string)query["order-by"]));
+                optionalParams.Append(string.Format("&order-by={0}", query["order-by"]));
             }
 
             IResourceList<TResource> resources = GetResources(optionalParams.ToString(), pageSize, startIndex, out totalRecords);

@@ -208,7 +208,7 @@ namespace IXVEVO.PC.Rest.Server
                             {
                                 // Only "Y" in any letter case means true; every other value is
                                 // false.
-                                ret = ((String)siteParam.Value).ToUpper() == "Y";
+                                ret = siteParam.Value.ToUpper() == "Y";
                             }
                         }
                     }
