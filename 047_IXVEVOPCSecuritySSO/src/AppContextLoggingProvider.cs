@@ -27,8 +27,7 @@ namespace IXVEVO.PC.Security.SSO
                 }
                 else
                 {
-                    Guid empty = Guid.Empty;
-                    return empty.ToString();
+                    return Guid.Empty.ToString();
                 }
             }
         }

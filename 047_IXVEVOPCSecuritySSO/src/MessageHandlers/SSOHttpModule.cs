@@ -181,9 +181,7 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers
             ConfigurationSection pcsGeneralSettings = config.GetConfigurationSection(PCS_SETTINGS_SECTION_NAME);
             var type = pcsGeneralSettings.GetType();
             var qcUrlGetter = type.GetMethod("get_QCUrl");
-            var qcUrl = qcUrlGetter.Invoke(pcsGeneralSettings, null) as string;
-
-            return qcUrl;
+            return qcUrlGetter.Invoke(pcsGeneralSettings, null) as string;
         }
 
         /// <summary>
@@ -212,7 +210,7 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers
             }
             else
             {
-                AppContext appContext = GetAppContext(context);
+                GetAppContext(context);
             }
         }
 
@@ -443,7 +441,7 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers
             }
             else
             {
-                AppContext appContext = GetAppContext(context);
+                GetAppContext(context);
             }
         }
 
