@@ -135,7 +135,7 @@ namespace AlmServer
                 get { return Encoding.UTF8.GetString(Body); }
             }
 
-            public string Q(string name)
+            public string QueryValue(string name)
             {
                 string value;
                 return Query.TryGetValue(name, out value) ? value : null;
@@ -261,15 +261,15 @@ namespace AlmServer
 
         private Response Route(Request request)
         {
-            List<string> s = request.Segments;
-            if (s.Count > 0 && string.Equals(s[0], Root, StringComparison.OrdinalIgnoreCase))
+            List<string> segments = request.Segments;
+            if (segments.Count > 0 && string.Equals(segments[0], Root, StringComparison.OrdinalIgnoreCase))
             {
-                s = s.Skip(1).ToList();
+                segments = segments.Skip(1).ToList();
             }
 
-            if (s.Count == 2 && s[0] == "authentication-point")
+            if (segments.Count == 2 && segments[0] == "authentication-point")
             {
-                switch (s[1])
+                switch (segments[1])
                 {
                     case "authenticate":
                         return Authenticate(request);
@@ -283,23 +283,23 @@ namespace AlmServer
                 }
             }
 
-            if (s.Count > 0 && s[0] == "rest")
+            if (segments.Count > 0 && segments[0] == "rest")
             {
-                return RouteRest(request, s.Skip(1).ToList());
+                return RouteRest(request, segments.Skip(1).ToList());
             }
             throw NotFound(request);
         }
 
-        private Response RouteRest(Request request, List<string> s)
+        private Response RouteRest(Request request, List<string> segments)
         {
-            if (s.Count >= 5 && s[0] == "alt-auth" && s[1] == "domains" && s[3] == "projects")
+            if (segments.Count >= 5 && segments[0] == "alt-auth" && segments[1] == "domains" && segments[3] == "projects")
             {
-                return HostOperation(request, Project(s[2], s[4]), s.Skip(5).ToList());
+                return HostOperation(request, Project(segments[2], segments[4]), segments.Skip(5).ToList());
             }
 
             Authorize(request);
 
-            if (s.Count == 1 && s[0] == "site-session")
+            if (segments.Count == 1 && segments[0] == "site-session")
             {
                 if (request.Method == "DELETE")
                 {
@@ -312,72 +312,72 @@ namespace AlmServer
                 Store.OpenSessions.Add(request.Token);
                 return Response.Of(new XElement("SiteSession", new XElement("User", request.User)));
             }
-            if (s.Count == 1 && s[0] == "domains")
+            if (segments.Count == 1 && segments[0] == "domains")
             {
                 return Domains(request);
             }
-            if (s.Count >= 2 && s[0] == "server")
+            if (segments.Count >= 2 && segments[0] == "server")
             {
-                return Server(request, s[1]);
+                return Server(request, segments[1]);
             }
-            if (s.Count == 3 && s[0] == "internal" && s[1] == "site-params")
+            if (segments.Count == 3 && segments[0] == "internal" && segments[1] == "site-params")
             {
                 string value;
-                XElement param = new XElement("Param", new XElement("Name", s[2]));
-                if (Store.SiteParams.TryGetValue(s[2], out value))
+                XElement param = new XElement("Param", new XElement("Name", segments[2]));
+                if (Store.SiteParams.TryGetValue(segments[2], out value))
                 {
                     param.Add(new XElement("Value", value));
                 }
                 return Response.Of(param);
             }
-            if (s.Count > 0 && s[0] == "internal")
+            if (segments.Count > 0 && segments[0] == "internal")
             {
-                s = s.Skip(1).ToList();
+                segments = segments.Skip(1).ToList();
             }
-            if (s.Count >= 4 && s[0] == "domains" && s[2] == "projects")
+            if (segments.Count >= 4 && segments[0] == "domains" && segments[2] == "projects")
             {
-                return RouteProject(request, Project(s[1], s[3]), s.Skip(4).ToList());
+                return RouteProject(request, Project(segments[1], segments[3]), segments.Skip(4).ToList());
             }
             throw NotFound(request);
         }
 
-        private Response RouteProject(Request request, ProjectStore project, List<string> s)
+        private Response RouteProject(Request request, ProjectStore project, List<string> segments)
         {
-            if (s.Count == 4 && s[0] == "customization" && s[1] == "entities" && s[3] == "permissions")
+            if (segments.Count == 4 && segments[0] == "customization" && segments[1] == "entities" && segments[3] == "permissions")
             {
                 string allowed = Store.Users.ContainsKey(request.User) && Store.Users[request.User].ReadOnly ? "No" : "Yes";
                 return Response.Of(new XElement("Permissions",
                     new XElement("Create", allowed), new XElement("Modify", allowed), new XElement("Delete", allowed)));
             }
-            if (s.Count == 2 && s[0] == "customization" && s[1] == "extensions")
+            if (segments.Count == 2 && segments[0] == "customization" && segments[1] == "extensions")
             {
                 return Response.Of(new XElement("Extensions", project.Extensions.Select(e =>
                     new XElement("Extension", new XAttribute("Name", e.Key), new XAttribute("DisplayName", e.Value),
                         new XElement("Version", Store.ServerVersion)))));
             }
-            if (s.Count == 1 && s[0] == "event-logs" && request.Method == "POST")
+            if (segments.Count == 1 && segments[0] == "event-logs" && request.Method == "POST")
             {
                 return WriteEventLog(request, project);
             }
-            if (s.Count == 1 && s[0] == "event-log-reads" && request.Method == "GET")
+            if (segments.Count == 1 && segments[0] == "event-log-reads" && request.Method == "GET")
             {
                 return List(request, project.EventLogs.Select(log => EventLogEntity(project, log)));
             }
-            if (s.Count == 0)
+            if (segments.Count == 0)
             {
                 throw NotFound(request);
             }
-            Response businessLogic = BusinessLogicRoute(request, project, s);
+            Response businessLogic = BusinessLogicRoute(request, project, segments);
             if (businessLogic != null)
             {
                 return businessLogic;
             }
-            return RouteCollection(request, project.Collection(s[0]), s.Skip(1).ToList());
+            return RouteCollection(request, project.Collection(segments[0]), segments.Skip(1).ToList());
         }
 
-        private Response RouteCollection(Request request, CollectionStore collection, List<string> s)
+        private Response RouteCollection(Request request, CollectionStore collection, List<string> segments)
         {
-            if (s.Count == 0)
+            if (segments.Count == 0)
             {
                 switch (request.Method)
                 {
@@ -394,17 +394,17 @@ namespace AlmServer
             }
 
             int id;
-            if (!int.TryParse(s[0], out id))
+            if (!int.TryParse(segments[0], out id))
             {
-                if (s.Count == 1 && s[0] == "copy" && request.Method == "POST")
+                if (segments.Count == 1 && segments[0] == "copy" && request.Method == "POST")
                 {
                     return Copy(request, collection);
                 }
-                return Command(request, string.Join("/", s), null);
+                return Command(request, string.Join("/", segments), null);
             }
 
             EntityRecord entity = Find(collection, id);
-            List<string> rest = s.Skip(1).ToList();
+            List<string> rest = segments.Skip(1).ToList();
             if (rest.Count > 0 && NestedCollections.Contains(rest[0]))
             {
                 // The entity's own collection of children, e.g. tests/5/load-test-demands.
@@ -536,8 +536,8 @@ namespace AlmServer
 
         private Response Domains(Request request)
         {
-            string[] required = (request.Q("enabled-extensions") ?? string.Empty).Split(',').Where(e => e.Length > 0).ToArray();
-            bool withProjects = string.Equals(request.Q("include-projects-info"), "y", StringComparison.OrdinalIgnoreCase);
+            string[] required = (request.QueryValue("enabled-extensions") ?? string.Empty).Split(',').Where(e => e.Length > 0).ToArray();
+            bool withProjects = string.Equals(request.QueryValue("include-projects-info"), "y", StringComparison.OrdinalIgnoreCase);
             XElement domains = new XElement("Domains");
             foreach (IGrouping<string, ProjectStore> domain in Store.Projects.GroupBy(p => p.Domain, StringComparer.OrdinalIgnoreCase))
             {
@@ -637,10 +637,10 @@ namespace AlmServer
         /// <summary>
         /// The agent's calls on the alternate-authentication path; they answer plain text.
         /// </summary>
-        private Response HostOperation(Request request, ProjectStore project, List<string> s)
+        private Response HostOperation(Request request, ProjectStore project, List<string> segments)
         {
             Dictionary<string, string> inputs = Inputs(request);
-            string command = s.Count == 0 ? Input(inputs, "requestType") : s.Count == 2 && s[0] == "ssehostoperations" ? s[1] : null;
+            string command = segments.Count == 0 ? Input(inputs, "requestType") : segments.Count == 2 && segments[0] == "ssehostoperations" ? segments[1] : null;
             if (command == null)
             {
                 throw NotFound(request);
@@ -710,10 +710,10 @@ namespace AlmServer
 
         private Response List(Request request, IEnumerable<EntityRecord> source)
         {
-            List<EntityRecord> matching = Store.Order(source.Where(e => Store.Matches(e, request.Q("query"))), request.Q("order-by")).ToList();
-            int pageSize = request.Q("page-size") != null ? int.Parse(request.Q("page-size")) : 100;
-            int startIndex = request.Q("start-index") != null ? int.Parse(request.Q("start-index")) : 1;
-            string[] fields = string.IsNullOrEmpty(request.Q("fields")) ? null : request.Q("fields").Split(',');
+            List<EntityRecord> matching = Store.Order(source.Where(e => Store.Matches(e, request.QueryValue("query"))), request.QueryValue("order-by")).ToList();
+            int pageSize = request.QueryValue("page-size") != null ? int.Parse(request.QueryValue("page-size")) : 100;
+            int startIndex = request.QueryValue("start-index") != null ? int.Parse(request.QueryValue("start-index")) : 1;
+            string[] fields = string.IsNullOrEmpty(request.QueryValue("fields")) ? null : request.QueryValue("fields").Split(',');
 
             return Response.Of(new XElement("Entities", new XAttribute("TotalResults", matching.Count),
                 matching.Skip(Math.Max(startIndex, 1) - 1).Take(pageSize).Select(e => ToXml(e, fields))));
@@ -795,7 +795,7 @@ namespace AlmServer
         private Response DeleteMany(Request request, CollectionStore collection)
         {
             CheckWrite(request, null);
-            string ids = request.Q("ids-to-delete");
+            string ids = request.QueryValue("ids-to-delete");
             if (ids == null)
             {
                 throw new HttpError(HttpStatusCode.BadRequest, "bad-request", "ids-to-delete is missing");
@@ -971,14 +971,14 @@ namespace AlmServer
             return Response.Of(xml);
         }
 
-        private Response Versions(Request request, EntityRecord entity, List<string> s)
+        private Response Versions(Request request, EntityRecord entity, List<string> segments)
         {
-            if (s.Count == 1 && request.Method == "POST")
+            if (segments.Count == 1 && request.Method == "POST")
             {
                 CheckWrite(request, entity);
                 bool checkedOut = entity.Get("vc-status") == "Checked_Out";
                 string comment = request.Body.Length > 0 && request.Xml().Element("Comment") != null ? request.Xml().Element("Comment").Value : null;
-                switch (s[0])
+                switch (segments[0])
                 {
                     case "check-out":
                         if (checkedOut)
@@ -996,9 +996,9 @@ namespace AlmServer
                     case "undo-check-out":
                         if (!checkedOut || !string.Equals(entity.Get("vc-checkout-user-name"), request.User, StringComparison.OrdinalIgnoreCase))
                         {
-                            throw new HttpError(HttpStatusCode.Forbidden, s[0] == "check-in" ? "entity-not-checked-out" : "undo-check-out-failed", "The entity is not checked out by " + request.User);
+                            throw new HttpError(HttpStatusCode.Forbidden, segments[0] == "check-in" ? "entity-not-checked-out" : "undo-check-out-failed", "The entity is not checked out by " + request.User);
                         }
-                        if (s[0] == "undo-check-out")
+                        if (segments[0] == "undo-check-out")
                         {
                             entity.Restore(entity.BeforeCheckOut);
                         }
@@ -1020,18 +1020,18 @@ namespace AlmServer
             }
 
             int versionNumber;
-            VersionRecord version = s.Count > 0 && int.TryParse(s[0], out versionNumber) ? entity.Versions.FirstOrDefault(v => v.Number == versionNumber) : null;
+            VersionRecord version = segments.Count > 0 && int.TryParse(segments[0], out versionNumber) ? entity.Versions.FirstOrDefault(v => v.Number == versionNumber) : null;
             if (version == null)
             {
                 throw new HttpError(HttpStatusCode.NotFound, ENTITY_NOT_FOUND, string.Format("The entity {0} has no such version", entity.Id));
             }
-            if (s.Count == 1)
+            if (segments.Count == 1)
             {
                 EntityRecord old = new EntityRecord { Id = entity.Id, Type = entity.Type, Collection = entity.Collection };
                 old.Restore(version);
                 return Response.Of(ToXml(old));
             }
-            return Storage(request, version.Storage, string.Join("/", s.Skip(2)));
+            return Storage(request, version.Storage, string.Join("/", segments.Skip(2)));
         }
 
         private Response Storage(Request request, Dictionary<string, byte[]> storage, string path)
@@ -1048,7 +1048,7 @@ namespace AlmServer
                         }
                         return Response.Bytes(data, "application/octet-stream");
                     }
-                    bool zip = request.Q("alt") == "application/zip" || request.Accept.Contains("application/zip") || storage.Count != 1;
+                    bool zip = request.QueryValue("alt") == "application/zip" || request.Accept.Contains("application/zip") || storage.Count != 1;
                     return zip ? Response.Bytes(Zip(storage), "application/zip") : Response.Bytes(storage.Values.First(), "application/octet-stream");
                 case "PUT":
                     storage[path] = request.Body;
@@ -1081,13 +1081,13 @@ namespace AlmServer
             throw NotFound(request);
         }
 
-        private Response Attachments(Request request, EntityRecord entity, List<string> s)
+        private Response Attachments(Request request, EntityRecord entity, List<string> segments)
         {
-            if (s.Count == 0 && request.Method == "GET")
+            if (segments.Count == 0 && request.Method == "GET")
             {
                 return List(request, entity.Attachments.Select(a => a.ToEntity()));
             }
-            if (s.Count == 0 && request.Method == "POST")
+            if (segments.Count == 0 && request.Method == "POST")
             {
                 CheckWrite(request, entity);
                 AttachmentRecord attachment = new AttachmentRecord
@@ -1102,12 +1102,12 @@ namespace AlmServer
             }
 
             int id;
-            AttachmentRecord found = request.Q("by-id") == "true" && int.TryParse(s[0], out id)
+            AttachmentRecord found = request.QueryValue("by-id") == "true" && int.TryParse(segments[0], out id)
                 ? entity.Attachments.FirstOrDefault(a => a.Id == id)
-                : entity.Attachments.FirstOrDefault(a => a.Name == s[0]);
+                : entity.Attachments.FirstOrDefault(a => a.Name == segments[0]);
             if (found == null)
             {
-                throw new HttpError(HttpStatusCode.NotFound, ENTITY_NOT_FOUND, "No attachment " + s[0]);
+                throw new HttpError(HttpStatusCode.NotFound, ENTITY_NOT_FOUND, "No attachment " + segments[0]);
             }
             return Response.Bytes(found.Data, "application/octet-stream");
         }
@@ -1130,12 +1130,12 @@ namespace AlmServer
 
         private static int IdOf(XElement entity)
         {
-            List<string> id;
-            if (!ReadFields(entity).TryGetValue("id", out id) || id.Count == 0)
+            List<string> ids;
+            if (!ReadFields(entity).TryGetValue("id", out ids) || ids.Count == 0)
             {
                 throw new HttpError(HttpStatusCode.BadRequest, "bad-request", "An entity to update has no id");
             }
-            return int.Parse(id[0]);
+            return int.Parse(ids[0]);
         }
 
         private static Dictionary<string, List<string>> ReadFields(XElement entity)

@@ -48,88 +48,88 @@ namespace AlmServer
         /// <summary>
         /// The business layer's paths under a project, or null for the plain entity handling.
         /// </summary>
-        private Response BusinessLogicRoute(Request request, ProjectStore project, List<string> s)
+        private Response BusinessLogicRoute(Request request, ProjectStore project, List<string> segments)
         {
             int id;
-            bool entityPath = s.Count >= 2 && int.TryParse(s[1], out id);
+            bool entityPath = segments.Count >= 2 && int.TryParse(segments[1], out id);
             CollectionStore relations = project.Collection(RELATIONS);
 
-            if (s.Count >= 2 && s.Count <= 3 && VersionControlQuestions.Contains(s[s.Count - 1]))
+            if (segments.Count >= 2 && segments.Count <= 3 && VersionControlQuestions.Contains(segments[segments.Count - 1]))
             {
                 // Version control is on for the project (and every test type) unless the site
                 // parameter VERSION_CONTROL says N.
                 string enabled;
                 Store.SiteParams.TryGetValue("VERSION_CONTROL", out enabled);
-                EntityRecord asked = s.Count == 3 ? Find(project.Collection(s[0]), int.Parse(s[1])) : null;
-                return CommandWith(request, s[s.Count - 1], asked, "info", enabled == "N" ? "N" : "Y");
+                EntityRecord asked = segments.Count == 3 ? Find(project.Collection(segments[0]), int.Parse(segments[1])) : null;
+                return CommandWith(request, segments[segments.Count - 1], asked, "info", enabled == "N" ? "N" : "Y");
             }
-            if (s.Count == 1 && request.Method == "GET" && (request.Q("query") ?? string.Empty).Contains("uses-"))
+            if (segments.Count == 1 && request.Method == "GET" && (request.QueryValue("query") ?? string.Empty).Contains("uses-"))
             {
-                return UsedEntities(request, project, project.Collection(s[0]));
+                return UsedEntities(request, project, project.Collection(segments[0]));
             }
-            if (s.Count == 1 && request.Method == "GET" && s[0].EndsWith("-folders") && CrossConditions(request.Q("query")).Any())
+            if (segments.Count == 1 && request.Method == "GET" && segments[0].EndsWith("-folders") && CrossConditions(request.QueryValue("query")).Any())
             {
-                return FoldersHolding(request, project, project.Collection(s[0]));
+                return FoldersHolding(request, project, project.Collection(segments[0]));
             }
-            if (entityPath && s.Count == 3 && s[2] == RELATIONS)
+            if (entityPath && segments.Count == 3 && segments[2] == RELATIONS)
             {
-                EntityRecord owner = Find(project.Collection(s[0]), int.Parse(s[1]));
+                EntityRecord owner = Find(project.Collection(segments[0]), int.Parse(segments[1]));
                 if (request.Method == "POST")
                 {
-                    return CreateRelations(request, relations, s[0], owner);
+                    return CreateRelations(request, relations, segments[0], owner);
                 }
-                return List(request, relations.Entities.Values.Where(r => OwnedBy(r, s[0], owner.Id)));
+                return List(request, relations.Entities.Values.Where(r => OwnedBy(r, segments[0], owner.Id)));
             }
-            if (entityPath && s.Count == 5 && s[2] == "versions" && s[4] == RELATIONS)
+            if (entityPath && segments.Count == 5 && segments[2] == "versions" && segments[4] == RELATIONS)
             {
                 CollectionStore kept;
-                Find(project.Collection(s[0]), int.Parse(s[1]));
-                if (!_versionRelations.TryGetValue(project.Name + "/" + s[0] + "/" + s[1] + "/" + s[3], out kept))
+                Find(project.Collection(segments[0]), int.Parse(segments[1]));
+                if (!_versionRelations.TryGetValue(project.Name + "/" + segments[0] + "/" + segments[1] + "/" + segments[3], out kept))
                 {
                     throw new HttpError(HttpStatusCode.NotFound, ENTITY_NOT_FOUND, "No such version");
                 }
                 return List(request, kept.Entities.Values);
             }
-            if (entityPath && s.Count == 3 && s[2] == DELETED_ASSETS)
+            if (entityPath && segments.Count == 3 && segments[2] == DELETED_ASSETS)
             {
-                return List(request, Find(project.Collection(s[0]), int.Parse(s[1])).Children(DELETED_ASSETS).Entities.Values);
+                return List(request, Find(project.Collection(segments[0]), int.Parse(segments[1])).Children(DELETED_ASSETS).Entities.Values);
             }
-            if (entityPath && s.Count == 4 && s[2] == "versions" && s[3] == "check-in" && request.Method == "POST")
+            if (entityPath && segments.Count == 4 && segments[2] == "versions" && segments[3] == "check-in" && request.Method == "POST")
             {
-                Response checkedIn = RouteCollection(request, project.Collection(s[0]), s.Skip(1).ToList());
-                EntityRecord entity = Find(project.Collection(s[0]), int.Parse(s[1]));
+                Response checkedIn = RouteCollection(request, project.Collection(segments[0]), segments.Skip(1).ToList());
+                EntityRecord entity = Find(project.Collection(segments[0]), int.Parse(segments[1]));
                 CollectionStore kept = new CollectionStore { Name = RELATIONS };
-                foreach (EntityRecord relation in relations.Entities.Values.Where(r => OwnedBy(r, s[0], entity.Id)))
+                foreach (EntityRecord relation in relations.Entities.Values.Where(r => OwnedBy(r, segments[0], entity.Id)))
                 {
                     kept.Entities.Add(relation.Id, Copy(relation, kept));
                 }
-                _versionRelations[project.Name + "/" + s[0] + "/" + s[1] + "/" + entity.Get("vc-version-number")] = kept;
+                _versionRelations[project.Name + "/" + segments[0] + "/" + segments[1] + "/" + entity.Get("vc-version-number")] = kept;
                 return checkedIn;
             }
-            if (DeletedTypes.ContainsKey(s[0]) && request.Method == "DELETE" && (s.Count == 1 || (entityPath && s.Count == 2)))
+            if (DeletedTypes.ContainsKey(segments[0]) && request.Method == "DELETE" && (segments.Count == 1 || (entityPath && segments.Count == 2)))
             {
-                List<int> ids = s.Count == 2 ? new List<int> { int.Parse(s[1]) }
-                    : (request.Q("ids-to-delete") ?? string.Empty).Split(',').Where(i => i.Length > 0).Select(int.Parse).ToList();
-                List<EntityRecord> deleted = ids.Select(i => Find(project.Collection(s[0]), i)).ToList();
-                Response answer = RouteCollection(request, project.Collection(s[0]), s.Skip(1).ToList());
-                deleted.ForEach(asset => AssetDeleted(project, s[0], asset));
+                List<int> ids = segments.Count == 2 ? new List<int> { int.Parse(segments[1]) }
+                    : (request.QueryValue("ids-to-delete") ?? string.Empty).Split(',').Where(i => i.Length > 0).Select(int.Parse).ToList();
+                List<EntityRecord> deleted = ids.Select(i => Find(project.Collection(segments[0]), i)).ToList();
+                Response answer = RouteCollection(request, project.Collection(segments[0]), segments.Skip(1).ToList());
+                deleted.ForEach(asset => AssetDeleted(project, segments[0], asset));
                 return answer;
             }
-            if (s[0] == "reservations")
+            if (segments[0] == "reservations")
             {
-                return ReservationRoute(request, project, s);
+                return ReservationRoute(request, project, segments);
             }
-            if (s[0] == RELATIONS && s.Count == 1 && request.Method == "DELETE")
+            if (segments[0] == RELATIONS && segments.Count == 1 && request.Method == "DELETE")
             {
-                List<EntityRecord> owners = (request.Q("ids-to-delete") ?? string.Empty).Split(',').Where(i => i.Length > 0)
+                List<EntityRecord> owners = (request.QueryValue("ids-to-delete") ?? string.Empty).Split(',').Where(i => i.Length > 0)
                     .Select(i => Find(relations, int.Parse(i))).Select(r => Owner(project, r)).ToList();
                 Response answer = RouteCollection(request, relations, new List<string>());
                 owners.Where(o => o != null).ToList().ForEach(o => Stamp(o, 2));
                 return answer;
             }
-            if (s[0] == "tests" || s[0] == "resources")
+            if (segments[0] == "tests" || segments[0] == "resources")
             {
-                return VerStamped(request, project, s);
+                return VerStamped(request, project, segments);
             }
             return null;
         }
@@ -138,38 +138,38 @@ namespace AlmServer
         /// A test's or resource's ver-stamp counts its changes: it starts at 0, and each update of
         /// it adds 1 and each relation or demand added to or deleted from it adds 2.
         /// </summary>
-        private Response VerStamped(Request request, ProjectStore project, List<string> s)
+        private Response VerStamped(Request request, ProjectStore project, List<string> segments)
         {
-            CollectionStore tests = project.Collection(s[0]);
-            if (s.Count == 1 && request.Method == "POST")
+            CollectionStore assets = project.Collection(segments[0]);
+            if (segments.Count == 1 && request.Method == "POST")
             {
-                int first = tests.NextId;
-                Response created = RouteCollection(request, tests, new List<string>());
-                foreach (EntityRecord test in tests.Entities.Values.Where(t => t.Id >= first && t.Get("ver-stamp") == null))
+                int first = assets.NextId;
+                Response created = RouteCollection(request, assets, new List<string>());
+                foreach (EntityRecord asset in assets.Entities.Values.Where(t => t.Id >= first && t.Get("ver-stamp") == null))
                 {
-                    test.Set("ver-stamp", "0");
+                    asset.Set("ver-stamp", "0");
                 }
                 return created;
             }
             int id;
-            if (s.Count < 2 || !int.TryParse(s[1], out id))
+            if (segments.Count < 2 || !int.TryParse(segments[1], out id))
             {
                 return null;
             }
-            if (s.Count == 2 && request.Method == "PUT")
+            if (segments.Count == 2 && request.Method == "PUT")
             {
-                Response updated = RouteCollection(request, tests, s.Skip(1).ToList());
-                Stamp(Find(tests, id), 1);
+                Response updated = RouteCollection(request, assets, segments.Skip(1).ToList());
+                Stamp(Find(assets, id), 1);
                 return updated;
             }
-            if (s.Count >= 3 && s[2] == "load-test-demands" && (request.Method == "POST" || request.Method == "DELETE"))
+            if (segments.Count >= 3 && segments[2] == "load-test-demands" && (request.Method == "POST" || request.Method == "DELETE"))
             {
-                CollectionStore demands = Find(tests, id).Children(s[2]);
+                CollectionStore demands = Find(assets, id).Children(segments[2]);
                 int before = demands.Entities.Count;
                 int first = demands.NextId;
-                Response answer = RouteCollection(request, tests, s.Skip(1).ToList());
+                Response answer = RouteCollection(request, assets, segments.Skip(1).ToList());
                 int changed = request.Method == "POST" ? demands.Entities.Keys.Count(k => k >= first) : before - demands.Entities.Count;
-                Stamp(Find(tests, id), 2 * changed);
+                Stamp(Find(assets, id), 2 * changed);
                 return answer;
             }
             return null;
@@ -247,7 +247,7 @@ namespace AlmServer
         /// </summary>
         private Response UsedEntities(Request request, ProjectStore project, CollectionStore collection)
         {
-            string body = request.Q("query").Trim().TrimStart('{').TrimEnd('}');
+            string body = request.QueryValue("query").Trim().TrimStart('{').TrimEnd('}');
             List<string> rest = new List<string>();
             HashSet<int> used = null;
             foreach (string condition in Store.SplitOutside(body, ";").Where(c => c.Trim().Length > 0))
@@ -287,17 +287,17 @@ namespace AlmServer
         /// </summary>
         private Response FoldersHolding(Request request, ProjectStore project, CollectionStore folders)
         {
-            List<string> cross = CrossConditions(request.Q("query"));
+            List<string> cross = CrossConditions(request.QueryValue("query"));
             string prefix = cross[0].Substring(0, cross[0].IndexOf('.'));
             string held = "{" + string.Join(";", cross.Select(c => c.Substring(prefix.Length + 1))) + "}";
             HashSet<string> holding = new HashSet<string>(project.Collection(prefix + "s").Entities.Values
                 .Where(e => Store.Matches(e, held)).Select(e => e.Get("parent-id")));
-            bool below = string.Equals(request.Q("keep-hierarchical"), "y", StringComparison.OrdinalIgnoreCase)
-                         || string.Equals(request.Q("keep-hierarchical"), "true", StringComparison.OrdinalIgnoreCase);
+            bool below = string.Equals(request.QueryValue("keep-hierarchical"), "y", StringComparison.OrdinalIgnoreCase)
+                         || string.Equals(request.QueryValue("keep-hierarchical"), "true", StringComparison.OrdinalIgnoreCase);
             Func<EntityRecord, bool> holds = null;
             holds = folder => holding.Contains(folder.Id.ToString(CultureInfo.InvariantCulture))
                               || (below && folders.Entities.Values.Any(f => f.Get("parent-id") == folder.Id.ToString(CultureInfo.InvariantCulture) && f.Id != folder.Id && holds(f)));
-            List<string> rest = Store.SplitOutside(request.Q("query").Trim().TrimStart('{').TrimEnd('}'), ";").Select(c => c.Trim())
+            List<string> rest = Store.SplitOutside(request.QueryValue("query").Trim().TrimStart('{').TrimEnd('}'), ";").Select(c => c.Trim())
                 .Where(c => c.Length > 0 && !cross.Contains(c)).ToList();
             request.Query["query"] = "{" + string.Join(";", rest) + "}";
             return List(request, folders.Entities.Values.Where(holds));
@@ -337,20 +337,20 @@ namespace AlmServer
 
         #region Reservations
 
-        private Response ReservationRoute(Request request, ProjectStore project, List<string> s)
+        private Response ReservationRoute(Request request, ProjectStore project, List<string> segments)
         {
             CollectionStore reservations = project.Collection("reservations");
-            if (s.Count == 2 && s[1] == "newfordp" && request.Method == "POST")
+            if (segments.Count == 2 && segments[1] == "newfordp" && request.Method == "POST")
             {
                 return NewForDataProcessing(request, project, reservations);
             }
             int id;
-            if (s.Count < 3 || !int.TryParse(s[1], out id))
+            if (segments.Count < 3 || !int.TryParse(segments[1], out id))
             {
                 return null;
             }
             EntityRecord reservation = Find(reservations, id);
-            if (s.Count == 3 && s[2] == DEMANDS && request.Method == "POST")
+            if (segments.Count == 3 && segments[2] == DEMANDS && request.Method == "POST")
             {
                 CheckWrite(request, reservation);
                 XElement xml = request.Xml();
@@ -363,12 +363,12 @@ namespace AlmServer
                 }
                 return Response.Of(ToXml(created[0]), HttpStatusCode.Created);
             }
-            if (s.Count != 3)
+            if (segments.Count != 3)
             {
                 return null;
             }
             Dictionary<string, string> inputs = Inputs(request);
-            switch (s[2])
+            switch (segments[2])
             {
                 case "replacecontroller":
                     CheckWrite(request, reservation);
@@ -382,7 +382,7 @@ namespace AlmServer
                         }
                         demand.Set("allocated-hosts", replacement.Id.ToString(CultureInfo.InvariantCulture));
                     }
-                    return Command(request, s[2], reservation);
+                    return Command(request, segments[2], reservation);
                 case "replacehosts":
                     CheckWrite(request, reservation);
                     List<string> given = new List<string>();
@@ -397,7 +397,7 @@ namespace AlmServer
                             given.Add(newId);
                         }
                     }
-                    return CommandWith(request, s[2], reservation, "info", string.Join(";", given));
+                    return CommandWith(request, segments[2], reservation, "info", string.Join(";", given));
                 case "stop":
                 case "abort":
                     CheckWrite(request, reservation);
@@ -406,7 +406,7 @@ namespace AlmServer
                     {
                         reservation.Set("post-stop-action", inputs["reservation_post_stop_action"]);
                     }
-                    return CommandWith(request, s[2], reservation, "info", reservation.Id.ToString(CultureInfo.InvariantCulture));
+                    return CommandWith(request, segments[2], reservation, "info", reservation.Id.ToString(CultureInfo.InvariantCulture));
             }
             return null;
         }
