@@ -50,21 +50,21 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 
             public bool TryGetValue(string reasonKey, bool excludeResourceProblems, out BaseReasonList reasons)
             {
-                // TryGetValue overwrites tmp, so the list made for it here is never used.
-                var tmp = new BaseReasonList();
+                // TryGetValue overwrites storedReasons, so the list made for it here is never used.
+                var storedReasons = new BaseReasonList();
                 reasons = new BaseReasonList();
-                var keyFound = _reasonList.TryGetValue(reasonKey, out tmp);
+                var keyFound = _reasonList.TryGetValue(reasonKey, out storedReasons);
                 if (keyFound)
                 {
                     if (excludeResourceProblems)
                     {
                         // Resource reasons are taken out of a copy, so the list stored in the
                         // column keeps them.
-                        reasons = tmp.CopyToNewReasonList();
+                        reasons = storedReasons.CopyToNewReasonList();
                         reasons.RemoveAll(r => r.ReasonType == ReasonType.Resource);
                     }
                     else
-                        reasons = tmp;
+                        reasons = storedReasons;
                 }
                 return keyFound;
             }
@@ -94,7 +94,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 
         public void AddReason(DateTime time, string demandKey, BaseReason reason)
         {
-            var dtRounded90 = RoundDownToQuarterHour(time);
+            var roundedTime = RoundDownToQuarterHour(time);
 
             if (!_demandKeyList.ContainsKey(demandKey))
             {
@@ -102,9 +102,9 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             }
 
             ReasonColumn column;
-            if (_timeTable.ContainsKey(dtRounded90))
+            if (_timeTable.ContainsKey(roundedTime))
             {
-                column = _timeTable[dtRounded90];
+                column = _timeTable[roundedTime];
             }
             else
             {
@@ -115,7 +115,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
                     keys.Add(kvp.Key);
                 }
                 column = new ReasonColumn(keys);
-                _timeTable[dtRounded90] = column;
+                _timeTable[roundedTime] = column;
             }
             
             column[demandKey].Add(reason);
@@ -142,19 +142,19 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 
         public static DateTime RoundDownToQuarterHour(DateTime dateTime)
         {
-            const long ticksPerMinutes = TimeSpan.TicksPerMinute*TS_MINS;
+            const long ticksPerTimeSlot = TimeSpan.TicksPerMinute*TS_MINS;
             // Subtracting the remainder keeps the Kind; 10:37:20 becomes 10:30:00, and a time
             // already on a quarter hour is returned unchanged.
-            return new DateTime((dateTime.Ticks - dateTime.Ticks%ticksPerMinutes), dateTime.Kind);
+            return new DateTime((dateTime.Ticks - dateTime.Ticks%ticksPerTimeSlot), dateTime.Kind);
         }
 
         public static DateTime RoundUpToQuarterHour(DateTime dateTime)
         {
-            const long ticksPerMinutes = TimeSpan.TicksPerMinute*TS_MINS;
-            if (dateTime.Ticks%ticksPerMinutes != 0)
+            const long ticksPerTimeSlot = TimeSpan.TicksPerMinute*TS_MINS;
+            if (dateTime.Ticks%ticksPerTimeSlot != 0)
             {
                 // Only times off the grid move up, so 10:37 becomes 10:45 while 10:45 stays 10:45.
-                return new DateTime((dateTime.Ticks + (ticksPerMinutes - dateTime.Ticks%ticksPerMinutes)), dateTime.Kind);
+                return new DateTime((dateTime.Ticks + (ticksPerTimeSlot - dateTime.Ticks%ticksPerTimeSlot)), dateTime.Kind);
             }
             return dateTime;
         }
@@ -342,12 +342,12 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 
             foreach (XmlNode node in root.ChildNodes)
             {
-                var T = GetReasonTypeFromNode(node);
-                if (T != null)
+                var reasonType = GetReasonTypeFromNode(node);
+                if (reasonType != null)
                 {
                     DateTime startTime, endTime;
                     string demandID;
-                    var reason = CreateReasonFromNode(node, T, rangeStartTime, rangeEndTime, forceIgnoreTimeFromXML, out startTime, out endTime, out demandID);
+                    var reason = CreateReasonFromNode(node, reasonType, rangeStartTime, rangeEndTime, forceIgnoreTimeFromXML, out startTime, out endTime, out demandID);
 
                     var demandKey = GetDemandKeyForReason(demandIDtoDemandKey, reason, demandID);
                     // Slots for this demand that hold only filler (only EmptyReason: Valid) are reset to
@@ -386,7 +386,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             // The reasonClass attribute is resolved inside the namespace of BaseReason, ignoring
             // case; a name that does not resolve gives null and the node is skipped.
             var className = typeof (BaseReason).Namespace + "." + node.Attributes["reasonClass"].Value;
-            var T = Type.GetType(className, false, true);
+            var reasonType = Type.GetType(className, false, true);
             foreach (XmlNode subnode in node.ChildNodes)
             {
                 var subname = subnode.Attributes["name"].Value;
@@ -396,15 +396,15 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
                 // exist the base class is kept.
                 if (subname == "TimeslotType" || subname == "SubclassIndicator")
                 {
-                    var subT = Type.GetType(className + subvalue, false, true);
-                    if (subT != null)
+                    var subclassType = Type.GetType(className + subvalue, false, true);
+                    if (subclassType != null)
                     {
-                        T = subT;
+                        reasonType = subclassType;
                     }
                     break;
                 }
             }
-            return T;
+            return reasonType;
         }
 
         public void GetAbsoluteStartTimeAndDuration(out TimeSpan absoluteDuration, out DateTime absoluteStartTime)
@@ -555,10 +555,10 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
             }
         }
 
-        private BaseReason CreateReasonFromNode(XmlNode node, Type T, DateTime rangeStartTime, DateTime rangeEndTime, bool forceIgnoreTimeFromXML, out DateTime startTime, out DateTime endTime, out string demandID)
+        private BaseReason CreateReasonFromNode(XmlNode node, Type reasonType, DateTime rangeStartTime, DateTime rangeEndTime, bool forceIgnoreTimeFromXML, out DateTime startTime, out DateTime endTime, out string demandID)
         {
             // Each reason class needs a public constructor with no parameters.
-            var reason = (BaseReason)T.GetConstructor(Type.EmptyTypes).Invoke(new object[] { });
+            var reason = (BaseReason)reasonType.GetConstructor(Type.EmptyTypes).Invoke(new object[] { });
 
             // A missing or unparsable startTime or endTime attribute falls back to the range bound
             // given by the caller.
@@ -595,9 +595,9 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
                 var subvalue = subnode.Attributes["value"].Value;
                 // Any entry whose name matches a member of the reason type is written as a string
                 // property, so such members must be settable string properties.
-                if (T.GetMember(subname).Length > 0)
+                if (reasonType.GetMember(subname).Length > 0)
                 {
-                    T.GetProperty(subname).SetValue(reason, subvalue, null);
+                    reasonType.GetProperty(subname).SetValue(reason, subvalue, null);
                 }
                 if (subname == "DemandID")
                 {
@@ -640,10 +640,10 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 
         protected void DeleteReason(DateTime time, string demandkey)
         {
-            var dtRounded90 = RoundDownToQuarterHour(time);
+            var roundedTime = RoundDownToQuarterHour(time);
 
-            if (_timeTable.ContainsKey(dtRounded90))
-                DeleteReason(_timeTable[dtRounded90], demandkey);
+            if (_timeTable.ContainsKey(roundedTime))
+                DeleteReason(_timeTable[roundedTime], demandkey);
         }
         
         protected static void DeleteReason(ReasonColumn column, string demandkey)
