@@ -334,7 +334,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
                 throw new Exception(Messages.WRONG_REASONS_XML_FORMAT, ex);
             }
 
-            var root = doc.DocumentElement as XmlElement;
+            var root = doc.DocumentElement;
             if (root == null)
             {
                 return;
