@@ -25,7 +25,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
         public override ReasonMessage SubMessage
         {
             // An empty message built with a true final argument. What that flag does is defined
-            // inside ReasonMessage, which is not shown here.
+            // inside ReasonMessage.
             get { return new ReasonMessage(string.Empty, new List<string>(), null, false, true); }
         }
 

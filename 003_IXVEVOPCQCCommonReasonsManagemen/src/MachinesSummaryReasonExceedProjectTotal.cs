@@ -8,7 +8,7 @@ namespace IXVEVO.PC.QC.Common.ReasonsManagement
 {
     /// <summary>
     /// Summary for machines over the project total. Requested and Max come from
-    /// MachinesSummaryReason, which is not shown here; this class adds the machines already held by
+    /// MachinesSummaryReason; this class adds the machines already held by
     /// other timeslots.
     /// </summary>
     public class MachinesSummaryReasonExceedProjectTotal : MachinesSummaryReason
