@@ -315,10 +315,10 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.ExecutionManager
 
         // Fires once after 30 seconds because AutoReset is false, and StartPoll then runs on a
         // thread-pool thread. Each failure of the task getter schedules its own timer.
-        var t = new System.Timers.Timer(30 * 1000/*30 seconds*/);
-        t.AutoReset = false; //do not restart the timer automatically.
-        t.Elapsed += new ElapsedEventHandler(RestartTimerElapsed);
-        t.Enabled = true;//start
+        var restartTimer = new System.Timers.Timer(30 * 1000/*30 seconds*/);
+        restartTimer.AutoReset = false; //do not restart the timer automatically.
+        restartTimer.Elapsed += new ElapsedEventHandler(RestartTimerElapsed);
+        restartTimer.Enabled = true;//start
       }  
 
       private void RestartTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)

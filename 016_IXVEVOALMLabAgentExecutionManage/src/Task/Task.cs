@@ -129,29 +129,29 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
             {
                 // Lock-free add: retry until no other thread changed _finished between the read
                 // and the CompareExchange.
-                System.EventHandler temp;
+                System.EventHandler expected;
                 System.EventHandler finished = _finished;
                 do
                 {
-                    temp = finished;
-                    System.EventHandler temp3 = (System.EventHandler)Delegate.Combine(temp, value);
-                    finished = System.Threading.Interlocked.CompareExchange(ref _finished, temp3, temp);
+                    expected = finished;
+                    System.EventHandler updated = (System.EventHandler)Delegate.Combine(expected, value);
+                    finished = System.Threading.Interlocked.CompareExchange(ref _finished, updated, expected);
                 }
-                while (finished != temp);
+                while (finished != expected);
             }
             remove
             {
                 // Same retry loop as add, so concurrent subscribe and unsubscribe never lose a
                 // handler.
-                System.EventHandler temp;
+                System.EventHandler expected;
                 System.EventHandler finished = _finished;
                 do
                 {
-                    temp = finished;
-                    System.EventHandler temp3 = (System.EventHandler)Delegate.Remove(temp, value);
-                    finished = System.Threading.Interlocked.CompareExchange(ref _finished, temp3, temp);
+                    expected = finished;
+                    System.EventHandler updated = (System.EventHandler)Delegate.Remove(expected, value);
+                    finished = System.Threading.Interlocked.CompareExchange(ref _finished, updated, expected);
                 }
-                while (finished != temp);
+                while (finished != expected);
             }
         }
 

@@ -38,13 +38,13 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Task
         {
             // The host-purpose to tool GUID map must already be registered in ServicesRegistry
             // before a maintenance item arrives.
-            var tooltypeGuildMap = ServicesRegistry.Resolve<HostPuroseToTestingToolGuidMap>();
-            string hostname;
+            var hostPurposeToTestingToolGuidMap = ServicesRegistry.Resolve<HostPuroseToTestingToolGuidMap>();
+            string almServerUrl;
             // The server address comes from the item when it carries one; otherwise the agent's
             // own ALM connection details are used.
-            return new MaintenanceTaskInformation(executionItem, tooltypeGuildMap)
+            return new MaintenanceTaskInformation(executionItem, hostPurposeToTestingToolGuidMap)
             {
-                ALMServerURL = executionItem.TryGetAlmServerFromExecutionItem(out hostname) ? hostname : ActivityExtensionsMethods.AlmConnectionDetails.AlmUri,
+                ALMServerURL = executionItem.TryGetAlmServerFromExecutionItem(out almServerUrl) ? almServerUrl : ActivityExtensionsMethods.AlmConnectionDetails.AlmUri,
                 ServerVersion = executionItem.ServerVersion
             };
         }
