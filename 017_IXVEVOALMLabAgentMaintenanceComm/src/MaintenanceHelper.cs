@@ -157,8 +157,8 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication
         /// </summary>
         private static IWCFTestingToolService GetTestingToolService(IWCFTaskExecuter executor)
         {
-            PropertyInfo proxy = executor.GetType().GetProperty("Proxy");
-            return (IWCFTestingToolService)proxy.GetValue(executor, null);
+            PropertyInfo proxyProperty = executor.GetType().GetProperty("Proxy");
+            return (IWCFTestingToolService)proxyProperty.GetValue(executor, null);
         }
     }
 }

@@ -46,11 +46,11 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.CheckHost
                     // result.
                     if (_hostPurposesInfo != null)
                     {
-                        var pendingHostPurposesResult =
+                        var pendingHostPurposes =
                             _hostPurposesInfo.Where(hps => hps.Value.PurposeStatus == HostPurposeStatus.NotStarted);
-                        foreach (var pendingHostPurposesResult1 in pendingHostPurposesResult)
+                        foreach (var pendingHostPurpose in pendingHostPurposes)
                         {
-                            _hostPurposesInfo[pendingHostPurposesResult1.Key].PurposeStatus = HostPurposeStatus.Failed;
+                            _hostPurposesInfo[pendingHostPurpose.Key].PurposeStatus = HostPurposeStatus.Failed;
                         }     
                     }
                     else

@@ -29,10 +29,10 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.HostRebootExecuter
 
         public void ExecuteMaintenanceTask()
         {
-            var taskInfo = ServicesRegistry.Resolve<IMaintenanceTaskInformationPersistency>();
+            var taskInfoPersistency = ServicesRegistry.Resolve<IMaintenanceTaskInformationPersistency>();
             // The task is saved before the shutdown starts so it survives the reboot; moving this
             // after InitiateSystemShutdown could lose it.
-            taskInfo.SetValue(_taskInformation);
+            taskInfoPersistency.SetValue(_taskInformation);
 
             RaiseProgress(25, MaintenanaceMessages.Rebooting);
 

@@ -238,12 +238,12 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
 
             // Only the first task whose execution item type is a test execution is aborted; other
             // tasks keep running.
-            var ei = taskManager.Tasks.Where(t => t.ExecutionItem.Type == ExecutionItemType.hpalmtestexecution).FirstOrDefault();
-            if (ei != null)
+            var testTask = taskManager.Tasks.Where(t => t.ExecutionItem.Type == ExecutionItemType.hpalmtestexecution).FirstOrDefault();
+            if (testTask != null)
             {
                 // Reported before Abort so the server sees why the run stopped.
-                RaiseProgress(25, string.Format(MaintenanaceMessages.AbortingEI, ei.TaskId), MessageType.Info);
-                ei.Abort();
+                RaiseProgress(25, string.Format(MaintenanaceMessages.AbortingEI, testTask.TaskId), MessageType.Info);
+                testTask.Abort();
             }
         }
 
