@@ -94,17 +94,17 @@ namespace IXVEVO.ALM.Lab.Agent.Common.Util
             {
                 // A null result from a missing section is not cached, so the lookup repeats on
                 // every access.
-                if (_agentConfiguration == null)
+                if (_hostConfiguration == null)
                 {
 
 
                     // The cast throws InvalidCastException if HostConfig is declared with a
                     // different section type.
-                    _agentConfiguration = (SSEHostConfiguration)AgentConfiguration.GetSection("HostConfig");
+                    _hostConfiguration = (SSEHostConfiguration)AgentConfiguration.GetSection("HostConfig");
 
                 }
 
-                return _agentConfiguration;
+                return _hostConfiguration;
             }
         }
 
@@ -131,12 +131,11 @@ namespace IXVEVO.ALM.Lab.Agent.Common.Util
         {
             get
             {
-                // Holds the defaultProxy section, not a section group.
-                if (_netSectionGroup == null)
+                if (_defaultProxySection == null)
                 {
-                    _netSectionGroup = (DefaultProxySection)AgentConfiguration.GetSection("system.net/defaultProxy");
+                    _defaultProxySection = (DefaultProxySection)AgentConfiguration.GetSection("system.net/defaultProxy");
                 }
-                return _netSectionGroup;
+                return _defaultProxySection;
             }
         }
         /// <summary>
@@ -189,9 +188,9 @@ namespace IXVEVO.ALM.Lab.Agent.Common.Util
         /// <summary>
         /// These fields are initialized to null and filled lazily by the properties above.
         /// </summary>
-        static SSEHostConfiguration _agentConfiguration = null;
+        static SSEHostConfiguration _hostConfiguration = null;
         private static CradentialsProxySettingsConfiguration _proxyConfiguration = null;
-        private static DefaultProxySection _netSectionGroup = null;
+        private static DefaultProxySection _defaultProxySection = null;
 
         public static string GenerateServiceName(string installerUserName)
         {
