@@ -196,8 +196,8 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentLogger
                         // kept.
                         folderSize += file.Length;
 
-                        DateTime depricatedFileDate = file.LastWriteTime;
-                        TimeSpan fileAge = new TimeSpan(DateTime.Now.Ticks - depricatedFileDate.Ticks);
+                        DateTime lastWriteTime = file.LastWriteTime;
+                        TimeSpan fileAge = new TimeSpan(DateTime.Now.Ticks - lastWriteTime.Ticks);
 
                         // Example: with a 1000000000 limit and files of 600000000 bytes each, the
                         // second newest pushes the total to 1200000000, so it and all older files
