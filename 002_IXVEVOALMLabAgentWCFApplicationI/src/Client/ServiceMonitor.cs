@@ -43,7 +43,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Client
         /// <summary>
         /// Counts consecutive failed alive polls. It is reset to zero on any successful poll.
         /// </summary>
-        private int _poolingRetryNumber;
+        private int _pollingRetryNumber;
         private delegate void BaseWcfServiceAction(IBaseWCFService baseWcfService);
 
         public ServiceMonitor(
@@ -282,25 +282,25 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Client
                     service.IsServiceAlive();
                 });
 
-                _poolingRetryNumber = 0;
+                _pollingRetryNumber = 0;
                 return true;
             }
             catch (Exception exception)
             {
-                _poolingRetryNumber++;
+                _pollingRetryNumber++;
                 // Equality is checked, not greater-or-equal. The count is reset on the fatal
                 // failure, so a restarted monitor counts its failures again from zero.
-                if (_poolingRetryNumber == NumberOfPollingRetries)
+                if (_pollingRetryNumber == NumberOfPollingRetries)
                 {
                     Trace.TraceError("Polling failed after {0} retries Failed to send is service alive polling request - {1} ",
-                    _poolingRetryNumber, exception);
-                    _poolingRetryNumber = 0;
+                    _pollingRetryNumber, exception);
+                    _pollingRetryNumber = 0;
                     return false;
                 }
                 else
                 {
                     Trace.TraceError(
-                    "Polling failed. Retry number: {0} , retries left: {1}", _poolingRetryNumber, NumberOfPollingRetries - _poolingRetryNumber);
+                    "Polling failed. Retry number: {0} , retries left: {1}", _pollingRetryNumber, NumberOfPollingRetries - _pollingRetryNumber);
                 }
 
                 return true;
