@@ -51,7 +51,7 @@ namespace IXVEVO.ALM.Agent.WCF.Installer
             }
 
             // validate operation
-            if (!ValidateUninstallOperation(inputArgs[0]))
+            if (!ValidateOperation(inputArgs[0]))
             {
                 Trace.TraceError("The given operation {0} is not recognized . The only valid operation is U or -U", inputArgs[0]);
                 return false;
@@ -143,7 +143,7 @@ namespace IXVEVO.ALM.Agent.WCF.Installer
             
 
 
-        private static bool ValidateUninstallOperation(string opration)
+        private static bool ValidateOperation(string opration)
         {
             // The comparison is exact and case-sensitive, so "u" or "/U" is rejected.
             if (opration.Equals("-U") || opration.Equals("U"))
