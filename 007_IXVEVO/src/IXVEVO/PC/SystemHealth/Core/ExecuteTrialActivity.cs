@@ -23,11 +23,11 @@ namespace IXVEVO.PC.SystemHealth.Core
 
         protected override void DoExecute()
         {
-            var t = System.Type.GetType(_command.ClassName);
+            var trialType = System.Type.GetType(_command.ClassName);
             // The named type must be assembly-qualified unless it lives in this assembly, and must
             // have a public constructor taking the command; otherwise GetType returns null or
             // CreateInstance throws.
-            var trial = (ITrial)System.Activator.CreateInstance(t, new object[] { _command });
+            var trial = (ITrial)System.Activator.CreateInstance(trialType, new object[] { _command });
             // Run executes on the activity's own thread, so this call returns only when the trial
             // finishes or throws.
             trial.Run();
