@@ -176,8 +176,8 @@ namespace IXVEVO.PC.ServiceModel
                             {
                                 // Invokers marked INotReplaceableOperationInvoker are left as they
                                 // are. Every other invoker is wrapped once in OperationInvoker.
-                                var interceptor = dispatchOperation.Invoker as INotReplaceableOperationInvoker;
-                                if (interceptor == null)
+                                var notReplaceableInvoker = dispatchOperation.Invoker as INotReplaceableOperationInvoker;
+                                if (notReplaceableInvoker == null)
                                     dispatchOperation.Invoker = new OperationInvoker(dispatchOperation.Invoker);
                             }
                         }
@@ -269,10 +269,10 @@ namespace IXVEVO.PC.ServiceModel
             var fileName = ExternalConfigurator.GetServiceExtentionsFileName(_serviceType);
             // The instance provider is built from the same per-service extension file that
             // switched on _serviceExtended.
-            var instances = IXVEVO.PC.ServiceModel.Instanceation.InstanceProviderFetcher.GetIInstanceProvider(fileName, _serviceType);
+            var instanceProvider = IXVEVO.PC.ServiceModel.Instanceation.InstanceProviderFetcher.GetIInstanceProvider(fileName, _serviceType);
             
             _logger.Exit("GetIInstanceProvider");
-            return instances;
+            return instanceProvider;
         }
     }
 }
