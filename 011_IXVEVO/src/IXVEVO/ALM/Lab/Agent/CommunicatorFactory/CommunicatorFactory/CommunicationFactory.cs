@@ -70,7 +70,7 @@ namespace IXVEVO.ALM.Lab.Agent.CommunicatorFactory.CommunicatorFactory
         public static string SerializeExecutionItems(ExecutionItem[] executionItems)
         {
             Logger.EnterFunction();
-            string ser;
+            string xml;
             Tasks tasks = new Tasks();
             tasks.ExecutionItem = executionItems;
             XmlSerializer tasksSerializer = new XmlSerializer(typeof(Tasks));
@@ -80,10 +80,10 @@ namespace IXVEVO.ALM.Lab.Agent.CommunicatorFactory.CommunicatorFactory
                 // encoding the caller later uses.
                 tasksSerializer.Serialize(writer, tasks);
                 writer.Flush();
-                ser = writer.ToString(); 
+                xml = writer.ToString(); 
             }
             Logger.ExitFunction();
-            return ser;
+            return xml;
         }
 
         /// <summary>
