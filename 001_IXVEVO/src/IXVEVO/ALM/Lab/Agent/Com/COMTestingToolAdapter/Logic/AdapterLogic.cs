@@ -231,8 +231,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolAdapter.Logic
 				XmlSerializer xmlSerializer = new XmlSerializer(typeof(Checks));
 				using (TextReader reader = new StringReader(checkHostResultXml))
 				{
-					var checksResult = (Checks)xmlSerializer.Deserialize(reader);
-					return checksResult;
+					return (Checks)xmlSerializer.Deserialize(reader);
 				}
 			}
 			catch (Exception ex)
