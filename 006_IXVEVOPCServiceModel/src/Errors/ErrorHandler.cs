@@ -73,8 +73,7 @@ namespace IXVEVO.PC.ServiceModel.Errors
                 FaultException fe = fp.GetFaultFromException(error);
 
                 MessageFault messageFault = fe.CreateMessageFault();
-                Message msg = Message.CreateMessage(version, messageFault, fe.Action);
-                return msg;
+                return Message.CreateMessage(version, messageFault, fe.Action);
             }
             catch (Exception ex)
             {
