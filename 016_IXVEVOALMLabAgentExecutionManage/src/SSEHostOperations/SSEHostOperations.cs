@@ -48,9 +48,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.SSEHostOperations
         {
             Trace.WriteLine(string.Format("Polling: {0} for host: {1}", requestType, hostName));
             
-            var res = InnerGetExecutionItemProxy.GetExecutionItem(requestType, hostName, hostVersion, hostCompatibilityVersion);
-
-            return res;
+            return InnerGetExecutionItemProxy.GetExecutionItem(requestType, hostName, hostVersion, hostCompatibilityVersion);
         }
 
         [RestCommandUriAttribute("/ssehostoperations/executionItemStarted")]
