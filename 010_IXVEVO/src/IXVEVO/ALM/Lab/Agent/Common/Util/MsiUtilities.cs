@@ -57,14 +57,11 @@ namespace IXVEVO.ALM.Lab.Agent.Common.Util
         private static InstallState QueryFeatureState(string product, string feature)
         {
 
-            InstallState installed = InstallState.NotUsed;
             UInt32 res = MsiQueryFeatureState(product, feature);
 
             // The native code is signed. Under the default unchecked conversion, negative codes
             // land on the negative members.
-            installed = (InstallState)res;
-
-            return installed;
+            return (InstallState)res;
         }
 
         #endregion
