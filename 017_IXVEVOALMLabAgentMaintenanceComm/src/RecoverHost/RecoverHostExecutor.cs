@@ -252,7 +252,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.RecoverHost
             // A fresh progress object each time carries the current status of every purpose, not
             // only the changed one.
             var progressInfo = new MaintenanceExecutionItemProgressInfo(percent, description, messageType);            
-            (from ps in _hostPurposesInfo select ps).Select(ps =>
+            _hostPurposesInfo.Select(ps =>
             {
                 // Null check first so a null purpose never matches and no check list is attached.
                 progressInfo.AddHostPurposeStatus(ps.Key, ps.Value.PurposeStatus, ((purpose != null) && (ps.Key.Equals(purpose))) ? ps.Value.HostCheckList : null);
