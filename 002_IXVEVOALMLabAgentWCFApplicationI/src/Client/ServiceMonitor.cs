@@ -428,8 +428,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Client
                         ? string.Format(
                             "Communication with remote service started, polling interval set to {0}.",
                             pollingInterval)
-                        : string.Format(
-                            "Communication with remote service started, polling is disabled.");
+                        : "Communication with remote service started, polling is disabled.";
                     _logger.WriteLine(_ownerName, message);
                 }
             }

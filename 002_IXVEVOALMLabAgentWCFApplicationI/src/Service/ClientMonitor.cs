@@ -396,7 +396,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
 
                     string message = _idleEnabled
                                          ? String.Format("Communication with remote service started, idle interval set to {0}.", idleInterval)
-                                         : String.Format("Communication with remote service started, idle timer is disabled.");
+                                         : "Communication with remote service started, idle timer is disabled.";
 
                     _logger.WriteLine(_ownerName, message);
                 }
@@ -412,7 +412,7 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.ApplicationInfrastructure.Service
             {
                 if (_isClientAlive)
                 {
-                    var message = String.Format("Communication with remote service stopped.");
+                    var message = "Communication with remote service stopped.";
                     _logger.WriteLine(_ownerName, message);
                 }
             }
