@@ -110,7 +110,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
         {
             // Five attempts with a 30-second sleep after each of the first four failures, so about
             // two minutes of waiting plus call time.
-            int accessRetries = 5;//about 2.5 minutes
+            int accessRetries = Constants.RetriesOnTestingToolLocked;//about 2.5 minutes
             failureMessage = "";
             Trace.TraceInformation("Locking Testing Tool...");
             while (!DoLockTestingTool())
@@ -133,7 +133,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
                 }
                 // Blocks the launch thread, so a stop request is noticed only after the sleep ends
                 // and a waiting stop thread may be held up to 30 seconds.
-                Thread.Sleep(30000);
+                Thread.Sleep(Constants.TimeoutOnTestingToolLocked);
             }
             return true;
         }
@@ -185,7 +185,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
         {
             string status = "";
             failureMessage = "";
-            int accessRetries = 5;//about 2.5 minutes
+            int accessRetries = Constants.RetriesOnTestingToolNotReady;//about 2.5 minutes
             Trace.TraceInformation("Checking if Testing Tool is ready...");
             // Any non-zero return means not ready; the status text is shown as the progress
             // description and used in the failure message.
@@ -205,7 +205,7 @@ namespace IXVEVO.ALM.Lab.Agent.Com.COMTestingToolCommunicator
                     failureMessage = $"Host is not ready: {status}";
                     return false;
                 }
-                Thread.Sleep(30000);
+                Thread.Sleep(Constants.TimeoutOnTestingToolNotReady);
             }
             return true;
         }
