@@ -59,7 +59,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
         {
             IMessageSender messageSender = ActivityExtensionsMethods.GetMessageSender();
             // Stays -1 when the failure is not tied to a specific execution item.
-            int executionItemId = -1;
+            int executionItemId = Constants.EmptyExecutionItemId;
             
             // use the InnerException in order to be consistent, LabManagement wise,
             // when reporting the problem

@@ -242,7 +242,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.ExecutionManager
             int taskId = HostRebootExecuter.GetTaskIdIfAfterReboot(out progressInfo);
             // -1 means no reboot task was pending. Otherwise the finished message is always sent,
             // and a progress message goes first only when progress info was recovered.
-            if (taskId != -1)
+            if (taskId != ExecutionAgentAPI.Constants.EmptyExecutionItemId)
             {
                Trace.TraceInformation("Reboot host has finished succefully");
 

@@ -97,7 +97,7 @@ namespace IXVEVO.ALM.Lab.Agent.MaintenanceCommunication.HostRebootExecuter
             var taskInfoPersistency = ServicesRegistry.Resolve<IMaintenanceTaskInformationPersistency>();
             IMaintenanceTaskInformation taskInfo = taskInfoPersistency.GetValue();
             // -1 means no saved task was found; progressInfo then stays null.
-            int taskId = -1;
+            int taskId = Constants.EmptyExecutionItemId;
             progressInfo = null;
             if (taskInfo != null)
             {
