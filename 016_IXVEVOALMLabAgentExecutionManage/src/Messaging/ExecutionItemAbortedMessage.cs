@@ -22,7 +22,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Messaging
         {
             get
             {
-                return 30;
+                return SHORT_EXPIRATION_TIME;
             }
         }
 
