@@ -81,7 +81,6 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
                     // we should send the 3 messages each after the other in order to 
                     // accommodate the order of activation 
                     messageSender.Send(new ExecutionItemStartedMessage(executionItemId, executionItemId));
-                    // defect no. 1256
                     messageSender.Send(new ExecutionItemProgressMessage(executionItemId, new MaintenanceExecutionItemProgressInfo(100, ex.Message, MessageType.Error)));
                     messageSender.Send(new ExecutionItemFinishedMessage(executionItemId));                    
                     
@@ -111,7 +110,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.Activities
             Trace.WriteLine("Polling started");
             _hostOperations = ActivityExtensionsMethods.GetHostOperations();
 
-            // POST host version/compatibility version (148264)
+            // POST host version/compatibility version
             SendVersion();
         
             while (!Canceled)
