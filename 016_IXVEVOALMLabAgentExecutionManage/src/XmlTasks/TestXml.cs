@@ -31,7 +31,7 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionManager.XmlTasks
 
         public string GetXmlTask()
         {
-            // Wraps around: with 17 entries, call 18 returns entry 0 again. The increment is not
+            // Wraps around: with 14 entries, call 15 returns entry 0 again. The increment is not
             // atomic across threads.
             int task = _currentTask++ % _xmlTasks.Count();
             if (string.IsNullOrEmpty(_xmlTasks[task]))
