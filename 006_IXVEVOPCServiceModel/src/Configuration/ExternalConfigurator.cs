@@ -82,7 +82,7 @@ namespace IXVEVO.PC.ServiceModel.Configuration
             }
             _logger.Debug(string.Format("Using binding: {0}", configBinding.Name));
 
-            // Fix for HTTPS
+            // For an https address, use transport security with no client credential.
             HandleBindingSecurity(address, configBinding, elem =>
             {
                 elem.Security.Mode = BasicHttpSecurityMode.Transport;
@@ -176,7 +176,7 @@ namespace IXVEVO.PC.ServiceModel.Configuration
             }
             _logger.Debug(string.Format("Using binding: {0}", configBinding.Name));
 
-            // Fix for HTTPS
+            // For an https address, use transport security with no client credential.
             HandleBindingSecurity(address, configBinding, elem =>
                 {
                     elem.Security.Mode = SecurityMode.Transport;
