@@ -272,8 +272,8 @@ namespace IXVEVO.ALM.Lab.Agent.ExecutionAgentAPI.Executor
                         _executionChain.Add(new ReserveActivity(Reserve, Release, ReserveActivityName));
                     }
 
-                    // Release is passed here too, presumably as the compensating action if sending
-                    // additional information fails after a successful reserve.
+                    // Release is passed here too, so the reserved testing tool is released if the
+                    // chain is canceled while additional information is being sent.
                     _executionChain.Add(new SendAdditionalInformationActivity(SendAdditionalInformation, Release));
 
                     _executionChain.Add(_runActivity);
