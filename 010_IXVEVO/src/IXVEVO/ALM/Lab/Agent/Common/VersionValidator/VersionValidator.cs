@@ -162,7 +162,7 @@ namespace IXVEVO.ALM.Lab.Agent.Common.VersionValidator
             };
 
 
-            // Must set as global context, not the thread-base context (restProxy issue)
+            // Must set as global context, not the thread-base context
             AppContext.Current = ctx;
         }
 
