@@ -3,7 +3,7 @@ using IXVEVO.PC.BL.Commands;
 
 namespace IXVEVO.PC.BL.Reports
 {
-    // Enriched interfaces of base d/entity BL
+    // Enriched interfaces of base report BL
     //
     public interface IReportBL : ICommandBL
     {

@@ -1,6 +1,6 @@
 namespace IXVEVO.PC.BL.Reports
 {
-    // Enriched interfaces of base d/entity entity
+    // Enriched interfaces of base report data entity
     //
     public interface IReportData
     {

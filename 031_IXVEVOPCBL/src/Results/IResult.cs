@@ -3,7 +3,7 @@ using System;
 
 namespace IXVEVO.PC.BL.Results
 {
-    // Enriched interfaces of base d/entity entity
+    // Enriched interfaces of base result entity
     //
     public interface IResult : INamedEntity
     {
