@@ -132,8 +132,8 @@ namespace IXVEVO.PC.BL
         {
             // Type.GetType returns null for a name it cannot find, and MakeGenericMethod fails
             // when given null.
-            var message = System.Type.GetType(entityBLType);
-            return Resolve(message);
+            var entityType = System.Type.GetType(entityBLType);
+            return Resolve(entityType);
         }
 
         /// <summary>

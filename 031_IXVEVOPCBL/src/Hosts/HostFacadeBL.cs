@@ -121,8 +121,8 @@ namespace IXVEVO.PC.BL.Hosts
         {
             //<Host name, info>
             var hostNamesAndInfo = new Dictionary<string, ActualHost>();
-            IHostBL hostSolution = BLRegistry.Resolve<IHostBL>();
-            IList<IHost> systemInfoList = hostSolution.GetPCHosts();
+            IHostBL hostBL = BLRegistry.Resolve<IHostBL>();
+            IList<IHost> systemInfoList = hostBL.GetPCHosts();
             INetworkProfileBL networkProfileBL = BLRegistry.Resolve<INetworkProfileBL>();
             // One shared network profile, fetched with a null argument, is applied to every host.
             NetworkProfile npToHost =networkProfileBL.GetNetworkProfile(null);
@@ -146,8 +146,8 @@ namespace IXVEVO.PC.BL.Hosts
         /// </summary>
         public List<ActualHost> GetAvailableHostsList()
         {
-            IHostBL hostSolution = BLRegistry.Resolve<IHostBL>();
-            IList<IHost> pcHosts = hostSolution.GetAvailableHosts();
+            IHostBL hostBL = BLRegistry.Resolve<IHostBL>();
+            IList<IHost> pcHosts = hostBL.GetAvailableHosts();
             INetworkProfileBL networkProfileBL = BLRegistry.Resolve<INetworkProfileBL>();
             NetworkProfile npToHost = networkProfileBL.GetNetworkProfile(null);
             List<ActualHost> hostList = new List<ActualHost>();

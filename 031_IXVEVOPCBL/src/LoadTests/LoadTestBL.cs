@@ -333,7 +333,7 @@ namespace IXVEVO.PC.BL.LoadTests {
         private static IList<IAssetRelation> PersistRelations(LoadTest loadTest, IEnumerable<IAssetRelation> existingRelations, 
             IEnumerable<IAssetRelation> potentialRelations) {
             var persistedRelations = new List<IAssetRelation>(existingRelations);
-            var ITestAssetRelationsBL = BLRegistry.Resolve<ITestAssetRelationBL>(new { testID = loadTest.ID });
+            var testAssetRelationBL = BLRegistry.Resolve<ITestAssetRelationBL>(new { testID = loadTest.ID });
 
             var newRelations = new List<IAssetRelation>();
             foreach (IAssetRelation potR in potentialRelations) {
@@ -348,7 +348,7 @@ namespace IXVEVO.PC.BL.LoadTests {
 
             if (newRelations.Count > 0) {
                 try {
-                    ITestAssetRelationsBL.Create(newRelations);
+                    testAssetRelationBL.Create(newRelations);
                 }
                 catch (Exception e) {
                     // Any failure while creating relations is rethrown as EntityNotFoundException,
@@ -535,23 +535,23 @@ namespace IXVEVO.PC.BL.LoadTests {
             
 
             string srvDataXml;
-            XmlDocument  myQCCollection;
+            XmlDocument  resourceDataXml;
             string mpTypeName, monitorMpTypeName;
             // With no resource relations left, every deleted monitor is marked as having no
             // monitor of the same type.
             if (resourceIds.Count > 0) {
                 var monitorProfileBl = BLRegistry.Resolve<IMonitorProfileBL>();
-                IList<IMonitorProfile> monitorProfileBLs = monitorProfileBl.GetByIds(resourceIds);
-                foreach (IMonitorProfile monitorProfile in monitorProfileBLs) {
+                IList<IMonitorProfile> monitorProfiles = monitorProfileBl.GetByIds(resourceIds);
+                foreach (IMonitorProfile monitorProfile in monitorProfiles) {
                     srvDataXml = monitorProfile.ResourceData;
                 
 
-                    myQCCollection = new XmlDocument();
-                    myQCCollection.XmlResolver = null;
-                    myQCCollection.LoadXml(srvDataXml);
+                    resourceDataXml = new XmlDocument();
+                    resourceDataXml.XmlResolver = null;
+                    resourceDataXml.LoadXml(srvDataXml);
                     // Only the first Name element of a profile's resource data is used as its type
                     // name.
-                    mpTypeName = myQCCollection.GetElementsByTagName("Name")[0].InnerText;
+                    mpTypeName = resourceDataXml.GetElementsByTagName("Name")[0].InnerText;
                     monitorMpTypeName = string.Empty;
 
                     foreach (KeyValuePair<int, List<string>> monitorName in monitorsServerAndTypeNames)

@@ -22,7 +22,7 @@ namespace IXVEVO.PC.BL.MaintenanceTasks
     {
         static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(MaintenanceTaskFacadeBL));
 
-        #region ILoadTestOnGrid Members
+        #region IMaintenanceTaskFacadeBL Members
 
         public IList<string> GetHosts()
         {
@@ -203,9 +203,9 @@ namespace IXVEVO.PC.BL.MaintenanceTasks
             var labRunComparer = new LabRunEqualityComparer();
             // Union drops runs with the same ID, keeping the first one found in the order
             // state-delete, new deleted, leftover.
-            IEnumerable<ILabRun> runsgrYoup = runsForDeleteByState.Union<ILabRun>(newDeletedRuns, labRunComparer).Union<ILabRun>(leftoverRuns, labRunComparer);
+            IEnumerable<ILabRun> runsToClean = runsForDeleteByState.Union<ILabRun>(newDeletedRuns, labRunComparer).Union<ILabRun>(leftoverRuns, labRunComparer);
             // Groups run by controller, sorted by name, so each machine is reached once.
-            var orderedRunsGroup = runsgrYoup.GroupBy(run => run.ControllerName).OrderBy(newGroup => newGroup.Key);
+            var orderedRunsGroup = runsToClean.GroupBy(run => run.ControllerName).OrderBy(newGroup => newGroup.Key);
             _logger.Exit("GetRunsToCleanResultsFrom");
             return orderedRunsGroup;
         }

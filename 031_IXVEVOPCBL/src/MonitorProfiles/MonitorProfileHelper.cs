@@ -130,16 +130,16 @@ namespace IXVEVO.PC.BL.MonitorProfiles
             StringBuilder sb = new StringBuilder();
             using (var writer = new StringWriter(sb))
             {
-                XmlWriterSettings set = new XmlWriterSettings();
+                XmlWriterSettings settings = new XmlWriterSettings();
                 // Omitting the declaration lets each monitor be concatenated inside the Monitors
                 // wrapper as plain fragments.
-                set.OmitXmlDeclaration = true;
+                settings.OmitXmlDeclaration = true;
                 XmlQualifiedName qualifiedName = new XmlQualifiedName("hp", "hp");
                 foreach (Monitor monitor in monitors)
                 {
                     // A new XmlWriter per monitor, so each one is written as its own root-level
                     // fragment on the shared StringWriter.
-                    XmlWriter xmlWriter = XmlWriter.Create(writer, set);
+                    XmlWriter xmlWriter = XmlWriter.Create(writer, settings);
                     ser.Serialize(xmlWriter, monitor, new XmlSerializerNamespaces(new XmlQualifiedName[] { qualifiedName }));
                 }
             }

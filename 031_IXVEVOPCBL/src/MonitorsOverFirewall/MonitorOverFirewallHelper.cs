@@ -2,8 +2,8 @@ using IXVEVO.LT.Logger;
 using IXVEVO.PC.BL.MIListeners;
 using IXVEVO.PC.BL.NetworkProfiles;
 using System;
-using LTOMMC = IXVEVO.PC.LTOM.Model.MonitorOverFirewall;
-using LTOMNP = IXVEVO.PC.LTOM.Model.NetworkProfile;
+using LtomMonitorOverFirewall = IXVEVO.PC.LTOM.Model.MonitorOverFirewall;
+using LtomNetworkProfile = IXVEVO.PC.LTOM.Model.NetworkProfile;
 
 namespace IXVEVO.PC.BL.MonitorsOverFirewall
 {
@@ -18,7 +18,7 @@ namespace IXVEVO.PC.BL.MonitorsOverFirewall
         /// Returns null for a null resource. A missing or failing MI listener is only logged, and
         /// the profile is still built with empty listener fields and MilExists set to false.
         /// </summary>
-        public static LTOMMC Resource2Object(IMonitorOverFirewall resource, LTOMNP networkProfile = null)
+        public static LtomMonitorOverFirewall Resource2Object(IMonitorOverFirewall resource, LtomNetworkProfile networkProfile = null)
         {
             if (resource == null)
             {
@@ -36,7 +36,7 @@ namespace IXVEVO.PC.BL.MonitorsOverFirewall
                 _logger.Error(String.Format("MI Listener with id=\"{0}\" was not found in the server", resource.MIListenerId), e);
             }
 
-            var profile = new LTOMMC()
+            var profile = new LtomMonitorOverFirewall()
                               {
                                   ID = resource.ID,
                                   Name = resource.Name,
@@ -51,7 +51,7 @@ namespace IXVEVO.PC.BL.MonitorsOverFirewall
                 // The profile is built only when a network profile is passed in. Only that
                 // argument's presence matters, not its content. "none" stands in for an empty
                 // listener name.
-                profile.NetworkProfile = new LTOMNP()
+                profile.NetworkProfile = new LtomNetworkProfile()
                 {
                     EnableSSL = profile.SSLEnabled,
                     MIListenerName = !String.IsNullOrEmpty(profile.MilName) ? profile.MilName : null,
@@ -64,7 +64,7 @@ namespace IXVEVO.PC.BL.MonitorsOverFirewall
         /// <summary>
         /// Only ID and Name are copied back onto a newly resolved resource.
         /// </summary>
-        public static IMonitorOverFirewall Object2Resource(LTOMMC profile)
+        public static IMonitorOverFirewall Object2Resource(LtomMonitorOverFirewall profile)
         {
             if (profile == null)
             {

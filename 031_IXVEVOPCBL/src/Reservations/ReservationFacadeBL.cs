@@ -258,9 +258,9 @@ namespace IXVEVO.PC.BL.Reservations
                     //Reading all hosts
                     foreach (var id in hostIDs)
                     {
-                        ActualHost location = new ActualHost();                        
-                        HostFacadeBL.FillActualHost(location, id2Hosts[id], contextCounter < contexts.Length ? contexts[contextCounter] : null, networkProfile);
-                        hostsResult.Add(location);
+                        ActualHost actualHost = new ActualHost();                        
+                        HostFacadeBL.FillActualHost(actualHost, id2Hosts[id], contextCounter < contexts.Length ? contexts[contextCounter] : null, networkProfile);
+                        hostsResult.Add(actualHost);
                         contextCounter++;
                     }
                 }                        
@@ -488,19 +488,19 @@ namespace IXVEVO.PC.BL.Reservations
                     // Data is expected to be a ';'-separated list of integer host ids. An empty or
                     // non-numeric entry makes int.Parse throw, and that exception is logged and
                     // rethrown below.
-                    string[] ececlient = infoResult.Data.Split(';');                    
+                    string[] hostIdParts = infoResult.Data.Split(';');                    
 
                     IList<ActualHost> hostsResult = new List<ActualHost>();
 
-                    int[] hostIDs = ececlient.Select(x => int.Parse(x)).ToArray();
+                    int[] hostIDs = hostIdParts.Select(x => int.Parse(x)).ToArray();
 
                     IList<IHost> hosts = GetHostsByChunks(hostIDs);
 
                     foreach (var host in hosts)
                     {
-                        ActualHost location = new ActualHost();
-                        HostFacadeBL.FillActualHost(location, host, string.Empty, networkProfile);
-                        hostsResult.Add(location);
+                        ActualHost actualHost = new ActualHost();
+                        HostFacadeBL.FillActualHost(actualHost, host, string.Empty, networkProfile);
+                        hostsResult.Add(actualHost);
                     }
 
                     _logger.Exit(string.Format("InvalidHosts, reservation id: {0}", reservationID));
@@ -661,9 +661,9 @@ namespace IXVEVO.PC.BL.Reservations
                     //Reading all hosts
                     foreach (var host in demandHosts)
                     {
-                        ActualHost location = new ActualHost();
-                        HostFacadeBL.FillActualHost(location, host, string.Empty, networkProfile);
-                        hostsResult.Add(location);
+                        ActualHost actualHost = new ActualHost();
+                        HostFacadeBL.FillActualHost(actualHost, host, string.Empty, networkProfile);
+                        hostsResult.Add(actualHost);
                     }
                 }
             }
@@ -684,9 +684,9 @@ namespace IXVEVO.PC.BL.Reservations
         {
             // Every ';'-separated part must be an integer. A null string throws from Split, and an
             // empty part such as a trailing ';' throws from Convert.ToInt32.
-            string[] ed = idString.Split(';');
+            string[] idParts = idString.Split(';');
             List<int> retVal = new List<int>();
-            foreach (string s in ed)
+            foreach (string s in idParts)
             {
                 retVal.Add(Convert.ToInt32(s));
             }

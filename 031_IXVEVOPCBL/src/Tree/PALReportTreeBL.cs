@@ -25,21 +25,21 @@ namespace IXVEVO.PC.BL.Tree
 
         protected override IList<IPALReportFolder> GetChildFolders(int parentId)
         {
-            PALFolders.IPALReportFolderBL folderNode = BLRegistry.Resolve<PALFolders.IPALReportFolderBL>();
-            return folderNode.GetChildFolders(parentId);
+            PALFolders.IPALReportFolderBL folderBL = BLRegistry.Resolve<PALFolders.IPALReportFolderBL>();
+            return folderBL.GetChildFolders(parentId);
         }
 
         protected override IList<IPALReport> GetChildEntities(int parentId)
         {
-            PALFolders.IPALReportFolderBL folderNode = BLRegistry.Resolve<PALFolders.IPALReportFolderBL>();
-            return folderNode.GetChildReports(parentId);
+            PALFolders.IPALReportFolderBL folderBL = BLRegistry.Resolve<PALFolders.IPALReportFolderBL>();
+            return folderBL.GetChildReports(parentId);
         }
 
         protected override IPALReportFolder GetRootFolder(int id)
         {
             // The root lookup goes through the same folder service as the child lookups.
-            PALFolders.IPALReportFolderBL analyzerCommonPALResoucePALTool = BLRegistry.Resolve<PALFolders.IPALReportFolderBL>();
-            return analyzerCommonPALResoucePALTool.Get(id);
+            PALFolders.IPALReportFolderBL folderBL = BLRegistry.Resolve<PALFolders.IPALReportFolderBL>();
+            return folderBL.Get(id);
         }
 
         #endregion

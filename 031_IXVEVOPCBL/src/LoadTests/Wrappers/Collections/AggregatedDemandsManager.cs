@@ -17,14 +17,14 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
         public static IList<DemandsData> GetAggregatedDemands(this LoadTest lt)
         {
             //tmp build in a new objects
-            Dictionary<Demand, DemandsData> tmpLTDemandsDataList =
+            Dictionary<Demand, DemandsData> demandsDataByDemand =
                 new Dictionary<Demand, DemandsData>(new DemandAggregationComparer());
 
             // Host IDs already counted, so a host reached by more than one pass is counted only
             // once.
-            Dictionary<int, string> hostDemands = new Dictionary<int, string>();
+            Dictionary<int, string> countedHosts = new Dictionary<int, string>();
             //Get the controller demand
-            AddDemandToList(tmpLTDemandsDataList, lt.Controller, lt.ID, hostDemands);
+            AddDemandToList(demandsDataByDemand, lt.Controller, lt.ID, countedHosts);
 
 
             // Hosts are added in a fixed order: controller, actual hosts, virtual hosts with
@@ -33,27 +33,27 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             var actualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.Actual);
             foreach (HostBase host in actualHosts)
             {
-                AddDemandToList(tmpLTDemandsDataList, host, lt.ID, hostDemands);
+                AddDemandToList(demandsDataByDemand, host, lt.ID, countedHosts);
             }
             // Get all virtual hosts with name filter only
             var virtualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.Virtual && h.Demand.HostProperties.Properties.Count > 0);
             foreach (HostBase host in virtualHosts)
             {
-                AddDemandToList(tmpLTDemandsDataList, host, lt.ID, hostDemands);
+                AddDemandToList(demandsDataByDemand, host, lt.ID, countedHosts);
             }
 
             // This pass also reaches the virtual hosts with properties again; the ID check in
             // AddDemandToList skips them.
             foreach (HostBase host in lt.Hosts.Where(h => h.GetHostType() == HostType.Virtual))
             {
-                AddDemandToList(tmpLTDemandsDataList, host, lt.ID, hostDemands);
+                AddDemandToList(demandsDataByDemand, host, lt.ID, countedHosts);
             }
 
-            return ConvertToList(tmpLTDemandsDataList);
+            return ConvertToList(demandsDataByDemand);
         }
 
 
-        private static void AddDemandToList(Dictionary<Demand, DemandsData> tmpLTDemandsDataList, HostBase host, int id, Dictionary<int, string> hostDemands)
+        private static void AddDemandToList(Dictionary<Demand, DemandsData> demandsDataByDemand, HostBase host, int id, Dictionary<int, string> countedHosts)
         {
             // A host without a demand adds nothing.
             if (host.Demand == null)
@@ -61,7 +61,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
                 return;
             }
             DemandsData demandsData = null;
-            if (!tmpLTDemandsDataList.ContainsKey(host.Demand))
+            if (!demandsDataByDemand.ContainsKey(host.Demand))
             {
                 demandsData = new DemandsData(id);
                 demandsData.Amount = 1;
@@ -85,34 +85,34 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
                     }
                 }
 
-                tmpLTDemandsDataList.Add(host.Demand, demandsData);
-                hostDemands.Add(host.ID, host.Name);
+                demandsDataByDemand.Add(host.Demand, demandsData);
+                countedHosts.Add(host.ID, host.Name);
             }
             else
             {
-                if (hostDemands.ContainsKey(host.ID))
+                if (countedHosts.ContainsKey(host.ID))
                 {
                     return;
                 }
                 else
                 {
-                    demandsData = tmpLTDemandsDataList[host.Demand];
+                    demandsData = demandsDataByDemand[host.Demand];
                     demandsData.Amount = demandsData.Amount + 1;
                     // Hosts sharing a demand pile up, for example two hosts named a and b give
                     // Amount 2 and Context "a;b".
                     demandsData.Context = demandsData.Context + ";" + host.Name;
-                    hostDemands.Add(host.ID, host.Name);
+                    countedHosts.Add(host.ID, host.Name);
                 }
             }
         }
 
-        private static List<DemandsData> ConvertToList(Dictionary<Demand, DemandsData> tmpLTDemandsDataList)
+        private static List<DemandsData> ConvertToList(Dictionary<Demand, DemandsData> demandsDataByDemand)
         {
-            List<DemandsData> demandsList = new List<DemandsData>(tmpLTDemandsDataList.Count);
+            List<DemandsData> demandsList = new List<DemandsData>(demandsDataByDemand.Count);
 
-            foreach (KeyValuePair<Demand, DemandsData> desmand in tmpLTDemandsDataList)
+            foreach (KeyValuePair<Demand, DemandsData> entry in demandsDataByDemand)
             {
-                demandsList.Add(desmand.Value);
+                demandsList.Add(entry.Value);
             }
 
             return demandsList;

@@ -30,9 +30,9 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
         {
             Collection<MonitorProfile> monitorProfiles = new Collection<MonitorProfile>();
             MonitorProfile monitorProfile;
-            foreach(IMonitorProfile ipmonitorProfile in monitorProfileResources)
+            foreach(IMonitorProfile monitorProfileResource in monitorProfileResources)
             {
-                monitorProfile = new MonitorProfile  { ID = Convert.ToInt32(ipmonitorProfile.ID), Name = ipmonitorProfile.Name};
+                monitorProfile = new MonitorProfile  { ID = Convert.ToInt32(monitorProfileResource.ID), Name = monitorProfileResource.Name};
                 monitorProfiles.Add(monitorProfile);
             }
             return monitorProfiles;

@@ -35,13 +35,13 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
         {
             // The join keeps only scripts whose ID is in scriptIds and returns new Script objects
             // with four copied fields. A duplicate ID in scriptIds yields the script twice.
-            var g = groups.GetVugenScriptsDistinct().
+            var scripts = groups.GetVugenScriptsDistinct().
                 Join(scriptIds,
                      script => script.ID,
                      id => id,
                      (script, id) => new Script { Name = script.Name, ID = script.ID, ProtocolType = script.ProtocolType, ScriptType = script.ScriptType });
 
-            return g;
+            return scripts;
         }
 
         #endregion
@@ -52,19 +52,19 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
         /// </summary>
         public static Collection<ActualHost> GetActualHosts(this LoadTest loadtest)
         {
-            var hashList = new Collection<ActualHost>();
+            var actualHosts = new Collection<ActualHost>();
             foreach (var group in loadtest.Groups)
             {
                 foreach (HostBase host in group.Hosts)
                 {
                     if (host.GetHostType() == IXVEVO.PC.LTOM.Model.Enums.HostType.Actual &&
-                        !hashList.Contains(host as ActualHost))
+                        !actualHosts.Contains(host as ActualHost))
                     {
-                        hashList.Add(host as ActualHost);
+                        actualHosts.Add(host as ActualHost);
                     }
                 }
             }
-            return hashList;
+            return actualHosts;
         }
 
         /// <summary>
@@ -78,29 +78,29 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
             double percentageSum = 0;
             ScriptData aggregatedScriptTmp;
             double vusersOfCurIteration;
-            foreach (Group _group in loadtest.Groups)
+            foreach (Group group in loadtest.Groups)
             {
                 if (!loadtest.IsPercentageMode)
                 {
-                    vusersOfCurIteration = _group.VUsersNumber;
+                    vusersOfCurIteration = group.VUsersNumber;
                 }
                 else
                 {
-                    vusersOfCurIteration = (_group.VUserPercentage * loadtest.RequestedNumOfVusers) / 100;
+                    vusersOfCurIteration = (group.VUserPercentage * loadtest.RequestedNumOfVusers) / 100;
                 }
 
-                if (aggregatedScriptsDict.ContainsKey(_group.Script.Name))
+                if (aggregatedScriptsDict.ContainsKey(group.Script.Name))
                 {
-                    aggregatedScriptTmp = aggregatedScriptsDict[_group.Script.Name];
+                    aggregatedScriptTmp = aggregatedScriptsDict[group.Script.Name];
                     aggregatedScriptTmp.Vusers += (int)vusersOfCurIteration;
                 }
                 else
                 {
-                    aggregatedScriptTmp = new ScriptData(_group.Script.Name, (int)vusersOfCurIteration);
-                    aggregatedScriptsDict.Add(_group.Script.Name, aggregatedScriptTmp);
+                    aggregatedScriptTmp = new ScriptData(group.Script.Name, (int)vusersOfCurIteration);
+                    aggregatedScriptsDict.Add(group.Script.Name, aggregatedScriptTmp);
                 }
                 // The last group seen for a script name decides this flag.
-                aggregatedScriptTmp.IsScriptExists = _group.IsScriptExists;
+                aggregatedScriptTmp.IsScriptExists = group.IsScriptExists;
                 try
                 {
                     if (loadtest.RequestedNumOfVusers != 0)
@@ -114,8 +114,8 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
                         }
                         else
                         {
-                            aggregatedScriptTmp.VusersPercentage += _group.VUserPercentage;
-                            percentageSum += _group.VUserPercentage;
+                            aggregatedScriptTmp.VusersPercentage += group.VUserPercentage;
+                            percentageSum += group.VUserPercentage;
                         }
                     }
                     else
@@ -227,19 +227,19 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.ObjectWrappers
         /// </summary>
         public static Collection<VirtualHost> GetVirtualHosts(this LoadTest loadtest)
         {
-            var hashList = new Collection<VirtualHost>();
+            var virtualHosts = new Collection<VirtualHost>();
             foreach (var group in loadtest.Groups)
             {
                 foreach (HostBase host in group.Hosts)
                 {
                     if (host.GetHostType() == IXVEVO.PC.LTOM.Model.Enums.HostType.Virtual &&
-                        !hashList.Contains(host as VirtualHost))
+                        !virtualHosts.Contains(host as VirtualHost))
                     {
-                        hashList.Add(host as VirtualHost);
+                        virtualHosts.Add(host as VirtualHost);
                     }
                 }
             }
-            return hashList;
+            return virtualHosts;
         }
 
         /// <summary>
