@@ -73,8 +73,8 @@ namespace IXVEVO.PC.BL.QC.AnalysisTemplates
             {
                 // A clone is serialized, so the caller's object is not touched by the
                 // serialization.
-                IXVEVO.PC.BL.AnalysisTemplates.AnalysisTemplateFileInfo pub = IXVEVO.PC.BL.AnalysisTemplates.AnalysisTemplateFileInfo.Clone(value);
-                ResourceData = IXVEVO.PC.BL.AnalysisTemplates.AnalysisTemplateFileInfo.Serialize(pub);
+                IXVEVO.PC.BL.AnalysisTemplates.AnalysisTemplateFileInfo clone = IXVEVO.PC.BL.AnalysisTemplates.AnalysisTemplateFileInfo.Clone(value);
+                ResourceData = IXVEVO.PC.BL.AnalysisTemplates.AnalysisTemplateFileInfo.Serialize(clone);
             }
         }
     }

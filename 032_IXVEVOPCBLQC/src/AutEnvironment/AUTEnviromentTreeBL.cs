@@ -75,12 +75,12 @@ namespace IXVEVO.PC.BL.QC.AutEnvironment
             {
                 return new List<IAUTEnviromentFolderNode>();
             }
-             IAUTEnvironmentFolderBL aUTEnvironmentBL = BLRegistry.Resolve<IAUTEnvironmentFolderBL>();
+             IAUTEnvironmentFolderBL folderBL = BLRegistry.Resolve<IAUTEnvironmentFolderBL>();
             // Folders here have plain ids, so node.ID is used without the offset.
-            var result = aUTEnvironmentBL.GetChildren(node.ID);
-             IAUTEnvironmentBL enviroments = BLRegistry.Resolve<IAUTEnvironmentBL>();
+            var result = folderBL.GetChildren(node.ID);
+             IAUTEnvironmentBL environmentBL = BLRegistry.Resolve<IAUTEnvironmentBL>();
             var folders= new List<IAUTEnviromentFolderNode>(result);
-            var enviromentsForFolder = enviroments.GetByParentId(node.ID);
+            var enviromentsForFolder = environmentBL.GetByParentId(node.ID);
             // Sub-folders and environments are merged into one list, with the folders first.
             folders.AddRange(enviromentsForFolder);
             return folders;

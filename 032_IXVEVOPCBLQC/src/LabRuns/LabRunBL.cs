@@ -111,23 +111,23 @@ namespace IXVEVO.PC.BL.QC.LabRuns
         }
 
         /// <summary>
-        /// Sends the revalidate command and returns the data written into args, or an empty string
-        /// when args is null.
+        /// Sends the revalidate command and returns the data written into the response, or an empty
+        /// string when the response is null.
         /// </summary>
         public string Revalidate()
         {
-            // args and info are resolved separately so that the request payload and the response
-            // are held in distinct objects.
-            IXVEVO.PC.BL.Commands.IInfo args = BLRegistry.Resolve<IXVEVO.PC.BL.Commands.IInfo>();
-            IXVEVO.PC.BL.Commands.IInfo info = BLRegistry.Resolve<IXVEVO.PC.BL.Commands.IInfo>();
-            info.Data = @"<REVALIDATE_SIGNATURE>";
+            // The request and the response are resolved separately so that they are held in distinct
+            // objects.
+            IXVEVO.PC.BL.Commands.IInfo response = BLRegistry.Resolve<IXVEVO.PC.BL.Commands.IInfo>();
+            IXVEVO.PC.BL.Commands.IInfo request = BLRegistry.Resolve<IXVEVO.PC.BL.Commands.IInfo>();
+            request.Data = @"<REVALIDATE_SIGNATURE>";
 
-            Execute("vuds/commands/revalidate", info, args);
-            if (args == null)
+            Execute("vuds/commands/revalidate", request, response);
+            if (response == null)
             {
                 return string.Empty;
             }
-            return args.Data;
+            return response.Data;
         }
 
         /// <summary>

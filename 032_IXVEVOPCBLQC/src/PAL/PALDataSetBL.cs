@@ -33,13 +33,13 @@ namespace IXVEVO.PC.BL.QC.PAL
             return GetChildren<IPALDataSet, PALDataSet>(parentId, filter);
         }
 
-        private static Filter GetNodeTypeFilter(bool foldersOnly)
+        private static Filter GetNodeTypeFilter(bool isNode)
         {
             // The flag is sent as bool.ToString(), so the value is "True" or "False" with a
             // capital letter.
             var nameValue = new NameValueCollection
             {
-                { PALDataSet.IS_NODE, foldersOnly.ToString() }
+                { PALDataSet.IS_NODE, isNode.ToString() }
             };
 
             return new Filter() { Query = nameValue };

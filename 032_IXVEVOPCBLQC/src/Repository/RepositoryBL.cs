@@ -149,13 +149,13 @@ namespace IXVEVO.PC.BL.QC.Repository
         /// </summary>
         private static String GetEntityRepositoryPath(Int32 id, RepositoryType repositoryType, String projectUniqueId)
         {
-            String path = Path.Combine(_cachePath, projectUniqueId);
-            String path2 = $"{path}\\{repositoryType}";
-            String path3 = $"{path2}\\{id}";
+            String projectPath = Path.Combine(_cachePath, projectUniqueId);
+            String typePath = $"{projectPath}\\{repositoryType}";
+            String entityPath = $"{typePath}\\{id}";
 
-            CreateDirSafe(path, projectUniqueId);
-            CreateDirSafe(path2, $"{projectUniqueId}_{repositoryType}");
-            return path3;
+            CreateDirSafe(projectPath, projectUniqueId);
+            CreateDirSafe(typePath, $"{projectUniqueId}_{repositoryType}");
+            return entityPath;
         }
 
         private static void InsertRepositoryData(IDbContext db, String pcServerId, String projectUniqueId, RepositoryType repositoryType, int id, int currentVersion, String entityPath)

@@ -199,7 +199,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
         {
             // Both bounds are quoted and joined with "and", giving a range of the form >='start'
             // and <='end'.
-            string filter = string.Format(">='{0}' and <='{1}'", DateUtils.ToJavaDate(System.DateTime.Now.AddDays(-1)), DateUtils.ToJavaDate(System.DateTime.Now));
+            string creationTimeRange = string.Format(">='{0}' and <='{1}'", DateUtils.ToJavaDate(System.DateTime.Now.AddDays(-1)), DateUtils.ToJavaDate(System.DateTime.Now));
 
             IList<string> fields = new List<string>
            {
@@ -219,17 +219,17 @@ namespace IXVEVO.PC.BL.QC.Tasks
 
             NameValueCollection nameValues = new NameValueCollection
            {
-               {"creation-time", filter },
+               {"creation-time", creationTimeRange },
                {"type", INSTALL_PATCH_HOST_REMOTE_TASK}
            };
 
-            Filter filterEntity = new Filter
+            Filter filter = new Filter
             {
                 Query = nameValues,
                 Fields = fields
             };
 
-            IList<ITask> tasks = Get(filterEntity);
+            IList<ITask> tasks = Get(filter);
             return tasks;
         }
     }

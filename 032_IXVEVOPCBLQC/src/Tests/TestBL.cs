@@ -59,9 +59,9 @@ namespace IXVEVO.PC.BL.QC.Tests
         /// </summary>
         public void DownloadScript(int id, string name, string localPath)
         {
-            string LocalInstallation = IXVEVO.PC.Common.Configuration.LocalInstallation.GetProductTempDirectoryPath();
+            string productTempPath = IXVEVO.PC.Common.Configuration.LocalInstallation.GetProductTempDirectoryPath();
 
-            string tempFileDirectory = LocalInstallation + "TempFiles";
+            string tempFileDirectory = productTempPath + "TempFiles";
             if (!Directory.Exists(tempFileDirectory))
             {
                 Directory.CreateDirectory(tempFileDirectory);
