@@ -27,7 +27,7 @@ namespace IXVEVO.PC.BL.Server
             {
                 // ToString throws NullReferenceException if the attribute has no value and no
                 // default is declared.
-                return (string)(this[PCS_INTERNAL_URL].ToString());
+                return this[PCS_INTERNAL_URL].ToString();
             }
             set
             {
@@ -42,7 +42,7 @@ namespace IXVEVO.PC.BL.Server
         {
             get
             {
-                return (string)(this[QCS_EXTERNAL_URL].ToString());
+                return this[QCS_EXTERNAL_URL].ToString();
             }
             set
             {
@@ -57,7 +57,7 @@ namespace IXVEVO.PC.BL.Server
         {
             get
             {
-                return (string)(this[QCS_INTERNAL_URL].ToString());
+                return this[QCS_INTERNAL_URL].ToString();
             }
             set
             {

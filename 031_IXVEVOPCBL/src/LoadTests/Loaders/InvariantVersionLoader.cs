@@ -21,7 +21,7 @@ namespace IXVEVO.PC.BL.LoadTests.Loaders
 
         protected override IList<IAssetRelation> GetAssetRelations()
         {
-            return ((IRelatedEntityBL<ITest>)_testBL).GetAssetRelations(_id);
+            return _testBL.GetAssetRelations(_id);
         }
 
         /// <summary>
@@ -44,12 +44,12 @@ namespace IXVEVO.PC.BL.LoadTests.Loaders
 
         protected override IList<IDeletedAssetInfo> GetDeletedAssetRelations()
         {
-            return ((IRelatedEntityBL<ITest>)_testBL).GetDeletedAssetRelations(_id);
+            return _testBL.GetDeletedAssetRelations(_id);
         }
 
         protected override ITest GetTest()
         {
-            return ((IEntityBL<ITest>)_testBL).Get(_id);
+            return _testBL.Get(_id);
         }
     }
 }

@@ -23,16 +23,13 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
         }
 
 
-        /// <summary>
-        /// IDs are converted with Convert.ToInt32, so an ID that cannot be converted throws.
-        /// </summary>
         public static IList<MonitorProfile> ConvertToMonitorProfiles(this IList<IMonitorProfile> monitorProfileResources)
         {
             Collection<MonitorProfile> monitorProfiles = new Collection<MonitorProfile>();
             MonitorProfile monitorProfile;
             foreach(IMonitorProfile monitorProfileResource in monitorProfileResources)
             {
-                monitorProfile = new MonitorProfile  { ID = Convert.ToInt32(monitorProfileResource.ID), Name = monitorProfileResource.Name};
+                monitorProfile = new MonitorProfile  { ID = monitorProfileResource.ID, Name = monitorProfileResource.Name};
                 monitorProfiles.Add(monitorProfile);
             }
             return monitorProfiles;
