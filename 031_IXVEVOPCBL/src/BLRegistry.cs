@@ -111,8 +111,7 @@ namespace IXVEVO.PC.BL
             var type = typeof(BLRegistry);
             System.Reflection.MethodInfo method = type.GetMethod("Resolve", new System.Type[0]);
             System.Reflection.MethodInfo genericMethod = method.MakeGenericMethod(entityBLType);
-            object response = genericMethod.Invoke(null, null);
-            return response;
+            return genericMethod.Invoke(null, null);
         }
 
         /// <summary>

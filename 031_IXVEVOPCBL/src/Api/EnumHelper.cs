@@ -80,8 +80,7 @@ namespace IXVEVO.PC.BL.Api
 				return enumerator.ToString();
             // The attribute text is used as a resource key, not shown directly.
             string    qcDescription = descriptionAttr.Description;
-		    string translationForDescription = GetTranslationForDescription(qcDescription);
-			return translationForDescription;
+			return GetTranslationForDescription(qcDescription);
 		}
 
         /// <summary>

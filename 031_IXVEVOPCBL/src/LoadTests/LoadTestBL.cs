@@ -48,8 +48,7 @@ namespace IXVEVO.PC.BL.LoadTests {
             #region Public Methods
 
             public int Compare(IAssetRelation x, IAssetRelation y) {
-                int xOrder = x.Order;
-                return xOrder.ToString().CompareTo(y.Order.ToString());
+                return x.Order.ToString().CompareTo(y.Order.ToString());
             }
             #endregion
         }

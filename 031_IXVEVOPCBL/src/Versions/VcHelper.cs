@@ -50,8 +50,7 @@ namespace IXVEVO.PC.BL.Versions
         public static bool IsVersioningEnabled()
         {
             IProjectBL projectBL = BLRegistry.Resolve<IProjectBL>();
-            bool isVersioningEnabled = projectBL.IsVersioningEnabled();
-            return isVersioningEnabled;
+            return projectBL.IsVersioningEnabled();
         }
     }
 }

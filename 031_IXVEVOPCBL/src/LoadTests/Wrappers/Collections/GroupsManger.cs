@@ -207,8 +207,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
         {
             // Host names come from Convert.ToString on each host, joined with "; ".
             string[] hostsPerGroup = Array.ConvertAll(group.Hosts.ToArray(), Convert.ToString);
-            string hosts = string.Join("; ", hostsPerGroup);
-            return hosts;
+            return string.Join("; ", hostsPerGroup);
         }
 
         /// <summary>

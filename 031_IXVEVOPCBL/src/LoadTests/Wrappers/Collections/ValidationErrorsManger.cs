@@ -55,9 +55,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
                 }
             }
 
-            string errorsCLOB = Helper.SerialzeToCLOB<ErrorsPersistenceModel>(errModel);
-
-            return errorsCLOB;
+            return Helper.SerialzeToCLOB<ErrorsPersistenceModel>(errModel);
         }
 
         /// <summary>

@@ -19,8 +19,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Helpers
             XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
             using (XmlReader reader = XmlReader.Create(new StringReader(clob), settings))
             {
-                T collatorRequest = xmlSerializer.Deserialize(reader) as T;
-                return collatorRequest;
+                return xmlSerializer.Deserialize(reader) as T;
             }
         }
 
@@ -47,8 +46,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Helpers
             XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
             xmlSerializer.Serialize(writer, objToSerialize);
 
-            string clob = writer.ToString();
-            return clob;
+            return writer.ToString();
         }
     }
 }
