@@ -693,9 +693,9 @@ namespace IXVEVO.PC.BL.QC.Api
             LockResult<TEntity> lockresult = new LockResult<TEntity>();
             try
             {
-                // The cast assumes the proxy returns a TEntity; a success leaves LockStatus at its
-                // default.
-                lockresult.Data = (TEntity)_proxy.Lock(id);
+                // The proxy returns the locked resource, which is a TEntity; a success leaves
+                // LockStatus at its default.
+                lockresult.Data = _proxy.Lock(id);
             }
             catch (LockFailureException ex)
             {

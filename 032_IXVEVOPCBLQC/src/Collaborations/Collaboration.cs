@@ -169,7 +169,7 @@ namespace IXVEVO.PC.BL.QC.Collaborations
 					Collaboration.TYPE,
 					PARENT_ID
 				};
-			return GetHeaders(filter, fields, Collaboration.LAST_MODIFIED, (System.Collections.Specialized.NameValueCollection)null);
+			return GetHeaders(filter, fields, Collaboration.LAST_MODIFIED, null);
 		}
 	}
 }

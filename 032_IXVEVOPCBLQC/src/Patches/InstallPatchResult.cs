@@ -107,7 +107,7 @@ namespace IXVEVO.PC.BL.QC.Patches {
 				}
 				// Moves the serializable list into the interface-typed list; throws if the payload
 				// had no Entries, which callers catch.
-				ipresult.Entries = ipresult._Entries.Select(e => { return e; }).ToList<IInstallPatchResultEntry>();
+				ipresult.Entries = ipresult._Entries.ToList<IInstallPatchResultEntry>();
 				ipresult._Entries = null;
 			}
 			return ipresult;

@@ -107,7 +107,7 @@ namespace IXVEVO.PC.BL.QC.Projects
             IProjectInfo info = null;
             var projectInfoBl = BLRegistry.Resolve<IProjectInfoBL>();
             info = projectInfoBl.GetLabProjectInfo();
-            Project project = new Project() { Name=((INamedEntity)info).Name, Domain=AppContext.Current.Domain, UniqueID=info.ProjectUid };
+            Project project = new Project() { Name=info.Name, Domain=AppContext.Current.Domain, UniqueID=info.ProjectUid };
 
             return project;
         }
