@@ -349,8 +349,7 @@ namespace IXVEVO.PC.BL.QC.Api
         /// <returns></returns>
         public IList<TEntity> Get(int pageSize, int pageIndex, Filter filter, out int totalRecords)
         {
-            IResourceList<TResource> resourceList = this._proxy.GetResources(filter, pageSize, pageIndex, out totalRecords);
-            return Helper.ToList<TEntity, TResource>(resourceList);
+            return Helper.ToList<TEntity, TResource>(this._proxy.GetResources(filter, pageSize, pageIndex, out totalRecords));
         }
 
         /// <summary>
@@ -360,8 +359,7 @@ namespace IXVEVO.PC.BL.QC.Api
         /// <returns>the business entity model representation of resource</returns>
         public TEntity Get(int id)
         {
-            TResource resource = _proxy.GetResource(id);
-            return resource;
+            return _proxy.GetResource(id);
         }
 
         /// <summary>
@@ -388,8 +386,7 @@ namespace IXVEVO.PC.BL.QC.Api
         /// <returns></returns>
         public TEntity Get(int id, int version)
         {
-            TResource resource = _proxy.GetResource(id, version);
-            return resource;
+            return _proxy.GetResource(id, version);
         }
 
         /// <summary>

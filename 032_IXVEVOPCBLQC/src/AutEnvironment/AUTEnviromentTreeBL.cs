@@ -35,8 +35,7 @@ namespace IXVEVO.PC.BL.QC.AutEnvironment
             if (id >= idOffset)
             {
                 IAUTEnvironmentBL enviromentBl = BLRegistry.Resolve<IAUTEnvironmentBL>();
-                var env = enviromentBl.Get(id - idOffset);
-                return env;
+                return enviromentBl.Get(id - idOffset);
             }
             return aUTEnvironmentFolderBL.Get(id); 
         }

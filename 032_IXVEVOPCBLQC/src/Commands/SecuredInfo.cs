@@ -15,13 +15,11 @@ namespace IXVEVO.PC.BL.QC.Commands
             get
             {
                 string enc = System.Convert.ToString(this["info"]);
-                string dec = new Cryptography().Decrypt(enc);
-                return dec;
+                return new Cryptography().Decrypt(enc);
             }
             set
             {
-                string encIfDef = new Cryptography().Encrypt(value);
-                this["info"] = encIfDef;
+                this["info"] = new Cryptography().Encrypt(value);
             }
         }
     }

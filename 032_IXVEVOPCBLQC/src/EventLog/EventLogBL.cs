@@ -32,8 +32,7 @@ namespace IXVEVO.PC.BL.QC.EventLog
             format_info.MonthDayPattern = "yyyy-MM-dd";
             // The "m" format specifier uses MonthDayPattern, so overriding that pattern yields a
             // full date; for example 2024-03-05 14:30 becomes "2024-03-05" with no time part.
-            String content = dateTime.ToString("m", format_info);
-            return content;
+            return dateTime.ToString("m", format_info);
         }
 
         public IList<IEventLog> GetAll(string contextLike, DateTime dateTime, TimeSpan buffer)
@@ -92,8 +91,7 @@ namespace IXVEVO.PC.BL.QC.EventLog
                 {EventLog.CONTEXT, String.Format("'*{0}*'", contextLike)}                
             };
             Filter filter = new Filter { Query = query };
-            var logs = _readProxy.Get(filter, false, "");
-            return logs;
+            return _readProxy.Get(filter, false, "");
         }
 
         public IList<IEventLog> Get(int pageSize, int pageIndex, string contextLike, out int totalRecords)

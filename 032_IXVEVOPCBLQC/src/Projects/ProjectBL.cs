@@ -107,9 +107,7 @@ namespace IXVEVO.PC.BL.QC.Projects
             IProjectInfo info = null;
             var projectInfoBl = BLRegistry.Resolve<IProjectInfoBL>();
             info = projectInfoBl.GetLabProjectInfo();
-            Project project = new Project() { Name=info.Name, Domain=AppContext.Current.Domain, UniqueID=info.ProjectUid };
-
-            return project;
+            return new Project() { Name=info.Name, Domain=AppContext.Current.Domain, UniqueID=info.ProjectUid };
         }
     }
 }

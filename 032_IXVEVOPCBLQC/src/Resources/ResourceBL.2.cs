@@ -17,9 +17,7 @@ namespace IXVEVO.PC.BL.QC.Resources
             NameValueCollection query = new NameValueCollection();
             query[filterKey] = string.Format("'{0}'", type);
 
-            Filter filter = new Filter() { Query = query};
-
-            return filter;
+            return new Filter() { Query = query};
         }
     }
 }

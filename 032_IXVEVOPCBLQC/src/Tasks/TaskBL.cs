@@ -75,8 +75,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
                     Fields = fields
                 };
 
-                IList<ITask> resultsTask = Get(filter);
-                return resultsTask;
+                return Get(filter);
             }
             else
             {
@@ -114,8 +113,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
                 Fields = fields
             };
 
-            IList<ITask> tasks = Get(filter);
-            return tasks;
+            return Get(filter);
         }
 
         /// <summary>
@@ -149,8 +147,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
                 Fields = fields
             };
 
-            IList<ITask> tasks = Get(filter);
-            return tasks;
+            return Get(filter);
         }
 
         /// <summary>
@@ -187,8 +184,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
                 Fields = fields
             };
 
-            IList<ITask> tasks = Get(filter);
-            return tasks;
+            return Get(filter);
         }
 
         /// <summary>
@@ -229,8 +225,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
                 Fields = fields
             };
 
-            IList<ITask> tasks = Get(filter);
-            return tasks;
+            return Get(filter);
         }
     }
 }

@@ -56,8 +56,7 @@ namespace IXVEVO.PC.BL.QC.TestInstances
                 Fields = fields
             };
 
-            IList<ITestInstance> testInstances = Get(filter);
-            return testInstances;
+            return Get(filter);
         }
 
         /// <summary>

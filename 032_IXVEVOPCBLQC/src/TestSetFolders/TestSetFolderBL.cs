@@ -37,9 +37,7 @@ namespace IXVEVO.PC.BL.QC.TestSetFolders
             query.Add(key, string.Format("{0}", "hp.pc.test-set.performance"));
 
 
-            Filter filter = new Filter() {Query = query};
-
-            return filter;
+            return new Filter() {Query = query};
         }
 
         public IList<ITestSetFolder> GetChildFolders(int id)

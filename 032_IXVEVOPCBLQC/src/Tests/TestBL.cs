@@ -457,8 +457,7 @@ namespace IXVEVO.PC.BL.QC.Tests
         /// </summary>
         private static IList<String> GetFields()
         {
-            IList<String> fields = new List<String>() { "id", Test.NAME, "owner", Test.LAST_MODIFIED, "protocol-type", "subtype-id", "working-mode", "vc-version-number", "check-out-user-name", "vc-status", "pc-sla-defined", "status", PARENT_ID,  Test.IS_VALID};
-            return fields;
+            return new List<String>() { "id", Test.NAME, "owner", Test.LAST_MODIFIED, "protocol-type", "subtype-id", "working-mode", "vc-version-number", "check-out-user-name", "vc-status", "pc-sla-defined", "status", PARENT_ID,  Test.IS_VALID};
         }
 
         public IXVEVO.PC.BL.Commands.IInfo GetFullPath(int id)
