@@ -33,13 +33,7 @@ namespace IXVEVO.PC.Common.Security
         /// </summary>
         public static string Encrypt(string data)
         {
-            string retVal = null;
-            {
-                retVal = _lrEncryptor.encrypt(data);
-            }
-
-
-            return retVal;
+            return _lrEncryptor.encrypt(data);
         }
         
     }
