@@ -193,7 +193,7 @@ namespace IXVEVO.PC.BL.LoadTests {
         private static IEnumerable<IAssetRelation> CreateMOFWRelations(LoadTest loadTest, ref int order) {            
             var eriCollection = new List<IAssetRelation>();
             foreach (MonitorOverFirewall mofw in
-                     loadTest.MonitorsOverFirewall.Where(mofw => mofw.ID != -1)) {
+                     loadTest.MonitorsOverFirewall.Where(mofw => mofw.ID != Loader.MISSING_RELATED_ENTITY_ID)) {
                               SetAssetRelation(loadTest, eriCollection, mofw.ID, RelatedType.RESOURCE, "PCMonitorOfwERI", ref order);
             }
             return eriCollection;
@@ -208,7 +208,7 @@ namespace IXVEVO.PC.BL.LoadTests {
         private static IEnumerable<IAssetRelation> CreateMPRelations(LoadTest loadTest, ref int order) {
             var eriCollection = new List<IAssetRelation>();
             foreach (MonitorProfile mp in
-                loadTest.MonitorProfiles.Where(mp => mp.ID != -1))
+                loadTest.MonitorProfiles.Where(mp => mp.ID != Loader.MISSING_RELATED_ENTITY_ID))
             {
                 SetAssetRelation(loadTest, eriCollection, mp.ID, RelatedType.RESOURCE, "PCMonitorProfileERI", ref order);
             }
@@ -254,7 +254,7 @@ namespace IXVEVO.PC.BL.LoadTests {
 		    foreach (Group g in loadTest.Groups) {
 		        // A group with no script, or a script ID of -1, is flagged as missing a script and
 		        // gets no relation.
-		        if (g.Script == null || g.Script.ID == -1) {
+		        if (g.Script == null || g.Script.ID == Loader.MISSING_RELATED_ENTITY_ID) {
 		            g.IsScriptExists = false;
 		            continue;
 		        }

@@ -14,12 +14,12 @@ namespace IXVEVO.PC.BL.LoadTests.Loaders
         /// </summary>
         private static void HandleMissingMonitorsRelations(Collection<MonitorProfile> fromRelations, Collection<MonitorProfile> fromClob)
         {
-            HandleMissingMonitorsRelations(fromRelations, fromClob, m => m.UniqueOrderID, m => { m.ID = -1; m.Exists = false; }, m => m.Name);
+            HandleMissingMonitorsRelations(fromRelations, fromClob, m => m.UniqueOrderID, m => { m.ID = MISSING_RELATED_ENTITY_ID; m.Exists = false; }, m => m.Name);
         }
 
         private static void HandleMissingMonitorsRelations(Collection<MonitorOverFirewall> fromRelations, Collection<MonitorOverFirewall> fromClob)
         {
-            HandleMissingMonitorsRelations(fromRelations, fromClob, m => m.UniqueOrderID, m => { m.ID = -1; m.Exists = false; }, m => m.Name);
+            HandleMissingMonitorsRelations(fromRelations, fromClob, m => m.UniqueOrderID, m => { m.ID = MISSING_RELATED_ENTITY_ID; m.Exists = false; }, m => m.Name);
         }
 
         private static void HandleMissingMonitorsRelations<T>(Collection<T> fromRelations, Collection<T> fromClob, Func<T, int> uniqueId, Action<T> markMissing, Func<T, string> name)

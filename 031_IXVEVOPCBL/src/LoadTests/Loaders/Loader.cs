@@ -381,7 +381,7 @@ namespace IXVEVO.PC.BL.LoadTests.Loaders
         {
             // A TopologyUniqueID of 0 means the test has no topology linked, so nothing is
             // resolved.
-            if (loadTest.Topology != null && loadTest.TopologyUniqueID != 0)
+            if (loadTest.Topology != null && loadTest.TopologyUniqueID != LoadTestBL.NO_TOPOLOGY)
             {
                 if (assetRelationsToTopologies.ContainsKey(loadTest.TopologyUniqueID))
                 {

@@ -1,4 +1,5 @@
 using IXVEVO.LT.Logger;
+using IXVEVO.PC.BL.LoadTests.Loaders;
 using IXVEVO.PC.BL.LoadTests.Wrappers.Helpers;
 using IXVEVO.PC.LTOM.Model;
 using IXVEVO.PC.LTOM.Model.Enums;
@@ -222,7 +223,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             {
                 if (group.Script == null) continue;
                 //script didn't exit in LALM 
-                if (group.Script.ID == -1 && group.ScriptName == null)
+                if (group.Script.ID == Loader.MISSING_RELATED_ENTITY_ID && group.ScriptName == null)
                 {
                     group.ScriptName = group.Script.Name;
                 }
@@ -344,7 +345,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
             // uses when script relation was missed - there is a case when script is deleted by user, then the relation between group<->script  is removed after refresh. 
             foreach (var group in groups.Where(gr => gr.Script == null))
             {
-                var missingRelatedScript = new Script { ID = -1, Name = group.ScriptName };
+                var missingRelatedScript = new Script { ID = Loader.MISSING_RELATED_ENTITY_ID, Name = group.ScriptName };
                 group.Script = missingRelatedScript;
                 group.IsScriptExists = false;
                 _logger.Warn(string.Format("{0} found in LT , but it relation is missing. {0} UnqueID: {1}, {0} name: {2}",typeof(Script).Name, group.ScriptUniqueID, group.ScriptName));
