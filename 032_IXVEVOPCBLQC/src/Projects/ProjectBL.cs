@@ -20,7 +20,7 @@ namespace IXVEVO.PC.BL.QC.Projects
         { }
 
         /// <summary>
-        /// Matches domain and project name among projects in state 1 only, the same state that
+        /// Matches domain and project name among Active projects only, the same state that
         /// GetAllActive filters on.
         /// </summary>
         public IProject Get(String domain, string project)
@@ -28,7 +28,7 @@ namespace IXVEVO.PC.BL.QC.Projects
             NameValueCollection query = new NameValueCollection(3);
             query.Add("domain", domain);
             query.Add("project-name", project);
-            query.Add("state", 1.ToString());
+            query.Add("state", ((int)ProjectState.Active).ToString());
 
             Filter queryFilter = new Filter
             {
@@ -69,7 +69,7 @@ namespace IXVEVO.PC.BL.QC.Projects
         public IList<IProject> GetAllActive()
         {
             NameValueCollection query = new NameValueCollection(1);
-            query.Add("state", 1.ToString());
+            query.Add("state", ((int)ProjectState.Active).ToString());
 
             var queryFilter = new Filter
             {

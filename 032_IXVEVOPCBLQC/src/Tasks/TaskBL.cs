@@ -151,8 +151,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
         }
 
         /// <summary>
-        /// Filters on state "5" as a literal string rather than through TaskState, so a change to
-        /// the enum does not change this query.
+        /// Filters install-patch tasks on the Finished state, sent as its number in text.
         /// </summary>
         public IList<ITask> GetInstallPatchNotRunningTasks()
         {
@@ -175,7 +174,7 @@ namespace IXVEVO.PC.BL.QC.Tasks
             NameValueCollection nameValues = new NameValueCollection
            {
                {"type", INSTALL_PATCH_HOST_REMOTE_TASK},
-               {"state", "5"}
+               {"state", ((int)TaskState.Finished).ToString()}
            };
 
             Filter filter = new Filter
