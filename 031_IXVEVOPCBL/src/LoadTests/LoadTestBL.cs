@@ -708,7 +708,7 @@ namespace IXVEVO.PC.BL.LoadTests {
             // MaxConcurrentVusers, when set, overrides the licensed requested count. For example,
             // requested 50 and max 80 stores 80.
             int vusers = Convert.ToInt32(test.RequestedNumOfVusersForLicense);
-			// requestedNumOfVusersForLicense and maxConcurrentVusers are synchronized, but REQ7 and REQ8 does not have any VC values.
+			// requestedNumOfVusersForLicense and maxConcurrentVusers are synchronized.
             if (test.MaxConcurrentVusers != null) {
                 vusers = test.MaxConcurrentVusers.Value;
             }
