@@ -20,7 +20,7 @@ namespace IXVEVO.PC.BL.QC.Projects
 		{ 
 			// Empty filter since the request takes no query parameters.
 			Filter filter = new Filter { };
-            // CISPLAY-1842: passing empty string for "queryName" as this method serves the following GET request:
+            // Passing empty string for "queryName" as this method serves the following GET request:
             // http{s}://{PC-Server}:8080/PC/get/getLabProjectInfo
             // And not the regular GetUnique request:
             // http{s}://{PC-Server}:8080/PC/get/projectinfos/{projectId}
