@@ -3,6 +3,8 @@ using IXVEVO.PC.BL.Resources;
 
 namespace IXVEVO.PC.BL.MonitorProfiles
 {
+    // Enriched interfaces of base monitor profile entity
+    //
     /// <summary>
     /// Monitor profile resource whose payload is kept as one string.
     /// </summary>
