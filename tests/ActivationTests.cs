@@ -32,6 +32,12 @@ namespace IXVEVO.Tests
             protected override void DoShutdown() { }
         }
 
+        class CancelWaitingStep : AsyncStep
+        {
+            public CancelWaitingStep(string name, Action run) : base(name, run) { }
+            public override bool WaitForEndExecuteInCancel => true;
+        }
+
         static FlowObserver Start(Activity root) { FlowObserver observer = new FlowObserver(root); root.Execute(); return observer; }
 
         [Fact]
@@ -106,6 +112,21 @@ namespace IXVEVO.Tests
                 release.Set();
                 observer.WaitUntilFlowEnd(Wait, true);
                 Assert.Equal(ActivityState.Finished, trapper.State);
+
+                // A trapper that does not allow Error fails when the trapped step ends in it.
+                ManualResetEvent fail = new ManualResetEvent(false);
+                AsyncStep failing = new AsyncStep("failing", () => { fail.WaitOne(Wait); throw new InvalidOperationException("trapped failed"); });
+                TrapperActivity strict = new TrapperActivity(failing, false);
+                strict.DisAllowState(ActivityState.Error);
+                Exception trapperError = null;
+                ManualResetEvent strictEnded = new ManualResetEvent(false);
+                strict.ExecuteError += (sender, e) => { trapperError = e.Error; strictEnded.Set(); };
+                strict.EndExecute += (sender, e) => strictEnded.Set();
+                strict.Execute();
+                failing.Execute();
+                fail.Set();
+                Assert.True(strictEnded.WaitOne(Wait));
+                Assert.IsType<InvalidTrappedActivityStateException>(trapperError);
             }
         }
 
@@ -169,6 +190,24 @@ namespace IXVEVO.Tests
                 Assert.Equal(ActivityState.Canceled, root.State);
                 Assert.Equal(ActivityState.Canceled, running.State);
                 Assert.False(nextRan);
+            }
+        }
+
+        [Fact]
+        public void ACancelWaitingForAStepThatFailsReturns()
+        {
+            using (new ActivationScope())
+            {
+                ManualResetEvent gate = new ManualResetEvent(false);
+                CancelWaitingStep step = new CancelWaitingStep("failing", () => { gate.WaitOne(Wait); throw new InvalidOperationException("boom"); });
+                step.Execute();
+                SpinWait.SpinUntil(() => step.State == ActivityState.Executing, Wait);
+                var cancel = System.Threading.Tasks.Task.Run(() => step.Cancel());
+                SpinWait.SpinUntil(() => step.Canceled, Wait);
+                Thread.Sleep(200);
+                gate.Set();
+                Assert.True(cancel.Wait(Wait));
+                Assert.Equal(ActivityState.Error, step.State);
             }
         }
 
@@ -270,6 +309,19 @@ namespace IXVEVO.Tests
                 TrapperActivity trapper = new TrapperActivity(new AsyncStep("never", () => { }, null, 300), false);
                 Assert.Equal("Timed out waiting for the trapped activity never.",
                     Assert.Throws<TimeoutException>(() => Start(trapper).WaitUntilFlowEnd(Wait, true)).Message);
+
+                // A step that also waits for one without a timeout waits for good.
+                Step both = new Step("both", () => { });
+                both.DependsOn(new AsyncStep("unbounded", () => { }), Dependency.Full);
+                both.DependsOn(new AsyncStep("bounded", () => { }, null, 300), Dependency.Full);
+                Assert.Equal(-1, both.BeginTimeOut);
+
+                // An STA step fails when its work outlasts its timeout.
+                ManualResetEvent slowSta = new ManualResetEvent(false);
+                AsyncStep sta = new AsyncStep("sta-slow", () => slowSta.WaitOne(Wait), null, 300) { RunAsSTA = true };
+                Assert.Throws<TimeoutException>(() => Start(sta).WaitUntilFlowEnd(Wait, true));
+                Assert.Equal(ActivityState.Error, sta.State);
+                slowSta.Set();
             }
         }
     }

@@ -65,6 +65,24 @@ namespace IXVEVO.Tests
             Assert.Equal("Idle", ListNames.ResourceManager.GetString(ListNamesConstants.HOST_STATE_IDLE, ListNames.Culture));
         }
 
+        // Reasons asked for from DummyTime: every demand key's reasons kept there are read, and a
+        // manager holding only that slot gives them and ends.
+        [Fact]
+        public void ReasonsOverARangeReadEachDemandKeysDummySlot()
+        {
+            ReasonDataManager manager = new ReasonDataManager();
+            manager.AddReason(ReasonDataManager.DummyTime, "A", new EmptyReason());
+            manager.AddReason(Ten, "A", new EmptyReason());
+            manager.AddReason(ReasonDataManager.DummyTime, "B", new SpecificReasonHostInUse());
+            Assert.Contains("SpecificReasonHostInUse", Names(manager.GetReasons(ReasonDataManager.DummyTime, TimeSpan.FromMinutes(15), false)));
+
+            ReasonDataManager dummyOnly = new ReasonDataManager();
+            dummyOnly.AddReason(ReasonDataManager.DummyTime, "A", new SpecificReasonHostInUse());
+            var reasons = System.Threading.Tasks.Task.Run(() => dummyOnly.GetReasons(ReasonDataManager.DummyTime, TimeSpan.FromMinutes(15), false));
+            Assert.True(reasons.Wait(10000));
+            Assert.Equal("SpecificReasonHostInUse", Names(reasons.Result));
+        }
+
         [Fact]
         public void SummariesShowEachValueUnderItsOwnWords()
         {
