@@ -183,6 +183,16 @@ namespace IXVEVO.Tests
             });
         }
 
+        // A fault whose detail names a type that is not an exception is left to WCF.
+        [Fact]
+        public void AFaultNamingATypeThatIsNotAnExceptionIsNotRethrown()
+        {
+            Message reply = Message.CreateMessage(MessageVersion.Soap11, MessageFault.CreateFault(new FaultCode("Sender"), new FaultReason("plain"),
+                System.Xml.Linq.XElement.Parse("<Fault><Type>System.String</Type></Fault>")), null);
+            IClientMessageInspector inspector = new NetExceptionsMessageInspector(int.MaxValue, ErrorsInterop.Complete);
+            Assert.Null(Record.Exception(() => inspector.AfterReceiveReply(ref reply, null)));
+        }
+
         // A service with an extension file hosted again, in another mode: the second host shapes
         // faults by its own mode, not by the handlers the first host left in the file's cached list.
         [Fact]

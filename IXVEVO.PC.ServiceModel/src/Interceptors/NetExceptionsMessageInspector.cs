@@ -62,7 +62,7 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
             MessageBuffer faultBuffer = reply.CreateBufferedCopy(_maxFaultSize);
             MessageFault fault = MessageFault.CreateFault(faultBuffer.CreateMessage(), _maxFaultSize);
             Type exceptionType = GetExceptionType(fault);
-            if (exceptionType == null)
+            if (exceptionType == null || !typeof(Exception).IsAssignableFrom(exceptionType))
             {
                 _logger.Warn("Exception type not found");
                 return null;
@@ -106,7 +106,7 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
                     return null;
                 if (!bodyReader.Read())
                     return null;
-                var serializer = new NetDataContractSerializer();
+                var serializer = new NetDataContractSerializer { Binder = new ExceptionTypesBinder() };
                 try
                 {
                     return serializer.ReadObject(bodyReader) as Exception;
@@ -141,6 +141,25 @@ namespace IXVEVO.PC.ServiceModel.Interceptors
                 return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Resolves only exception types and the string, primitive, byte array and Data dictionary
+        /// types that an exception's own fields hold; a fault naming any other type is not read.
+        /// </summary>
+        private class ExceptionTypesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                // The net-serialized format names mscorlib "0".
+                Type type = assemblyName == "0" ? Type.GetType(typeName) : Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !(typeof(Exception).IsAssignableFrom(type) || type.IsPrimitive || type == typeof(string) ||
+                    type == typeof(byte[]) || type.FullName == "System.Collections.ListDictionaryInternal"))
+                {
+                    throw new SerializationException("The fault names a type that is not an exception: " + typeName);
+                }
+                return type;
+            }
         }
     }
 }
