@@ -62,7 +62,9 @@ namespace IXVEVO.ALM.Lab.Agent.WindowsSessionsManager
             if (_mmFile == null)
             {
                 MemoryMappedFileSecurity security = new MemoryMappedFileSecurity();
-                security.SetAccessRule(new AccessRule<MemoryMappedFileRights>(new SecurityIdentifier(WellKnownSidType.WorldSid, null), MemoryMappedFileRights.ReadWriteExecute, AccessControlType.Allow));
+                // Only interactive logons, such as the session SSE runs in, may read the
+                // credentials; the publisher writes through the handle it creates.
+                security.SetAccessRule(new AccessRule<MemoryMappedFileRights>(new SecurityIdentifier(WellKnownSidType.InteractiveSid, null), MemoryMappedFileRights.Read, AccessControlType.Allow));
 
                 _mmFile = MemoryMappedFile.CreateOrOpen(MAP_NAME, SerializedCredentials.Length, MemoryMappedFileAccess.ReadWriteExecute, MemoryMappedFileOptions.DelayAllocatePages, security, HandleInheritability.Inheritable   );                
             }
