@@ -43,7 +43,7 @@ namespace IXVEVO.Tests
 
         [Theory]
         [InlineData(true, true, 1)]
-        [InlineData(false, true, 1)]
+        [InlineData(false, true, 0)]
         [InlineData(true, false, 0)]
         public void OnlyTheOutermostLevelCommitsOrRollsBack(bool innerCommits, bool outerCommits, long rows)
         {
@@ -54,7 +54,9 @@ namespace IXVEVO.Tests
                 ctx.BeginTrans();
                 ctx.Execute("INSERT INTO t VALUES (@P0)", 1);
                 if (innerCommits) ctx.CommitTrans(); else ctx.RollbackTrans();
-                if (outerCommits) ctx.CommitTrans(); else ctx.RollbackTrans();
+                // A commit after a nested rollback rolls back and says so.
+                Exception error = Record.Exception(() => { if (outerCommits) ctx.CommitTrans(); else ctx.RollbackTrans(); });
+                Assert.Equal(!innerCommits && outerCommits, error is DALException);
                 Assert.Equal(rows, ctx.GetScalar("SELECT COUNT(*) FROM t"));
             }
         }

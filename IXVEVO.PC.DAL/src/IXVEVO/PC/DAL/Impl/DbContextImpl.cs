@@ -166,6 +166,8 @@ namespace IXVEVO.PC.DAL.Impl
         private DbConnection _connection;
         private DbPlatformType _dbType = DbPlatformType.Unspecified;        
         private int _transactionsLevel;
+        // Set by a nested rollback: the outermost commit then rolls the transaction back.
+        private bool _rollbackOnly;
         private System.Collections.Generic.Stack<DbTransaction> _transactions = new System.Collections.Generic.Stack<DbTransaction>();
         private bool _isDisposed;
 
@@ -493,7 +495,7 @@ namespace IXVEVO.PC.DAL.Impl
         /// <summary>
         /// Nested commits only decrement the level; the single real transaction is committed when
         /// the outermost commit brings the level to zero. With Begin called three times, the third
-        /// Commit is the one that commits.
+        /// Commit is the one that commits. After a nested rollback that commit rolls back and fails.
         /// </summary>
         public virtual void CommitTrans()
         {
@@ -507,6 +509,12 @@ namespace IXVEVO.PC.DAL.Impl
                     {
                         using (DbTransaction tx = _transactions.Pop())
                         {
+                            if (_rollbackOnly)
+                            {
+                                _rollbackOnly = false;
+                                tx.Rollback();
+                                throw new InvalidOperationException("A nested transaction was rolled back, so the transaction was rolled back");
+                            }
                             _logger.Debug("CommitTrans commiting transaction");
                             tx.Commit();
                         }
@@ -531,10 +539,15 @@ namespace IXVEVO.PC.DAL.Impl
                     _transactionsLevel--;
                     if (_transactionsLevel == 0 && _transactions.Count > 0)
                     {
+                        _rollbackOnly = false;
                         using (DbTransaction tx = _transactions.Pop())
                         {
                             tx.Rollback();
                         }
+                    }
+                    else if (_transactionsLevel > 0)
+                    {
+                        _rollbackOnly = true;
                     }
                 }
             }
@@ -570,6 +583,7 @@ namespace IXVEVO.PC.DAL.Impl
                         }
                     }
                     _transactionsLevel = 0;                                        
+                    _rollbackOnly = false;
                     if (_connection != null)
                     {
                         _connection.Dispose();
