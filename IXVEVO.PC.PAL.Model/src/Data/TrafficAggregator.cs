@@ -49,8 +49,7 @@ namespace IXVEVO.PC.PAL.Model.Data
                 Double SumOfDeviations = 0d;
                 Double SampleSize = 0d;
                 Int32 RunsProcessed = 0;
-                // The group count is used as the weight divisor in the running mean and in the
-                // variance correction terms.
+                // The group count is only logged; runs are the weights.
                 Int32 MeasurementCount = group.Count();
 
                 // Capacity is the total bucket count across the group, the most distinct start
@@ -70,12 +69,12 @@ namespace IXVEVO.PC.PAL.Model.Data
 
                     Console.Out.WriteLine("Precomputed group stats: N: {3}, MeanTPS: {0}, MeasurementMeanTPS: {1}, MeasurementVariance: {2}", MeanTPS, MeasurementMeanTPS, MeasurementVariance, MeasurementCount);
 
-                    // Running mean over the group count: with two measurements of 3 runs each and
-                    // mean TPS 10, the first step gives (10*3 + 0*1)/2 = 15.
-                    MeanTPS = ((MeasurementMeanTPS * W_i) + (MeanTPS * (MeasurementCount - 1))) / MeasurementCount;
+                    // Running mean weighted by runs: with two measurements of 3 runs each and
+                    // mean TPS 10, each step gives 10.
+                    MeanTPS = ((MeasurementMeanTPS * W_i) + (MeanTPS * SampleSize)) / (SampleSize + W_i);
 
                     // page 13 of 144
-                    SumOfDeviations += ((W_i - 1) * (MeasurementVariance)) + (W_i * measurement.Runs * (MeasurementMeanTPS - MeanTPS) * (MeasurementMeanTPS - MeanTPS));
+                    SumOfDeviations += ((W_i - 1) * (MeasurementVariance)) + (W_i * MeasurementMeanTPS * MeasurementMeanTPS);
 
                     // sum of denominator of (x / (Sum:W_i))
                     SampleSize += measurement.Runs;
@@ -141,15 +140,9 @@ namespace IXVEVO.PC.PAL.Model.Data
 
                 Double anchorVariance = SumOfDeviations;
 
-                // Removes the squared-mean terms counted in the deviation sum, weighted by 2*runs
-                // minus the measurement count.
-                anchorVariance = (anchorVariance - (((2 * RunsProcessed) - MeasurementCount) * MeanTPS * MeanTPS));
-
-                // page 115 of 144
-                Double DL = ((MeasurementCount * (MeasurementCount - 1)) * (MeanTPS * MeanTPS));
-                // Sum of squared run-weighted means, subtracted as a cross-term correction.
-                Double DM = (group.Sum(m => (m.Runs * m.Runs * m.AverageTPS * m.AverageTPS)));
-                anchorVariance = (anchorVariance + DL - DM);
+                // Removes the run-weighted squared overall mean, so the sum counts each
+                // measurement's mean as its runs' deviation from the overall mean.
+                anchorVariance = (anchorVariance - (RunsProcessed * MeanTPS * MeanTPS));
 
                 // x = ((Sum:(xn_i-x^_)^2) / (N-1))
                 anchorVariance = (anchorVariance / (RunsProcessed - 1));
