@@ -101,9 +101,16 @@ namespace IXVEVO.Tests
             Assert.Equal(new[] { "home", "cart" }, app.GetMeasurementNames(Tuple.Create(0.7, new HashSet<string> { "cart" })));
             Assert.Throws<ArgumentException>(() => app.GetMeasurementNames(Tuple.Create(1.5, new HashSet<string>())));
 
+            BaseMeasurement home = app.GetMeasurement("home"), cart = app.GetMeasurement("cart");
+            double mean = (home.AverageTPS * home.Runs + cart.AverageTPS * cart.Runs) / 400;
+            double sumOfSquares = (home.Runs - 1) * home.StdTPS * home.StdTPS + (cart.Runs - 1) * cart.StdTPS * cart.StdTPS
+                + home.Runs * Math.Pow(home.AverageTPS - mean, 2) + cart.Runs * Math.Pow(cart.AverageTPS - mean, 2);
             var group = new Group { Name = "browse", Regex = "^(home|cart)$", GroupType = DataType.Production };
             app.GroupMeasurments(new[] { group, new Group { Name = "test", Regex = ".*", GroupType = DataType.Testing } }, DataType.Production);
             Assert.Equal(400, app.GetMeasurement("browse").Runs);
+            // Runs weigh the pooled mean and standard deviation.
+            Assert.Equal(mean, app.GetMeasurement("browse").AverageTPS, 9);
+            Assert.Equal(Math.Sqrt(sumOfSquares / 399), app.GetMeasurement("browse").StdTPS, 9);
             Assert.Equal(new[] { "(Transaction) home", "browse" }, app.GetNotFilteredMeasurementNames().OrderBy(n => n));
         }
 
@@ -125,6 +132,16 @@ namespace IXVEVO.Tests
             foreach (var f in flows.Values)   // each flow is its run of blocks
                 Assert.Equal(f.Pages, f.RunLogicBlocks.SelectMany(r => Enumerable.Repeat(blocks.Single(b => b.Id == r.ActionId).Pages, r.Count).SelectMany(p => p)));
             Assert.Equal(2, flows[3].RunLogicBlocks.Last().Count);
+
+            // Blocks that share a first page: the one picked on a later page starts where the
+            // shared page was, and the shorter one is picked where the longer one stops matching.
+            flows = new Dictionary<int, ScenarioFlow> { { 1, flow(new[] { 3, 2, 4 }) }, { 2, flow(new[] { 3, 3 }) } };
+            blocks = new BlockFinder().FindBlocks(flows);
+            Assert.Equal(new[] { 768, 768 }, blocks.Single(b => b.Id == flows[2].RunLogicBlocks.Single().ActionId).Pages);
+            Assert.Equal(flows[1].Pages, flows[1].RunLogicBlocks.SelectMany(r => blocks.Single(b => b.Id == r.ActionId).Pages));
+            foreach (ActionBlock block in blocks)
+                foreach (var starts in block.ContainingFlows)
+                    Assert.All(starts.Value, start => Assert.Equal(block.Pages, flows[starts.Key].Pages.Skip(start).Take(block.Pages.Length)));
             Assert.Equal(new[] { 0, 2 }, BlockFinder.StartingIndex(new[] { 1, 2, 1, 2, 1 }, new[] { 1, 2, 1 }));
         }
 

@@ -85,10 +85,14 @@ namespace IXVEVO.PC.PAL.Model.Data
             for (var i = 0; i < flow.Value.Pages.Length; )
             {
                // Keeps blocks whose page at blockIndex matches the current page. A block is chosen
-               // as soon as it is the only candidate left.
+               // as soon as it is the only candidate left; when none goes on, the block that ended
+               // on the previous page is chosen, and the current page starts the next one.
+               var candidates = possibleBlocks;
                possibleBlocks = possibleBlocks.Where(a => a.Pages.Length > 0
                                                       && a.Pages.Length > blockIndex
                                                       && a.Pages[blockIndex] == flow.Value.Pages[i]).ToList();
+               if (possibleBlocks.Count == 0 && blockIndex > 0)
+                  possibleBlocks = candidates.Where(a => a.Pages.Length == blockIndex).ToList();
 
                if (possibleBlocks.Count == 1)
                {
@@ -101,10 +105,10 @@ namespace IXVEVO.PC.PAL.Model.Data
                   {
                      runLines.Last().Count++;
                   }
-                  blockIndex = 0;
-                  // blockIndex is zero here, so i moves by the full block length and the stored
-                  // start is i minus that length.
+                  // The block's first blockIndex pages are already passed, so i moves by the rest
+                  // and the stored start is i minus the full length.
                   i += possibleBlocks[0].Pages.Length - blockIndex;
+                  blockIndex = 0;
                   actionsPairs.Add(new Tuple<int, int>(possibleBlocks[0].Id, i - possibleBlocks[0].Pages.Length));
                   possibleBlocks = new List<ActionBlock>(actions.Values);
                }
