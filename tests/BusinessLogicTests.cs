@@ -276,6 +276,7 @@ namespace IXVEVO.Tests
                 new ActualHost { ID = 12, Name = "a1", Demand = named },
                 new VirtualHost { ID = 13, Name = "v2", Demand = new Demand { Purposes = new HostPurposes("Load Generator") } },
                 new VirtualHost { ID = 14, Name = "v3", Demand = filtered },
+                new VirtualHost { ID = 15, Name = "none" },
             };
             lt.Groups.Add(new Group { Hosts = new Collection<HostBase>(hosts) });
             lt.Groups.Add(new Group { Hosts = new Collection<HostBase> { hosts[0] } });

@@ -36,7 +36,7 @@ namespace IXVEVO.PC.BL.LoadTests.Wrappers.Collections
                 AddDemandToList(demandsDataByDemand, host, lt.ID, countedHosts);
             }
             // Get all virtual hosts with name filter only
-            var virtualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.Virtual && h.Demand.HostProperties.Properties.Count > 0);
+            var virtualHosts = lt.Hosts.Where(h => h.GetHostType() == HostType.Virtual && h.Demand != null && h.Demand.HostProperties.Properties.Count > 0);
             foreach (HostBase host in virtualHosts)
             {
                 AddDemandToList(demandsDataByDemand, host, lt.ID, countedHosts);
