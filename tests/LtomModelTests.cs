@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Runtime.Serialization;
@@ -76,6 +77,8 @@ namespace IXVEVO.Tests
             Assert.False(lg.Equals(controller));
             Assert.False(lg.Equals(null));
             Assert.True(lg.Equals(sameAsLg));
+            sameAsLg.ID = 5;
+            Assert.Single(new HashSet<Demand> { lg, sameAsLg });
         }
     }
 }

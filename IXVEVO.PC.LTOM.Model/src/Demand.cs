@@ -8,7 +8,7 @@ namespace IXVEVO.PC.LTOM.Model
 {
     /// <summary>
     /// Demand describes what a group needs from a host: purposes, allocation type and property
-    /// filter. Hash codes use only ID.
+    /// filter. Hash codes, like Equals, use Purposes and Filter.
     /// </summary>
     [Serializable]
     [XmlRoot("Demand")]
@@ -99,7 +99,7 @@ namespace IXVEVO.PC.LTOM.Model
         }
         public override int GetHashCode()
         {
-            return ID;
+            return (Convert.ToString(Purposes) + Filter).GetHashCode();
         }
         /// <summary>
         /// Returns true only when the other object is a Demand with the same Purposes, compared as
