@@ -148,6 +148,10 @@ namespace IXVEVO.Tests
                 thread.Start();
                 thread.Join();
                 Assert.Equal("EmptyContext", other);
+                // A nested scope hands the context back to the enclosing one.
+                using (new ActivationScope("ctx-2"))
+                    Assert.Equal("ctx-2", ActivationEnvironment.CurrentContext.UID);
+                Assert.Same(context, ActivationEnvironment.CurrentContext);
             }
             Assert.Equal("EmptyContext", ActivationEnvironment.CurrentContext.UID);
         }

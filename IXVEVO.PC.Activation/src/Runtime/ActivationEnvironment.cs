@@ -61,11 +61,12 @@ namespace IXVEVO.PC.Activation.Runtime
         #region Methods
 
         /// <summary>
-        /// Insure new context is craeted
+        /// Insure new context is craeted; returns the context that was current before
         /// </summary>
         /// <param name="contextId"></param>
-        internal static void InsureActivationContext(String contextId)
+        internal static IContext InsureActivationContext(String contextId)
         {
+            IContext outerContext = _currentContext;
             //if there is not context yet for this thread create new one and add it to the 
             //current context
             lock (_lockObject)
@@ -81,28 +82,30 @@ namespace IXVEVO.PC.Activation.Runtime
                     _currentContext = _activeContexts[contextId];
                 }
             }
+            return outerContext;
         }
 
         /// <summary>
         /// Remove Context
         /// </summary>
         /// <param name="contextId"></param>
-        internal static void RemoveContext(String contextId)
+        internal static void RemoveContext(String contextId, IContext outerContext)
         {
             lock (_lockObject)
             {
                 _activeContexts.Remove(contextId);
             }
 
-            // The current context is only cleared when it is the one removed; removing another
-            // thread's context leaves this thread's current context untouched.
+            // The current context goes back to the enclosing scope's only when it is the one
+            // removed; removing another thread's context leaves this thread's current context
+            // untouched.
             if (_currentContext == null)
             {
                 return;
             }
             if (contextId == _currentContext.UID)
             {
-                _currentContext = null;
+                _currentContext = outerContext;
             }
         }
 

@@ -11,6 +11,8 @@ namespace IXVEVO.PC.Activation.Runtime
 
         private readonly String _uId;
 
+        private readonly IContext _outerContext;
+
         #endregion
 
         #region Constructors
@@ -26,7 +28,7 @@ namespace IXVEVO.PC.Activation.Runtime
         public ActivationScope(String uId)
         {
             _uId = uId;
-            ActivationEnvironment.InsureActivationContext(uId);
+            _outerContext = ActivationEnvironment.InsureActivationContext(uId);
         }
 
         #endregion
@@ -39,7 +41,7 @@ namespace IXVEVO.PC.Activation.Runtime
         /// </summary>
         public void Dispose()
         {
-            ActivationEnvironment.RemoveContext(_uId);
+            ActivationEnvironment.RemoveContext(_uId, _outerContext);
         }
         #endregion
     }
