@@ -537,6 +537,9 @@ namespace IXVEVO.ALM.Lab.Agent.WCF.WCFTestingToolExecutor.WcfClient
 
         protected override void CleanExecutorAfterExecutingTask()
         {
+            // The task is over: the disconnect below and the next task's are judged afresh.
+            _isRunning = false;
+            _isStopping = false;
             try
             {
                 if (_wcfClient != null)
